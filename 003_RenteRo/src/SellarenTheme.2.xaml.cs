@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using FFImageLoading.Forms;
+using FFImageLoading.Transformations;
+
+namespace RenteRo
+{
+    public partial class SellarenTheme : ResourceDictionary
+    {
+        void __InitComponentRuntime()
+        {
+            // Fills this dictionary with the styles and colours from its XAML.
+            Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof(SellarenTheme));
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RenteRo {
+    [XamlFilePath("Themes\\SellarenTheme.xaml")]
+    public partial class SellarenTheme : ResourceDictionary {
+        /// <summary>
+        /// Theme entries exist only after this constructor runs InitializeComponent.
+        /// </summary>
+        public SellarenTheme() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Threading.Tasks;
+using Android.Annotation;
+using Android.Content;
+using Android.Webkit;
+using Java.Interop;
+using Android.Runtime;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace RenteRo.Droid
+{
+    /// <summary>
+    /// Hosts an Android WebView for HybridWebView, exposes app code to page script through JSBridge
+    /// and runs scripts sent from shared code.
+    /// </summary>
+    public class HybridWebViewRenderer : ViewRenderer<HybridWebView, global::Android.Webkit.WebView>, IJavaScriptExecutable
+    {
+        private System.Action<string> onErrorAction = null;
+
+        public HybridWebViewRenderer(Context context): base(context)
+        {
+        }
+
+        protected virtual Java.Lang.Object ProduceJavaScriptInterface()
+        {
+            if (this.Element == null)
+            {
+                throw new ArgumentNullException("Element", "Unable to create javascript bridge. Make sure that ProduceJavaScriptInterface() is called when Element is defined");
+            }
+
+            return new JSBridge(this.Element);
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<HybridWebView> e)
+        {
+            base.OnElementChanged(e);
+
+            // The native WebView is created once and kept across element changes; only the bridge
+            // and handlers are swapped.
+            if (Control == null)
+            {
+                var webView = new global::Android.Webkit.WebView(Context);
+                webView.Settings.JavaScriptEnabled = true;
+                SetNativeControl(webView);
+            }
+
+            // Detach the old element's bridge and handler first so a page cannot reach an element
+            // that has been replaced.
+            if (e.OldElement != null)
+            {
+                Control.RemoveJavascriptInterface(e.OldElement.JSBridgeName);
+                var hybridWebView = e.OldElement as HybridWebView;
+                hybridWebView.OnScriptExecute -= OnScriptExecute;
+                (e.OldElement).Cleanup();
+            }
+
+            if (e.NewElement != null)
+            {
+                ((HybridWebView)e.NewElement).SetUpJSProvider(this);
+
+                // The bridge is registered before the page loads so script on the page can find it
+                // as soon as it runs.
+                Control.AddJavascriptInterface(ProduceJavaScriptInterface(), Element.JSBridgeName);
+
+                if (!string.IsNullOrEmpty(((HybridWebView)Element).Uri))
+                    Control.LoadUrl($"file:///android_asset/Content/{((HybridWebView)Element).Uri}");
+                Element.OnScriptExecute += OnScriptExecute;
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+
+            if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
+            {
+                Control.LoadUrl($"file:///android_asset/Content/{((HybridWebView)Element).Uri}");
+            }
+        }
+
+        private void OnScriptExecute(object sender, string script)
+        {
+            if (Control != null)
+                Control.LoadUrl($"javascript: {script}");
+        }
+
+        public void ExecuteJScript(string script)
+        {
+            if (Control != null)
+            {
+                Control.LoadUrl($"javascript: {script}");
+            }
+        }
+
+        /// <summary>
+        /// Resolves with the script's result string, with "null" when no WebView exists, or is
+        /// cancelled through InvokeOnErrorAction.
+        /// </summary>
+        public Task<String> EvaluateJScript(string script)
+        {
+            TaskCompletionSource<string> completitionSource = new TaskCompletionSource<string>();
+            if (Control == null)
+            {
+                completitionSource.SetResult("null");
+                return completitionSource.Task;
+            }
+            try
+            {
+                onErrorAction = (e) =>
+                {
+                    completitionSource.SetCanceled();
+                };
+                var cbk = new JSCallback((e) =>
+                {
+                    completitionSource.SetResult(e);
+                });
+
+
+                Control.EvaluateJavascript(script, cbk);
+            }
+            catch ( Exception ex )
+            {
+                completitionSource.SetException(ex);
+            }
+            // The error handler is cleared as soon as the call is queued, before the asynchronous
+            // result arrives.
+            onErrorAction = null;
+            return completitionSource.Task;
+        }
+
+        public void InvokeOnErrorAction(string data)
+        {
+            onErrorAction?.Invoke(data);
+        }
+
+    }
+}

@@ -393,7 +393,7 @@ namespace RenteRo.Resx {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The password must be at least 6 characters.
+        ///   Looks up a localized string similar to The password must be at least 8 characters.
         /// </summary>
         public static string _PasswordTooShort {
             get {

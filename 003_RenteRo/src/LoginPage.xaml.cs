@@ -87,7 +87,7 @@ namespace RenteRo
 
                     logo.StopIndicator();
 
-                    if (RequestStatus.OK == loginTask.Result)
+                    if (RequestStatus.Success == loginTask.Result)
                     {
                         // Base data refresh starts without awaiting so it overlaps the greeting
                         // animation and navigation; it is awaited before LoginSuccess fires.
@@ -147,7 +147,7 @@ namespace RenteRo
                     {
                         await logo.ShowError(AppResources._StringServiceUnavailable);
                     }
-                    else if (RequestStatus.NoInternetAccess == loginTask.Result)
+                    else if (RequestStatus.ErrorNoInternetConnection == loginTask.Result)
                     {
                         await logo.ShowError(AppResources._StringNoInternetConnection);
                     }

@@ -533,7 +533,7 @@ namespace RenteRo
 				_requesting_update = true;
 				var task = DataRequestService.ServerAPI.ReceiveCurrentVersionInfoAsync();
 				var response = await task;
-				if (response.ret_code != RequestStatus._OK_)
+				if (response.ret_code != RequestStatus.Success)
 				{
 					_requesting_update = false;
 					return false;

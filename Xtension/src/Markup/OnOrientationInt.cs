@@ -1,0 +1,6 @@
+namespace Xtension.Markup
+{
+    public class OnOrientationInt : OnOrientation<int>
+    {
+    }
+}

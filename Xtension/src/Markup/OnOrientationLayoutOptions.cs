@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Xtension.Markup
+{
+    public class OnOrientationLayoutOptions : OnOrientation<LayoutOptions>
+    {
+    }
+}

@@ -108,6 +108,15 @@ namespace DataLayerPCL
         }
 
         /// <summary>
+        /// The first page of the records of a device's attachment files with IDs above afterId,
+        /// paged as the activities; DownloadAttachmentAsync fetches a file.
+        /// </summary>
+        public Task<RequestResponse> ReceiveAttachmentsAsync(CancellationToken ct, long deviceId, long afterId)
+        {
+            return ReceivePageAsync(FormattableString.Invariant($"api/devices/{deviceId}/attachments?after={afterId}"), new RequestResponse(), ct);
+        }
+
+        /// <summary>
         /// The first page of a device's locations with IDs above afterId, paged as the activities.
         /// </summary>
         public Task<RequestResponse> ReceiveLocationsAsync(CancellationToken ct, long deviceId, long afterId)

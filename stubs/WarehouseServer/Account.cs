@@ -17,6 +17,7 @@ namespace WarehouseServer
 
         // Keyed by the device's ID.
         public Dictionary<long, List<JsonObject>> Activities { get; } = new Dictionary<long, List<JsonObject>>();
+        public Dictionary<long, List<JsonObject>> Attachments { get; } = new Dictionary<long, List<JsonObject>>();
         public Dictionary<long, List<JsonObject>> Locations { get; } = new Dictionary<long, List<JsonObject>>();
 
         // Attachment files keyed by the attachment's ID.

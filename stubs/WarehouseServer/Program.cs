@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 
 namespace WarehouseServer
 {
@@ -51,7 +52,10 @@ namespace WarehouseServer
                 return null;
 
             WarehouseStore store = WarehouseStore.Load(dataFile);
-            WebApplication app = WebApplication.CreateBuilder(hostArgs.ToArray()).Build();
+            WebApplicationBuilder builder = WebApplication.CreateBuilder(hostArgs.ToArray());
+            // One line a request is more than a reader of the console needs.
+            builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+            WebApplication app = builder.Build();
             Map(app, store);
             return app;
         }
@@ -86,6 +90,9 @@ namespace WarehouseServer
 
             app.MapGet("/api/devices/{device:long}/activities", (HttpRequest request, long device) =>
                 WithAccount(store, request, account => OfDevice(request, account, account.Activities, device)));
+
+            app.MapGet("/api/devices/{device:long}/attachments", (HttpRequest request, long device) =>
+                WithAccount(store, request, account => OfDevice(request, account, account.Attachments, device)));
 
             app.MapGet("/api/devices/{device:long}/locations", (HttpRequest request, long device) =>
                 WithAccount(store, request, account => OfDevice(request, account, account.Locations, device)));

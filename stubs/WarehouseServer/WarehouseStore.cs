@@ -40,10 +40,9 @@ namespace WarehouseServer
                 };
                 account.Devices.AddRange(Records(item["devices"]));
                 account.Licenses.AddRange(Records(item["licenses"]));
-                foreach (var pair in item["activities"]?.AsObject() ?? new JsonObject())
-                    account.Activities[long.Parse(pair.Key, CultureInfo.InvariantCulture)] = Records(pair.Value);
-                foreach (var pair in item["locations"]?.AsObject() ?? new JsonObject())
-                    account.Locations[long.Parse(pair.Key, CultureInfo.InvariantCulture)] = Records(pair.Value);
+                ByDevice(item["activities"], account.Activities);
+                ByDevice(item["attachments"], account.Attachments);
+                ByDevice(item["locations"], account.Locations);
                 foreach (var pair in item["files"]?.AsObject() ?? new JsonObject())
                     account.Files[long.Parse(pair.Key, CultureInfo.InvariantCulture)] = Convert.FromBase64String((string)pair.Value);
                 store._accounts.Add(account);
@@ -155,6 +154,13 @@ namespace WarehouseServer
         private static List<JsonObject> Records(JsonNode list)
         {
             return (list?.AsArray() ?? new JsonArray()).Cast<JsonObject>().OrderBy(IdOf).ToList();
+        }
+
+        // Lists keyed by the ID of the device they came from.
+        private static void ByDevice(JsonNode lists, Dictionary<long, List<JsonObject>> into)
+        {
+            foreach (var pair in lists?.AsObject() ?? new JsonObject())
+                into[long.Parse(pair.Key, CultureInfo.InvariantCulture)] = Records(pair.Value);
         }
 
         private Account FindByEmail(string email)

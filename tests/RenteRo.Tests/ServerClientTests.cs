@@ -151,6 +151,7 @@ namespace RenteRo.Tests
             public async Task DisposeAsync()
             {
                 await App.DisposeAsync();
+                Directory.Delete(Environment.GetEnvironmentVariable("HWVIEWER_DATA"), true);
             }
         }
     }

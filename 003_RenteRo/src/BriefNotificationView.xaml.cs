@@ -89,10 +89,10 @@ namespace RenteRo
 
 				foreach (NotificationObject no in viewModel.NotificationsArray)
 				{
-					// Only items of type 8 with category 102 or lower are hidden. For example,
-					// type 8 with category 102 is skipped, while type 8 with category 103 is
+					// Only System items with category 102 or lower are hidden. For example, a
+					// System item with category 102 is skipped, while one with category 103 is
 					// shown.
-					if (no.Category > 102 || no.Type != 8)
+					if (no.Category > 102 || no.Type != NotificationType.System)
 					{
 						var ant = new ActiveNotificationTemplate(no);
 

@@ -20,7 +20,7 @@ namespace RenteRo
         Button btnMore;
         ActivityIndicator aiLoadingProgress;
 
-        private ILogger Logger => DependencyService.Get<ILogProvider>().GetLogger(typeof(EventsListView));
+        private ILogger Logger => DependencyService.Get<ILogProvider>().GetLogger();
 
         DateTime curDate = new DateTime(0L);
 

@@ -1,0 +1,30 @@
+using System;
+
+namespace DataLayer.Helpers
+{
+    /// <summary>
+    /// Posts and cancels the system notifications of the sync, the storage and the licence.
+    /// </summary>
+    public interface ISysNotificationManager
+    {
+        void MakeProgressNotification(string text, int num, int max);
+
+        void CancelProgressNotification();
+
+        void MakeStatusNotification(DateTime lastUpdate, int lastNewCnt, int totalNewCnt);
+
+        void CancelStatusNotification();
+
+        void MakeStorageUnavailableNotification();
+
+        void CancelStorageUnavailableNotification();
+
+        void MakeCopyProgressNotification(string text, int num, int max);
+
+        void CancelCopyProgressNotification();
+
+        void MakeLicenseErrorNotification();
+
+        void CancelLicenseErrorNotification();
+    }
+}

@@ -12,7 +12,7 @@ namespace RenteRo.Tests
     /// <summary>
     /// The local database through LocalDatabaseAccess, each test on a fresh database file.
     /// </summary>
-    [Collection("LocalDatabase")]
+    [Collection("DependencyService")]
     public class LocalDatabaseAccessTests : IDisposable
     {
         private static readonly DateTime Day = new DateTime(2026, 3, 10, 0, 0, 0, DateTimeKind.Utc);

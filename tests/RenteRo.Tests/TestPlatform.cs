@@ -15,7 +15,7 @@ namespace RenteRo.Tests
 {
     /// <summary>
     /// Test-side platform for the data layer: DependencyService works (it needs
-    /// Device.PlatformServices), files live in a fresh temp folder, logs go nowhere.
+    /// Device.PlatformServices), files and the log folder are a fresh temp folder, log events go nowhere.
     /// </summary>
     internal static class TestPlatform
     {
@@ -35,7 +35,7 @@ namespace RenteRo.Tests
             string folder = Path.Combine(Path.GetTempPath(), "hwviewer-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             DependencyService.RegisterSingleton<IFileHelper>(new FileHelper(folder));
-            DependencyService.RegisterSingleton<ILogProvider>(new LogProvider());
+            DependencyService.RegisterSingleton<ILogProvider>(new LogProvider(folder));
             return folder;
         }
 
@@ -55,9 +55,12 @@ namespace RenteRo.Tests
         private class LogProvider : ILogProvider
         {
             private readonly Logger _logger = new LoggerConfiguration().CreateLogger();
+            private readonly string _folder;
+
+            public LogProvider(string folder) => _folder = folder;
 
             public Logger GetLogger(int id = 0) => _logger;
-            public string GetLogPath() => string.Empty;
+            public string GetLogPath() => _folder;
             public void SetLoggingLevel(LogEventLevel level) { }
             public void CloseAndFlush() { }
             public Task<int> GetSystemLogsAsync() => Task.FromResult(0);

@@ -24,7 +24,7 @@ namespace RenteRo
 
             // Only a standalone setup writes the wizard's settings into global settings and saves
             // them, and this runs each time the page appears.
-            if (instState.instType == InstallationState.Type.Standalone)
+            if (instState.instType == InstallationType.ParentDevice)
             {
                 DataLayer.Services.LocalDatabaseAccess.GlobalSettings.CopySettings(instState.Settings);
                 DataLayer.Services.LocalDatabaseAccess.Instance.SaveGlobalSettings();

@@ -58,7 +58,7 @@ namespace RenteRo
                         return;
                     _launchedNextStep = true;
 
-                    if (instState.instType == Installation.InstallationTypes.Simple)
+                    if (instState.instType == InstallationType.ParentDevice)
                     {
                         if (!instState.isLoginDone)
                         {

@@ -109,7 +109,7 @@ namespace RenteRo
                             instState.isLoginDone=true;
 
 
-                            if (instState.instType == InstType.First)
+                            if (instState.instType == InstallationType.ParentDevice)
                             {
                                 var main = Application.Current.MainPage;
 

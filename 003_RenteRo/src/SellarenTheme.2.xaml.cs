@@ -1,6 +1,4 @@
 using Xamarin.Forms;
-using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
 
 namespace RenteRo
 {

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RenteRo {
-    [XamlFilePath("Themes\\SellarenTheme.xaml")]
     public partial class SellarenTheme : ResourceDictionary {
         /// <summary>
         /// Theme entries exist only after this constructor runs InitializeComponent.

@@ -12,7 +12,7 @@ namespace RenteRo
                 // Only Light is applied. Other themes leave resources unchanged.
                 if(theme == Theme.Light)
                 {
-                    Application.Current.Resources.MergedWith = typeof(VelnorexLightTheme);
+                    Application.Current.Resources.MergedWith = typeof(SellarenTheme);
                 }
                 
             });

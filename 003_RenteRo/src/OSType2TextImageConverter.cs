@@ -1,0 +1,31 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace RenteRo
+{
+    /// <summary>
+    /// The glyph (icon font of the FontIcon style) for a device's operating system. The OS comes as
+    /// an enum value or a text and is told by its name; anything else shows a plain phone.
+    /// </summary>
+    public class OSType2TextImageConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var os = value?.ToString().ToLowerInvariant() ?? string.Empty;
+            if (os.Contains("android"))
+                return GrialShapesFont.LogoAndroid;
+            if (os.Contains("ios") || os.Contains("apple") || os.Contains("mac"))
+                return GrialShapesFont.LogoApple;
+            if (os.Contains("win"))
+                return GrialShapesFont.LogoWindows;
+
+            return GrialShapesFont.PhoneAndroid;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

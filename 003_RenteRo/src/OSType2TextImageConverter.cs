@@ -5,14 +5,19 @@ using Xamarin.Forms;
 namespace RenteRo
 {
     /// <summary>
-    /// The glyph (icon font of the FontIcon style) for a device's operating system. The OS comes as
-    /// an enum value or a text and is told by its name; anything else shows a plain phone.
+    /// The glyph (icon font of the FontIcon style) for a device's operating system. The server
+    /// numbers the systems 1 = Android, 2 = Windows, 3 = Apple; an enum value or a text is told by
+    /// its name. Anything else shows a plain phone.
     /// </summary>
     public class OSType2TextImageConverter : IValueConverter
     {
+        static readonly string[] NumberedSystems = { "", "android", "windows", "apple" };
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var os = value?.ToString().ToLowerInvariant() ?? string.Empty;
+            var os = value is int number && number >= 0 && number < NumberedSystems.Length
+                ? NumberedSystems[number]
+                : value?.ToString().ToLowerInvariant() ?? string.Empty;
             if (os.Contains("android"))
                 return GrialShapesFont.LogoAndroid;
             if (os.Contains("ios") || os.Contains("apple") || os.Contains("mac"))

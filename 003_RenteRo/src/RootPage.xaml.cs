@@ -168,6 +168,7 @@ namespace RenteRo
 				MessagingCenter.Subscribe<MessagingCenterAlert>(this, AppResources._constNeedVersionCheck, DoVersionCheck);
 				DataRequestService.Instance.NeedLogin += ExchangeService_NeedLogin;
 				DataRequestService.Instance.MediaStorageUnavailable += ExchangeService_NeedStorageConfig;
+				DataRequestService.Instance.LicensePresenceChanged += LicensePresenceChanged;
 				is_subscribed = true;
 			}
 		}
@@ -181,6 +182,7 @@ namespace RenteRo
 				MessagingCenter.Unsubscribe<MessagingCenterAlert>(this, AppResources._constNeedVersionCheck);
 				DataRequestService.Instance.NeedLogin -= ExchangeService_NeedLogin;
 				DataRequestService.Instance.MediaStorageUnavailable -= ExchangeService_NeedStorageConfig;
+				DataRequestService.Instance.LicensePresenceChanged -= LicensePresenceChanged;
 				is_subscribed = false;
 			}
 		}

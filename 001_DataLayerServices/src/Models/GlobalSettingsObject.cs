@@ -1,3 +1,4 @@
+using System;
 using SQLite;
 
 namespace DataLayer.Models
@@ -73,6 +74,11 @@ namespace DataLayer.Models
         public bool HideArchiveDevices { get => _hideArchiveDevices; set => SetProperty(ref _hideArchiveDevices, value); }
 
         public bool HideInactiveDevices { get => _hideInactiveDevices; set => SetProperty(ref _hideInactiveDevices, value); }
+
+        /// <summary>
+        /// Local time of the last check for a newer app version; not a user's setting.
+        /// </summary>
+        public DateTime LastVersionCheck { get; set; }
 
         /// <summary>
         /// Copies the user's settings of source into this object, so views bound to it see the

@@ -167,6 +167,19 @@ namespace DataLayer.Services
         }
 
         /// <summary>
+        /// The downloaded media files under mediaPath: the files in its device folders.
+        /// </summary>
+        internal static List<string> GetMediaFiles(string mediaPath)
+        {
+            if (string.IsNullOrEmpty(mediaPath) || !Directory.Exists(mediaPath))
+                return new List<string>();
+            return Directory.EnumerateDirectories(mediaPath)
+                .Where(d => Path.GetFileName(d).All(char.IsDigit))
+                .SelectMany(d => Directory.EnumerateFiles(d, "*", SearchOption.AllDirectories))
+                .ToList();
+        }
+
+        /// <summary>
         /// Marks every attachment as not loaded, so it is loaded again into the media folder.
         /// </summary>
         public Task ResetLoadedAttachmentsAsync()
@@ -366,9 +379,9 @@ namespace DataLayer.Services
 
         /// <summary>
         /// Highest server id of a device's records of type T (0 when there is none), from which
-        /// a sync goes on.
+        /// a sync goes on. T is a table with Id and DeviceId columns.
         /// </summary>
-        public long GetLastId<T>(long deviceId) where T : ItemBaseObject
+        public long GetLastId<T>(long deviceId) where T : class
         {
             lock (_lock)
             {
@@ -417,17 +430,24 @@ namespace DataLayer.Services
         }
 
         /// <summary>
-        /// Attachments whose files are still to be loaded, oldest first.
+        /// Attachments whose files are still to be loaded, oldest first; with since, only those
+        /// of activities from that time on.
         /// </summary>
-        public List<AttachmentObject> GetAttachmentsToLoad(int max)
+        public List<AttachmentObject> GetAttachmentsToLoad(int max, DateTime? since = null)
         {
             lock (_lock)
             {
-                return _db.Table<AttachmentObject>()
-                    .Where(a => a.LocalPath == null && !a.IsUnloaded)
-                    .OrderBy(a => a.Id)
-                    .Take(max)
-                    .ToList();
+                if (!since.HasValue)
+                {
+                    return _db.Table<AttachmentObject>()
+                        .Where(a => a.LocalPath == null && !a.IsUnloaded)
+                        .OrderBy(a => a.Id)
+                        .Take(max)
+                        .ToList();
+                }
+                return _db.Query<AttachmentObject>("SELECT * FROM AttachmentObject WHERE LocalPath IS NULL AND IsUnloaded = ?"
+                    + " AND ActivityId IN (SELECT Id FROM ActivityObject WHERE TimeStamp >= ?) ORDER BY Id LIMIT ?",
+                    false, since.Value.ToUniversalTime(), max);
             }
         }
 
@@ -450,6 +470,17 @@ namespace DataLayer.Services
             }
             attachment.LocalPath = localPath;
             attachment.IsUnloaded = false;
+        }
+
+        /// <summary>
+        /// Points the attachments loaded at oldPath at the file's new place.
+        /// </summary>
+        public void ChangeAttachmentLocalPath(string oldPath, string newPath)
+        {
+            lock (_lock)
+            {
+                _db.Execute("UPDATE AttachmentObject SET LocalPath = ? WHERE LocalPath = ?", newPath, oldPath);
+            }
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+// Replacement for the Android host (no Android SDK here): Android.Annotation.TargetApiAttribute.
+using System;
+
+namespace Android.Annotation
+{
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class TargetApiAttribute : Attribute
+    {
+        public int Value { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Replacement for the Android host (no Android SDK here): android.app.NotificationManager importance levels.
+namespace Android.App
+{
+    public enum NotificationImportance
+    {
+        Unspecified = -1000,
+        None = 0,
+        Min = 1,
+        Low = 2,
+        Default = 3,
+        High = 4,
+        Max = 5
+    }
+}

@@ -1,0 +1,12 @@
+// Replacement for the Android host (no Android SDK here): android.app.Service start flags.
+using System;
+
+namespace Android.App
+{
+    [Flags]
+    public enum StartCommandFlags
+    {
+        Redelivery = 1,
+        Retry = 2
+    }
+}

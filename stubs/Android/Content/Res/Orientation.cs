@@ -1,0 +1,10 @@
+// Replacement for the Android host (no Android SDK here): android.content.res.Configuration orientations.
+namespace Android.Content.Res
+{
+    public enum Orientation
+    {
+        Undefined = 0,
+        Portrait = 1,
+        Landscape = 2
+    }
+}

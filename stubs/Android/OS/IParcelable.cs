@@ -1,0 +1,7 @@
+// Replacement for the Android host (no Android SDK here): android.os.Parcelable.
+namespace Android.OS
+{
+    public interface IParcelable
+    {
+    }
+}

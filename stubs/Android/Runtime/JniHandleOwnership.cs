@@ -1,0 +1,10 @@
+// Replacement for the Android host (no Android SDK here): Android.Runtime.JniHandleOwnership.
+namespace Android.Runtime
+{
+    public enum JniHandleOwnership
+    {
+        DoNotTransfer = 0,
+        TransferLocalRef = 1,
+        TransferGlobalRef = 2
+    }
+}

@@ -1,0 +1,11 @@
+// Replacement for the Android host (no Android SDK here): android.view.MotionEvent actions.
+namespace Android.Views
+{
+    public enum MotionEventActions
+    {
+        Down = 0,
+        Up = 1,
+        Move = 2,
+        Cancel = 3
+    }
+}

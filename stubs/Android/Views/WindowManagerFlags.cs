@@ -1,0 +1,14 @@
+// Replacement for the Android host (no Android SDK here): android.view.WindowManager.LayoutParams flags.
+using System;
+
+namespace Android.Views
+{
+    [Flags]
+    public enum WindowManagerFlags
+    {
+        KeepScreenOn = 0x80,
+        Fullscreen = 0x400,
+        TranslucentStatus = 0x4000000,
+        TranslucentNavigation = 0x8000000
+    }
+}

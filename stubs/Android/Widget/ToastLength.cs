@@ -1,0 +1,9 @@
+// Replacement for the Android host (no Android SDK here): android.widget.Toast durations.
+namespace Android.Widget
+{
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1
+    }
+}

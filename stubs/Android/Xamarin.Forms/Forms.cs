@@ -1,0 +1,39 @@
+// Replacement for the Android host (no Android SDK here): Forms' Android platform start (Xamarin.Forms.Forms.Init).
+using Android.Content;
+using Android.OS;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+
+namespace Xamarin.Forms
+{
+    public static class Forms
+    {
+        public static bool IsInitialized { get; private set; }
+
+        // Installs the platform services and the phone's device info, registers the system
+        // resources, the properties store and the exported renderers, and makes the calling
+        // thread the main thread unless one drains the queue already.
+        public static void Init(Context activity, Bundle bundle)
+        {
+            MainLooper.BindIfUnbound();
+            Device.PlatformServices = new AndroidPlatformServices();
+            Device.info?.Dispose();
+            Device.Info = new PhoneDeviceInfo();
+            Device.SetIdiom(TargetIdiom.Phone);
+            Device.SetFlowDirection(FlowDirection.LeftToRight);
+            Ticker.SetDefault(null);
+            DependencyService.Register<PropertiesDeserializer>();
+            DependencyService.Register<SystemResourcesProvider>();
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+            Xamarin.Forms.Platform.Android.Platform.SubscribeToDialogs();
+            IsInitialized = true;
+        }
+
+        internal static void Reset()
+        {
+            IsInitialized = false;
+            Application.ClearCurrent();
+            Xamarin.Forms.Platform.Android.Platform.ClearDialogs();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Replacement for the Android host (no Android SDK here): Forms' Android platform's renderer interface.
+namespace Xamarin.Forms.Platform.Android
+{
+    public interface IVisualElementRenderer : IRegisterable
+    {
+        VisualElement Element { get; }
+
+        global::Android.Views.View View { get; }
+
+        void SetElement(VisualElement element);
+    }
+}

@@ -1,0 +1,28 @@
+// Replacement for the Android host (no Android SDK here): the system resources of Forms' Android platform: the device styles.
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    internal sealed class SystemResourcesProvider : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources()
+        {
+            return new ResourceDictionary
+            {
+                [Device.Styles.TitleStyleKey] = LabelStyle(24),
+                [Device.Styles.SubtitleStyleKey] = LabelStyle(16),
+                [Device.Styles.BodyStyleKey] = LabelStyle(14),
+                [Device.Styles.CaptionStyleKey] = LabelStyle(12),
+                [Device.Styles.ListItemTextStyleKey] = LabelStyle(16),
+                [Device.Styles.ListItemDetailTextStyleKey] = LabelStyle(14)
+            };
+        }
+
+        private static Style LabelStyle(double fontSize)
+        {
+            var style = new Style(typeof(Label));
+            style.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = fontSize });
+            return style;
+        }
+    }
+}

@@ -125,7 +125,7 @@ namespace Xamarin.Forms.Platform.Android
                 return;
             }
             _navModel.Push(newRoot, null);
-            Application.Current.NavigationProxy.Inner = this;
+            (newRoot.Parent as Application ?? Application.Current).NavigationProxy.Inner = this;
             if (_windowAttached)
             {
                 Show(newRoot);
@@ -298,6 +298,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 shown = shown.Where(p => p != null).ToArray();
                 _shownChildren[page] = shown;
+                page.PropertyChanged -= OnContainerPropertyChanged;
                 page.PropertyChanged += OnContainerPropertyChanged;
                 foreach (var child in shown)
                 {

@@ -152,6 +152,10 @@ namespace Xamarin.Forms.Platform.Android
 
         internal void Relayout()
         {
+            foreach (var flyoutPage in _shownChildren.Keys.OfType<FlyoutPage>())
+            {
+                SetFlyoutBounds(flyoutPage);
+            }
             foreach (var page in _navModel.Roots)
             {
                 page.Layout(Screen);
@@ -294,6 +298,10 @@ namespace Xamarin.Forms.Platform.Android
                 ((IVisualElementController)visual).IsPlatformEnabled = true;
                 GetOrCreateRenderer(visual)?.View.DispatchAttachedToWindow();
             }
+            if (element is FlyoutPage flyoutPage)
+            {
+                SetFlyoutBounds(flyoutPage);
+            }
             if (element is Page page && ShownChildren(page) is Page[] shown)
             {
                 shown = shown.Where(p => p != null).ToArray();
@@ -329,6 +337,15 @@ namespace Xamarin.Forms.Platform.Android
             {
                 GetRenderer(visual)?.View.DispatchDetachedFromWindow();
             }
+        }
+
+        // As the drawer layout places them: the detail fills the screen and the flyout slides in
+        // over it, 56 dp short of the screen's width and at most 320 dp wide.
+        private void SetFlyoutBounds(FlyoutPage page)
+        {
+            var controller = (IFlyoutPageController)page;
+            controller.DetailBounds = Screen;
+            controller.FlyoutBounds = new Rectangle(0, 0, Math.Min(Screen.Width - 56, 320), Screen.Height);
         }
 
         private IVisualElementRenderer GetOrCreateRenderer(VisualElement element)

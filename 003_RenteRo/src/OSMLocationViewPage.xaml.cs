@@ -492,7 +492,6 @@ namespace RenteRo
             desc = (RelativeDate)filterDt;
             filterDesc.Text = "Activities on " + (!string.IsNullOrEmpty(desc) ? desc : ("" + filterDt.DayOfWeek + ", "
                 + AppInfo.GetDatetimeDescription(ref filterDt))) + ":";
-            GetLocationData(!UseLiveData);
         }
 
         /// <summary>
@@ -504,7 +503,7 @@ namespace RenteRo
         {
             if (e.PropertyName.Equals("Date"))
             {
-                if (filterDesc != null && !filterDesc.Text.Equals("Activities between " + dtMin.Date.ToShortDateString() + " to " + dtMax.Date.ToShortDateString() + ":"))
+                if (filterDesc != null && filterDesc.Text != "Activities between " + dtMin.Date.ToShortDateString() + " to " + dtMax.Date.ToShortDateString() + ":")
                     filterDesc.Text = "Activities between " + dtMin.Date.ToShortDateString() + " to " + dtMax.Date.ToShortDateString() + ":";
             }
 
@@ -520,7 +519,7 @@ namespace RenteRo
         {
             if (e.PropertyName.Equals("Date"))
             {
-                if (filterDesc != null && !filterDesc.Text.Equals("Activities between " + dtMin.Date.ToShortDateString() + " to " + dtMax.Date.ToShortDateString() + ":"))
+                if (filterDesc != null && filterDesc.Text != "Activities between " + dtMin.Date.ToShortDateString() + " to " + dtMax.Date.ToShortDateString() + ":")
                     filterDesc.Text = "Activities between " + dtMin.Date.ToShortDateString() + " to " + dtMax.Date.ToShortDateString() + ":";
             }
 
@@ -538,7 +537,7 @@ namespace RenteRo
             {
                 DateTime filterDt;
                 string desc;
-                filterDt = dtMin.Date = dtMax.Date = dtPicker.Date;
+                filterDt = dtMax.Date = dtMin.Date = dtPicker.Date;
                 desc = (RelativeDate)filterDt;
                 filterDesc.Text = "Activities on " + (!string.IsNullOrEmpty(desc) ? desc : ("" + filterDt.DayOfWeek + ", "
                     + AppInfo.GetDatetimeDescription(ref filterDt))) + ":";
@@ -625,7 +624,7 @@ namespace RenteRo
             if (Optimizations)
                 PagePanToDown();
             else
-                searchPannel.TranslateTo(0, -275, 500, Easing.CubicIn);
+                searchPannel.TranslateTo(0, -290, 500, Easing.CubicIn);
             // Semaphore to disable zoom map click
             mapShade.InputTransparent = true;
             mapShade.Opacity = 0;
@@ -645,7 +644,7 @@ namespace RenteRo
             if (Optimizations)
                 PagePanToDown();
             else
-                searchPannel.TranslateTo(0, -275, 250, Easing.SinIn);
+                searchPannel.TranslateTo(0, -290, 250, Easing.SinIn);
             // Semaphore to disable zoom map click
             mapShade.InputTransparent = true;
             mapShade.Opacity = 0;

@@ -72,9 +72,9 @@ namespace RenteRo
         {
             var imgHelper = DependencyService.Get<IFileHelper>();
 
-            // The preview button is shown only when the primary image file is actually on disk,
-            // whatever its state.
-            if (imgHelper.FileExists(viewModel.PrimaryImage))
+            // The preview button is shown only when it is enabled and the primary image file is
+            // actually on disk, whatever its state.
+            if (PreviewButtonEnabled && imgHelper.FileExists(viewModel.PrimaryImage))
                 previewBtn.IsVisible = true;
             else
                 previewBtn.IsVisible = false;

@@ -1,5 +1,6 @@
 using DataLayer.Helpers;
 using System;
+using System.Reflection;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -12,6 +13,8 @@ namespace RenteRo
         AttachmentsViewModel viewModel;
         bool _preview_btn_enabled = false;
         bool isVisible;
+
+        Assembly appResources => (Application.Current as App).appResources;
 
         public bool FitContent { get; set; }
 
@@ -78,18 +81,18 @@ namespace RenteRo
                                 {
                                     ImgPreview.HorizontalOptions = LayoutOptions.Center;
                                     ImgPreview.WidthRequest = 200;
-                                    ImgPreview.Source = ImageSource.FromResource("RenteRo.Resx.file_not_found.png");
+                                    ImgPreview.Source = ImageSource.FromResource("RenteRo.Resx.file_not_found.png", appResources);
                                 }
                                 break;
                             case AttachmentsViewModel.AttachmentFileState.ATTACH_NOT_LOADED:
                                 ImgPreview.HorizontalOptions = LayoutOptions.Center;
                                 ImgPreview.WidthRequest = 200;
-                                ImgPreview.Source = ImageSource.FromResource("RenteRo.Resx.file_not_loaded.png");
+                                ImgPreview.Source = ImageSource.FromResource("RenteRo.Resx.file_not_loaded.png", appResources);
                                 break;
                             case AttachmentsViewModel.AttachmentFileState.ATTACH_UNLOADED:
                                 ImgPreview.HorizontalOptions = LayoutOptions.Center;
                                 ImgPreview.WidthRequest = 200;
-                                ImgPreview.Source = ImageSource.FromResource("RenteRo.Resx.file_unloaded.png");
+                                ImgPreview.Source = ImageSource.FromResource("RenteRo.Resx.file_unloaded.png", appResources);
                                 break;
                             default:
                                 ImgPreview.Source = null;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RenteRo.Helpers;
@@ -68,12 +69,15 @@ namespace RenteRo
 
         /// <summary>
         /// Full-screen mode is left before popping, just as the hardware back button does, so the
-        /// previous page does not stay full-screen.
+        /// previous page does not stay full-screen. The page may have been shown modally or pushed.
         /// </summary>
         private void CloseButton_Tapped(object sender, EventArgs e)
         {
             DependencyService.Get<IThemeHelper>().RestoreFromFullScreen();
-            Navigation.PopAsync(false);
+            if (Navigation.ModalStack.Contains(this))
+                Navigation.PopModalAsync(false);
+            else
+                Navigation.PopAsync(false);
         }
 
         private void ShareButton_Tapped(object sender, EventArgs e)

@@ -1,4 +1,3 @@
-using RenteRo.Services;
 using System;
 using System.Diagnostics;
 using Xamarin.Forms;

@@ -8,6 +8,9 @@ namespace RenteRo.Helpers
 {
     public partial class NotificationHelper : IDisposable
     {
+        // Height of the banner, and how far above its place it starts sliding in.
+        private const double _ANIMATION_HEIGHT = 60;
+
         /// <summary>
         /// Tracks the single banner's animation so a hide request is ignored while a slide-out is
         /// already running.
@@ -61,20 +64,20 @@ namespace RenteRo.Helpers
         private async Task ShowNotificationAsync(NotificationObject notification, uint duration = 2000)
         {
             // Removing the previous banner is queued to the main thread, so it can run after the
-            // new banner below has been assigned and added.
+            // new banner below has been assigned and added: the banner and state are taken now.
+            var previous = LastNotification;
+            bool wasOpening = LastState == AnimationState.Opening;
             Device.BeginInvokeOnMainThread(() =>
             {
-                if (LastNotification != null)
+                if (previous != null)
                 {
-                    LastNotification.NotificationTaped -= D_NotificationTaped;
-                    MainGrid.Children.Remove(LastNotification);
+                    previous.NotificationTaped -= D_NotificationTaped;
+                    MainGrid.Children.Remove(previous);
                 }
 
-                // Read when the queued work runs, which can be after LastState is set to Opening
-                // further down.
-                if (LastState == AnimationState.Opening)
+                if (wasOpening && previous != null)
                 {
-                    ViewExtensions.CancelAnimations(LastNotification);
+                    ViewExtensions.CancelAnimations(previous);
                 }
             });
 

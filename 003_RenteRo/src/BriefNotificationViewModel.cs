@@ -32,7 +32,8 @@ namespace RenteRo
                 NotificationsArray = NotificationsArray.Where(n => n.Id != id).ToList();
                 ItemsLoaded?.Invoke(this, EventArgs.Empty);
             }));
-            DataRequestService.Instance.Finished += (s, e) => _ = LoadNotificationsAsync();
+            // Finished comes on the sync's thread, which reads the database at once.
+            DataRequestService.Instance.Finished += (s, e) => LoadNotifications();
             _ = LoadNotificationsAsync();
         }
 
@@ -57,11 +58,16 @@ namespace RenteRo
         /// <summary>
         /// Rereads the notifications from the local database; ItemsLoaded follows on the main thread.
         /// </summary>
-        public async Task LoadNotificationsAsync()
+        public Task LoadNotificationsAsync()
+        {
+            return Task.Run(LoadNotifications);
+        }
+
+        private void LoadNotifications()
         {
             try
             {
-                var stored = await Task.Run(() => LocalDatabaseAccess.Instance.GetNotifications()).ConfigureAwait(false);
+                var stored = LocalDatabaseAccess.Instance.GetNotifications();
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     NotificationsArray = stored.Where(n => !_reset.Contains(n.Id)).ToList();

@@ -21,8 +21,8 @@ namespace RenteRo
 
         public FullNotificationsViewModel()
         {
-            LoadNotificationsCommand = new Command(async () => await RunAsync(() => { }));
-            ClearNotificationsCommand = new Command(async () => await RunAsync(() => LocalDatabaseAccess.Instance.ClearNotifications()));
+            LoadNotificationsCommand = new Command(async () => await LoadNotificationsAsync());
+            ClearNotificationsCommand = new Command(async () => await ClearNotificationsAsync());
         }
 
         public string Title
@@ -45,6 +45,19 @@ namespace RenteRo
         public ICommand LoadNotificationsCommand { get; }
 
         public ICommand ClearNotificationsCommand { get; }
+
+        public Task LoadNotificationsAsync()
+        {
+            return RunAsync(() => { });
+        }
+
+        /// <summary>
+        /// Deletes the notifications the user may dismiss; those that must stay are listed again.
+        /// </summary>
+        public Task ClearNotificationsAsync()
+        {
+            return RunAsync(() => LocalDatabaseAccess.Instance.ClearNotifications());
+        }
 
         /// <summary>
         /// Runs the database change, then reloads this list and the strips' list.

@@ -14,7 +14,8 @@ namespace RenteRo
     /// <summary>
     /// The notifications that every page's strip shows: the stored ones that were not dismissed
     /// from a strip since the app started. One instance serves all strips; it rereads the database
-    /// when it is made, after each sync and when the notifications page loads or clears them.
+    /// when it is made, after each sync or storage loss and when the notifications page loads or
+    /// clears them.
     /// </summary>
     public class BriefNotificationViewModel : ObservableObject
     {
@@ -32,8 +33,10 @@ namespace RenteRo
                 NotificationsArray = NotificationsArray.Where(n => n.Id != id).ToList();
                 ItemsLoaded?.Invoke(this, EventArgs.Empty);
             }));
-            // Finished comes on the sync's thread, which reads the database at once.
+            // A sync and a lost storage may post notices; their events come on the poster's
+            // thread, which reads the database at once.
             DataRequestService.Instance.Finished += (s, e) => LoadNotifications();
+            DataRequestService.Instance.MediaStorageUnavailable += (s, e) => LoadNotifications();
             _ = LoadNotificationsAsync();
         }
 

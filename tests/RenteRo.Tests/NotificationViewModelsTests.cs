@@ -29,30 +29,33 @@ namespace RenteRo.Tests
         }
 
         [Fact]
-        public async Task StripDropsADismissedNoticeThatThePageListsUntilClearAll()
+        public async Task StripShowsPostedNoticesAndDropsADismissedOneThatThePageListsUntilClearAll()
         {
-            var now = DateTime.UtcNow;
+            const long storage = NotificationsManager.StorageNotificationId;
+            NotificationRecorder.Register();
             LocalDatabaseAccess.Instance.SaveNotifications(new[]
             {
-                new NotificationObject { Id = 901, Type = NotificationType.NewRecords, Notification = "New", TimeStamp = now, CanDismiss = true },
-                new NotificationObject { Id = 902, Type = NotificationType.Storage, Notification = "Storage", TimeStamp = now.AddMinutes(-1), CanDismiss = false }
+                new NotificationObject { Id = 901, Type = NotificationType.NewRecords, Notification = "New", TimeStamp = DateTime.UtcNow.AddMinutes(-1), CanDismiss = true }
             });
             var strip = BriefNotificationViewModel.GlobalInstance;
-
             await strip.LoadNotificationsAsync();
-            Assert.Equal(new long[] { 901, 902 }, strip.NotificationsArray.Select(n => n.Id));
+
+            // The storage notice reaches the strip as soon as the data layer posts it.
+            DataRequestService.Instance.OnStorageUnavailable();
+            Assert.Equal(new long[] { storage, 901 }, strip.NotificationsArray.Select(n => n.Id));
 
             strip.ResetActiveNotificationCommand.Execute(901);
             await strip.LoadNotificationsAsync();
-            Assert.Equal(new long[] { 902 }, strip.NotificationsArray.Select(n => n.Id));
+            Assert.Equal(new long[] { storage }, strip.NotificationsArray.Select(n => n.Id));
 
             var page = new FullNotificationsViewModel();
             await page.LoadNotificationsAsync();
-            Assert.Equal(new long[] { 901, 902 }, page.Notifications.Select(n => n.Id));
+            Assert.Equal(new long[] { storage, 901 }, page.Notifications.Select(n => n.Id));
 
             await page.ClearNotificationsAsync();
-            Assert.Equal(new long[] { 902 }, page.Notifications.Select(n => n.Id));
-            Assert.Equal(new long[] { 902 }, strip.NotificationsArray.Select(n => n.Id));
+            // The storage notice may not be dismissed, so it stays.
+            Assert.Equal(new long[] { storage }, page.Notifications.Select(n => n.Id));
+            Assert.Equal(new long[] { storage }, strip.NotificationsArray.Select(n => n.Id));
             Assert.False(page.IsBusy);
         }
     }

@@ -83,13 +83,12 @@ namespace RenteRo
 			{ // We need some kind of configuration
 				Logger.Information("Application is unconfigured");
 
-				var colorObj = Application.Current.Resources["Brand1DarkerAltColor"];
-				if (colorObj != null && colorObj is Color color)
+				if (Application.Current.Resources.TryGetValue("Brand1DarkerAltColor", out var colorObj) && colorObj is Color color)
 					DependencyService.Get<IThemeHelper>().SetStatusBarColor(color);
 				InstallationState state = new InstallationState();
-				LicensePage licensePage = new LicensePage(state);
+				HelloPage helloPage = new HelloPage(state);
 				state.ConfigurationFinished += ConfigurationFinished;
-				await Navigation.PushModalAsync(licensePage);
+				await Navigation.PushModalAsync(helloPage);
 				// An unconfigured app waits for ConfigurationFinished, and the version check is
 				// skipped on this appearance.
 				return;
@@ -213,8 +212,7 @@ namespace RenteRo
 		async void InitializeParentsMasterDetail()
 		{
 			Logger.Debug("Initialize Parent's configuration");
-			var colorObj = Application.Current.Resources["Brand1DarkColor"];
-			if (colorObj != null && colorObj is Color color)
+			if (Application.Current.Resources.TryGetValue("Brand1DarkColor", out var colorObj) && colorObj is Color color)
 				DependencyService.Get<IThemeHelper>().SetStatusBarColor(color);
 			var NMR = DependencyService.Get<ISysNotificationManager>();
             // Notifications left from an earlier session are cleared when the parent UI is built.
@@ -384,20 +382,19 @@ namespace RenteRo
 					bgService.StopBackgroundService();
 				}
 
-				var revokeTask = DataRequestService.ServerAPI.RevokeAccessToken();
-				await revokeTask.ConfigureAwait(false); // wait to prevent possible change visibility of the master-menu item
-
-				var dbSchemaTask = LocalDatabaseAccess.Instance.ClearAllUserData();
-				await dbSchemaTask.ConfigureAwait(false);
-
-				var mediaStorageTask = LocalDatabaseAccess.Instance.ClearMediaStorageAsync();
-				await mediaStorageTask.ConfigureAwait(false);
-
 				// LoginSuccess awaits this task when it is set, so storage setup and service start
-				// run after the cleanup.
-				logoutTask = Task.WhenAll(revokeTask, dbSchemaTask, mediaStorageTask);
+				// run after the cleanup. It is set before the first await, so a login that ends
+				// first still waits for it.
+				logoutTask = LogoutAsync();
 				await logoutTask;
 			}
+		}
+
+		async Task LogoutAsync()
+		{
+			await DataRequestService.ServerAPI.RevokeAccessToken().ConfigureAwait(false); // wait to prevent possible change visibility of the master-menu item
+			await LocalDatabaseAccess.Instance.ClearAllUserData().ConfigureAwait(false);
+			await LocalDatabaseAccess.Instance.ClearMediaStorageAsync().ConfigureAwait(false);
 		}
 
 		private async void LoginSuccess(object sender, EventArgs e)
@@ -556,11 +553,11 @@ namespace RenteRo
 
 				// An update is offered only when the installed version compares lower than the
 				// server's.
-				if (curVer.CompareTo(appVer.version) < 0)
+				if (Version.TryParse(curVer, out var installed) && Version.TryParse(appVer.version, out var latest) && installed < latest)
 				{
 					Device.BeginInvokeOnMainThread(async () => {
                         Logger.Information("UI: RootPage. {0}", AppResources._StringUpdateAvailable);
-                        var answer = await DisplayAlert(string.Format(AppResources._StringUpdateAvailable, appVer.version), AppResources._StringUpdateInstructions, AppResources._StringUpdate, AppResources._StringAskMeLater);
+                        var answer = await DisplayAlert(AppResources._StringUpdateAvailable, string.Format(AppResources._StringUpdateInstructions, appVer.version), AppResources._StringUpdate, AppResources._StringAskMeLater);
 						if (answer)
 						{ // User agrees to update
 							Logger.Information("\t{0}", AppResources._StringDownload);

@@ -5,7 +5,6 @@ using Serilog;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static DataLayerPCL.WareHouseHttpServiceClient;
-using static RenteRo.MainPage;
 
 namespace RenteRo
 {

@@ -47,8 +47,8 @@ namespace RenteRo
 		{
 			isConfigFinished = true;
 			// ApplicationType reads back 0 and 1, so the enum's numeric values must match them.
-			// Add throws if the key already exists.
-			Xamarin.Forms.Application.Current.Properties.Add("ApplicationType", (int)instType);
+			// A second Finish overwrites the key.
+			Xamarin.Forms.Application.Current.Properties["ApplicationType"] = (int)instType;
 			await Xamarin.Forms.Application.Current.SavePropertiesAsync();
 			// Subscribers are notified only after the properties have been saved.
 			ConfigurationFinished?.Invoke(this, instType);

@@ -22,6 +22,12 @@ namespace RenteRo
             InitializeComponent();
 
             BindingContext = new LicenseViewModel();
+            // Once the text is laid out, text that fits the view is read without any scrolling.
+            scrlViewLicenseContent.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(ScrollView.ContentSize))
+                    ScrollView_Scrolled(s, null);
+            };
         }
 
         protected override void OnAppearing()
@@ -44,6 +50,9 @@ namespace RenteRo
 #pragma warning disable CA1031 // Do not catch general exception types
             try
             {
+                // Text that fits the view never scrolls, so its end is checked before paging.
+                if (!instState.wasLicenseRead)
+                    ScrollView_Scrolled(scrlViewLicenseContent, null);
                 if (!instState.wasLicenseRead)
                 {
                     // Until the end is reached, the button only pages down by one viewport height;

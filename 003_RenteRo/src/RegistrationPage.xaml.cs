@@ -29,7 +29,7 @@ namespace RenteRo
 
             // After a successful sign-up isNewRegistration is set, so coming back to this page
             // shows the stored login in read-only fields with the button disabled.
-            if (instState.isNewRegistration)
+            if (instState?.isNewRegistration == true)
             {
                 email.Text = instState.email;
                 email.IsEnabled = false;
@@ -74,7 +74,14 @@ namespace RenteRo
                 {
                     get_token_result = await DataRequestService.ServerAPI.ReceiveAccessToken(termtoken.Token, this.email.Text, this.password1.Text);
 
-                    if (get_token_result == RequestStatus.Success)
+                    if (get_token_result == RequestStatus.Success && instState == null)
+                    {
+                        // Without an installation state this page was opened from a plain login:
+                        // it goes back there, where the new account logs in.
+                        await logo.SayHello();
+                        await Navigation.PopModalAsync();
+                    }
+                    else if (get_token_result == RequestStatus.Success)
                     {
                         instState.email = this.email.Text;
                         instState.password = this.password1.Text;
@@ -158,7 +165,7 @@ namespace RenteRo
         {
             // Skipped for a new registration so the disabled, prefilled fields cannot turn the
             // button back on.
-            if (instState.isNewRegistration)
+            if (instState?.isNewRegistration == true)
                 return;
 
             string strError;

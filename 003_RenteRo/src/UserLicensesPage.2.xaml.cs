@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using RenteRo.Resx;
-using RenteRo.MyExtLib;
 using DataLayer.Models;
 
 using Xamarin.Forms;

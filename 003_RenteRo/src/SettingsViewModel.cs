@@ -20,9 +20,9 @@ namespace RenteRo
     public class SettingsViewModel : ObservableObject, IDisposable
     {
         // Values behind the pickers' items, in the items' order.
-        public static readonly int[] SyncDepthDays = { 1, 2, 3, 7, 14, 30 };
-        public static readonly int[] PollingPeriodMinutes = { 5, 10, 15, 30, 60 };
-        public static readonly int[] StoragePeriodDays = { 7, 14, 30, 60, 90, 182, 365 };
+        private static readonly int[] _syncDepthDays = { 1, 2, 3, 7, 14, 30 };
+        private static readonly int[] _pollingPeriodMinutes = { 5, 10, 15, 30, 60 };
+        private static readonly int[] _storagePeriodDays = { 7, 14, 30, 60, 90, 182, 365 };
 
         private const long MegaByte = 1024 * 1024;
 
@@ -77,24 +77,24 @@ namespace RenteRo
 
         public int SelectedSyncIntervalIndex
         {
-            get => Array.IndexOf(SyncDepthDays, Settings.SyncDepth);
-            set => SetChoice(SyncDepthDays, value, v => Settings.SyncDepth = v);
+            get => Array.IndexOf(_syncDepthDays, Settings.SyncDepth);
+            set => SetChoice(_syncDepthDays, value, v => Settings.SyncDepth = v);
         }
 
         public IList<string> PollingPeriods { get; }
 
         public int SelectedPollingPeriodIndex
         {
-            get => Array.IndexOf(PollingPeriodMinutes, Settings.PollingPeriod);
-            set => SetChoice(PollingPeriodMinutes, value, v => Settings.PollingPeriod = v);
+            get => Array.IndexOf(_pollingPeriodMinutes, Settings.PollingPeriod);
+            set => SetChoice(_pollingPeriodMinutes, value, v => Settings.PollingPeriod = v);
         }
 
         public IList<string> StoragePeriods { get; }
 
         public int SelectedStoragePeriodIndex
         {
-            get => Array.IndexOf(StoragePeriodDays, Settings.StoragePeriod);
-            set => SetChoice(StoragePeriodDays, value, v => Settings.StoragePeriod = v);
+            get => Array.IndexOf(_storagePeriodDays, Settings.StoragePeriod);
+            set => SetChoice(_storagePeriodDays, value, v => Settings.StoragePeriod = v);
         }
 
         public IList<string> LoggingLevels { get; }

@@ -9,6 +9,8 @@ using Android.OS;
 using Android.Util;
 using Log = Android.Util.Log;
 
+[assembly: Dependency(typeof(RenteRo.Droid.BackgroundServiceManager))]
+
 
 
 

@@ -34,7 +34,7 @@ namespace RenteRo.Droid
         /// been initialised first.
         /// </summary>
         private ILogger Logger => DependencyService.Get<ILogProvider>().GetLogger();
-        private SysNotificationManager NotificationManager => DependencyService.Get<SysNotificationManager>();
+        private SysNotificationManager NotificationManager => (SysNotificationManager)DependencyService.Get<ISysNotificationManager>();
 
         private static Context AppContext => Android.App.Application.Context;
 

@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 using Android.OS;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RenteRo.Droid.FileHelper))]
+
 namespace RenteRo.Droid
 {
     /// <summary>

@@ -5,6 +5,7 @@ using RenteRo.Helpers;
 using RenteRo.Views;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using Application = Android.App.Application;
 
 [assembly: Dependency(typeof(LaunchActivity))]
 namespace RenteRo.Droid
@@ -18,6 +19,7 @@ namespace RenteRo.Droid
         void ILaunchActivity.LaunchActivity(string formName, IDictionary<string, string> namedParameters)
         {
             Intent intent = new Intent(Application.Context, typeof(FullScreenActivity));
+            intent.AddFlags(ActivityFlags.NewTask);
             intent.PutExtra("FormName", formName);
 
             var keys = new List<string>();

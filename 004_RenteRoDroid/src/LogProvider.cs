@@ -13,6 +13,8 @@ using System.IO;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(RenteRo.Droid.LogProvider))]
+
 namespace RenteRo.Droid
 {
     /// <summary>

@@ -31,7 +31,7 @@ namespace RenteRo.Droid
         private bool isStarted;
 
         private ILogger Logger => DependencyService.Get<ILogProvider>().GetLogger();
-        private SysNotificationManager NotificationManager => DependencyService.Get<SysNotificationManager>();
+        private SysNotificationManager NotificationManager => (SysNotificationManager)DependencyService.Get<ISysNotificationManager>();
         public override IBinder OnBind(Intent intent)
         {
             // We don't use binding, so return null

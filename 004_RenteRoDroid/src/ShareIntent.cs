@@ -8,6 +8,8 @@ using Android.OS;
 using Android.Widget;
 using RenteRo.Resx;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RenteRo.Droid.ShareIntent))]
+
 namespace RenteRo.Droid
 {
 

@@ -11,6 +11,8 @@ using Xamarin.Forms;
 using Android.Support.V4.App;
 using Application = Android.App.Application;
 
+[assembly: Dependency(typeof(RenteRo.Droid.SysNotificationManager))]
+
 namespace RenteRo.Droid
 {
     /// <summary>
@@ -200,7 +202,7 @@ namespace RenteRo.Droid
                 // last run, for example 5 of 12.
                 if (lastNewCnt < totalNewCnt)
                 {
-                    StatusBuilder.SetContentText(string.Format(AppResources._StringLoadingProcessEnd2_p1, totalNewCnt));
+                    StatusBuilder.SetContentText(string.Format(AppResources._StringLoadingProcessEnd2_p1, lastNewCnt, totalNewCnt));
                 }
                 // Build the notification:
 

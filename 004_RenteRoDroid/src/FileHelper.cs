@@ -20,7 +20,7 @@ namespace RenteRo.Droid
     {
         public string GetLocalFilePath(string filename)
         {
-            return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), filename);
+            return Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, filename);
         }
 
         /// <summary>

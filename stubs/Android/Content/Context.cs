@@ -68,6 +68,9 @@ namespace Android.Content
             ActivityThread.SendBroadcast(intent);
         }
 
+        // The app's private files: the data folder.
+        public virtual Java.IO.File FilesDir => new Java.IO.File(ActivityThread.DataFolder);
+
         public virtual Java.IO.File[] GetExternalFilesDirs(string type)
         {
             return ActivityThread.GetExternalFilesDirs(type);

@@ -1,4 +1,6 @@
 // Replacement for the Android host (no Android SDK here): Forms' Android platform start (Xamarin.Forms.Forms.Init).
+using System.Collections;
+using System.Reflection;
 using Android.Content;
 using Android.OS;
 using Xamarin.Forms.Internals;
@@ -34,6 +36,17 @@ namespace Xamarin.Forms
             IsInitialized = false;
             Application.ClearCurrent();
             Xamarin.Forms.Platform.Android.Platform.ClearDialogs();
+            ClearDependencies();
+        }
+
+        // A new process has no dependency registered or looked up yet.
+        private static void ClearDependencies()
+        {
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+            var type = typeof(DependencyService);
+            type.GetField("s_initialized", flags).SetValue(null, false);
+            ((IList)type.GetField("DependencyTypes", flags).GetValue(null)).Clear();
+            ((IDictionary)type.GetField("DependencyImplementations", flags).GetValue(null)).Clear();
         }
     }
 }

@@ -1,0 +1,150 @@
+// Replacement for the Android device that runs the app: it does the host's part of the start on
+// the Android host replacement (stubs/Android). The app's files go to HWVIEWER_DATA and it finds
+// the server through HWVIEWER_SERVER.
+//
+//   AndroidHost [boot] [alarm]
+//
+// It makes the application object, with "boot" sends the boot and media-mounted broadcasts as
+// after a device start, starts the launcher activity and drains the main thread; with "alarm" it
+// then fires the recorded alarm and waits until the services it started have stopped. Last it
+// prints the screen: the page titles of the navigation and modal stacks, and the notifications.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Xamarin.Forms;
+
+namespace AndroidHost
+{
+    public static class Program
+    {
+        private static readonly TimeSpan StartTime = TimeSpan.FromSeconds(5);
+        private static readonly TimeSpan ServiceTime = TimeSpan.FromSeconds(60);
+        private static readonly Dictionary<int, string> s_shown = new Dictionary<int, string>();
+
+        public static int Main(string[] args)
+        {
+            Console.WriteLine("Data folder: " + ActivityThread.DataFolder);
+            var context = ActivityThread.Application;
+            if (args.Contains("boot"))
+            {
+                context.SendBroadcast(new Intent("android.intent.action.BOOT_COMPLETED"));
+                var storage = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+                context.SendBroadcast(new Intent("android.intent.action.MEDIA_MOUNTED", Android.Net.Uri.Parse("file://" + storage)));
+                Drain(() => false, TimeSpan.Zero);
+            }
+            if (HasLauncher())
+            {
+                ActivityThread.LaunchMainActivity();
+                Drain(() => false, StartTime);
+            }
+            else
+            {
+                Console.WriteLine("The app has no launcher activity.");
+            }
+            if (args.Contains("alarm"))
+            {
+                FireAlarms();
+            }
+            PrintScreen();
+            return 0;
+        }
+
+        private static bool HasLauncher()
+        {
+            return ActivityThread.Assemblies.Where(a => a.GetName().Name == "RenteRo.Droid")
+                .SelectMany(a => a.GetTypes())
+                .Any(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+        }
+
+        // Fires each recorded alarm once, then runs the main thread until the services that
+        // started have stopped again.
+        private static void FireAlarms()
+        {
+            var alarms = ActivityThread.AlarmManager.Alarms.ToList();
+            Console.WriteLine(alarms.Count == 0 ? "No alarm is set." : "Firing " + alarms.Count + " alarm(s).");
+            if (alarms.Count == 0)
+            {
+                return;
+            }
+            foreach (var alarm in alarms)
+            {
+                alarm.Fire();
+            }
+            bool started = false;
+            bool stopped = Drain(() =>
+            {
+                started |= ActivityThread.Services.Count > 0;
+                return started && ActivityThread.Services.Count == 0;
+            }, ServiceTime);
+            Console.WriteLine(stopped ? "The services have stopped." : "Services still running: " + ActivityThread.Services.Count);
+        }
+
+        // Runs the main thread until the condition holds or the time is over, and reports each
+        // notification as it is posted or changed.
+        private static bool Drain(Func<bool> condition, TimeSpan timeout)
+        {
+            return MainLooper.RunUntil(() =>
+            {
+                foreach (var notice in ActivityThread.NotificationManager.ActiveNotifications)
+                {
+                    string text = notice.Value.ToString();
+                    if (!s_shown.TryGetValue(notice.Key, out string shown) || shown != text)
+                    {
+                        s_shown[notice.Key] = text;
+                        Console.WriteLine("Posted " + notice.Key + ": " + text);
+                    }
+                }
+                return condition();
+            }, timeout);
+        }
+
+        private static void PrintScreen()
+        {
+            var page = Xamarin.Forms.Application.Current?.MainPage;
+            if (page != null)
+            {
+                Console.WriteLine("Navigation stack:");
+                foreach (var shown in Stack(page))
+                {
+                    Console.WriteLine("  " + Title(shown));
+                }
+                Console.WriteLine("Modal stack:");
+                foreach (var shown in page.Navigation.ModalStack.SelectMany(Stack))
+                {
+                    Console.WriteLine("  " + Title(shown));
+                }
+            }
+            Console.WriteLine("Notifications:");
+            foreach (var notice in ActivityThread.NotificationManager.ActiveNotifications)
+            {
+                Console.WriteLine("  " + notice.Key + ": " + notice.Value);
+            }
+        }
+
+        // The page and the pages it shows: a flyout's detail, a navigation page's stack, a tabbed
+        // page's current tab.
+        private static IEnumerable<Page> Stack(Page page)
+        {
+            switch (page)
+            {
+                case FlyoutPage flyout:
+                    return new[] { page }.Concat(Stack(flyout.Detail));
+                case NavigationPage navigation:
+                    return navigation.Navigation.NavigationStack.SelectMany(Stack);
+                case TabbedPage tabbed when tabbed.CurrentPage != null:
+                    return new[] { page }.Concat(Stack(tabbed.CurrentPage));
+                default:
+                    return new[] { page };
+            }
+        }
+
+        private static string Title(Page page)
+        {
+            return string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title + " (" + page.GetType().Name + ")";
+        }
+    }
+}

@@ -9,6 +9,8 @@ using Android.Runtime;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(RenteRo.HybridWebView), typeof(RenteRo.Droid.HybridWebViewRenderer))]
+
 namespace RenteRo.Droid
 {
     /// <summary>

@@ -67,7 +67,7 @@ namespace RenteRo
             set => SetValue(LabelFontProperty, value);
         }
 
-        [TypeConverter(typeof(FontSizeConverter))]
+        [Xamarin.Forms.TypeConverter(typeof(FontSizeConverter))]
         public double LabelFontSize
         {
             get => (double)GetValue(LabelFontSizeProperty);

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using DataLayer.Helpers;
 using DataLayer.Models;
 using DataLayer.Services;
-using RenteRo.Basic;
 using Xamarin.Forms;
 
 namespace RenteRo

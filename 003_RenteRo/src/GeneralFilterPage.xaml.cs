@@ -10,8 +10,8 @@ namespace RenteRo
 	public partial class GeneralFilterPage : ContentPage
 	{
 		/// <summary>
-		/// Raised only when Apply closes the page with a non-empty filter; closing via the header
-		/// icon or applying an empty filter never raises it.
+		/// Raised when Apply closes the page; an emptied filter comes with IsApplied false, so the
+		/// caller clears its live filter. Closing via the header icon never raises it.
 		/// </summary>
 		public event EventHandler<ActivityFilterParameters> InformationReady;
 
@@ -67,10 +67,7 @@ namespace RenteRo
             // The modal is removed before handlers run, so a handler that navigates does so from
             // the calling screen.
             await Navigation.PopModalAsync(false);
-            if (!isEmptyFilter)
-            {
-                this.InformationReady?.Invoke(this, this.viewModel);
-            }
+            this.InformationReady?.Invoke(this, this.viewModel);
 		}
 
 		void OnCloseButtonClicked(object sender, EventArgs e)

@@ -77,6 +77,7 @@ namespace RenteRo
                 sliderMaxSize.IsEnabled = false;
             }
             else if (!viewModel.HasExternalStorage) {
+                lblIntrnal.Opacity = lblIntrnalMark.Opacity = lblIntrnalSpace.Opacity = 1;
                 lblExternal.Opacity = lblExternalMark.Opacity = lblExternalSpace.Opacity = 0.5;
                 sliderMaxSize.IsEnabled = true;
             }
@@ -94,11 +95,11 @@ namespace RenteRo
                 lblExternalMark.GestureRecognizers.Add(gestureRecognizer2);
             }
 
-            if (viewModel.SelectedPath.CompareTo(viewModel.InternalPath) == 0)
+            if (viewModel.SelectedPath?.CompareTo(viewModel.InternalPath) == 0)
             {
                 lblIntrnalMark.Text = "\ue906";
             }
-            else if (viewModel.SelectedPath.CompareTo(viewModel.ExternalPath) == 0)
+            else if (viewModel.SelectedPath?.CompareTo(viewModel.ExternalPath) == 0)
             {
                 lblExternalMark.Text = "\ue906";
             }

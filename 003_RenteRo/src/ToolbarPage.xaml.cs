@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 using RenteRo;
 using DataLayer.Models;
@@ -86,7 +87,7 @@ namespace RenteRo
             }
             else if (cmdName.Equals("open_map"))
             {
-                ViewModel_MapRequested(sender, null);
+                ViewModel_MapRequested(sender, viewModel.SelectedItems.FirstOrDefault());
             }
         }
         
@@ -185,10 +186,13 @@ namespace RenteRo
 
         void OnFilterPageReady(object sender, ActivityFilterParameters filter)
         {
-            // A copy that was not applied is disposed here. An applied one replaces the current
-            // filter, which is disposed first.
+            // An emptied copy is disposed and clears the current filter. An applied one replaces
+            // the current filter, which is disposed first.
             if (!filter.IsApplied)
+            {
                 filter.Dispose();
+                ResetFilter();
+            }
             else
             {
                 filterParams.Dispose();
@@ -208,7 +212,11 @@ namespace RenteRo
         {
             FilterCloseBtn.Opacity = 0.5;
             await FilterCloseBtn.FadeToExtended(1, 250, Easing.CubicIn);
+            ResetFilter();
+        }
 
+        void ResetFilter()
+        {
             FilterPannel.TranslationY = -30d;
             FilterDesc.Text = string.Empty;
 

@@ -115,7 +115,7 @@ namespace RenteRo
         {
             var removed = SelectedItems.ToList();
             await LocalDatabaseAccess.Instance.RemoveActivitiesAsync(removed);
-            Items.RemoveAll(removed.Contains);
+            Items.RemoveAll(a => removed.Any(r => r.Id == a.Id));
             ClearItemSelection();
             await Run("remove", () => { });
         }

@@ -44,7 +44,8 @@ namespace RenteRo.Tests
         }
 
         /// <summary>
-        /// Answers GetAssemblies with none; every other member gets its type's default.
+        /// Answers GetAssemblies with none and runs main-thread actions at once; every other
+        /// member gets its type's default.
         /// </summary>
         public class PlatformProxy : DispatchProxy
         {
@@ -52,6 +53,12 @@ namespace RenteRo.Tests
             {
                 if (method.Name == nameof(IPlatformServices.GetAssemblies))
                     return new Assembly[0];
+                // The test's thread stands for the main thread.
+                if (method.Name == nameof(IPlatformServices.BeginInvokeOnMainThread))
+                {
+                    ((Action)args[0])();
+                    return null;
+                }
                 return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
             }
         }

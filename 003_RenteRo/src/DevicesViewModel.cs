@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DataLayer.Models;
@@ -26,6 +27,7 @@ namespace RenteRo
         {
             LoadDevicesCommand = new Command(() => _ = LoadDevicesAsync());
             ReadCountersCommand = new Command(() => _ = ReadCountersAsync());
+            UpdateDevicesCommand = new Command(() => _ = UpdateDevicesAsync());
         }
 
         public ObservableCollection<DeviceObject> Devices { get; } = new ObservableCollection<DeviceObject>();
@@ -33,6 +35,11 @@ namespace RenteRo
         public ICommand LoadDevicesCommand { get; }
 
         public ICommand ReadCountersCommand { get; }
+
+        /// <summary>
+        /// Syncs with the server now, then shows the devices it brought.
+        /// </summary>
+        public ICommand UpdateDevicesCommand { get; }
 
         public string UpdateCommandName => AppResources._StringUpdate;
 
@@ -108,17 +115,35 @@ namespace RenteRo
             });
         }
 
+        public async Task UpdateDevicesAsync()
+        {
+            IsBusy = true;
+            await DataRequestService.Instance.SynchronizationTask(CancellationToken.None);
+            await LoadDevicesAsync();
+        }
+
+        /// <summary>
+        /// Reloads the list after every sync, the background ones included, until unsubscribed.
+        /// </summary>
         public void Subscribe2Updates()
         {
+            DataRequestService.Instance.Finished -= Sync_Finished;
+            DataRequestService.Instance.Finished += Sync_Finished;
         }
 
         public void Unsubscribe2Updates()
         {
+            DataRequestService.Instance.Finished -= Sync_Finished;
         }
 
         public void Dispose()
         {
             Unsubscribe2Updates();
+        }
+
+        private void Sync_Finished(object sender, EventArgs e)
+        {
+            _ = LoadDevicesAsync();
         }
     }
 }

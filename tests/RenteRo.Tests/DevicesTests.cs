@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using DataLayer.Models;
 using DataLayer.Services;
+using DataLayerPCL;
+using Plugin.SecureStorage;
 using Xunit;
 
 namespace RenteRo.Tests
@@ -11,15 +14,18 @@ namespace RenteRo.Tests
     /// <summary>
     /// The devices list through its view model, on a fresh database.
     /// </summary>
-    [Collection("DependencyService")]
+    [Collection("Server")]
     public class DevicesTests : IDisposable
     {
         private readonly string _folder;
 
-        public DevicesTests()
+        public DevicesTests(ServerClientTests.Server server)
         {
             _folder = TestPlatform.UseFreshFolder();
             LocalDatabaseAccess.CloseInstance();
+            NotificationRecorder.Register();
+            DataRequestService.ServerAPI = ServerClientTests.Server.ClientFor(server.App);
+            CrossSecureStorage.Current.DeleteKey(WareHouseHttpServiceClient.AccessTokenKey);
         }
 
         public void Dispose()
@@ -55,6 +61,21 @@ namespace RenteRo.Tests
             settings.HideArchiveDevices = false;
             await devices.LoadDevicesAsync();
             Assert.Equal(new[] { "A", "B" }, devices.Devices.Select(d => d.Name));
+        }
+
+        [Fact]
+        public async Task UpdateSyncsTheDevicesWithTheirNewRecords()
+        {
+            await DataRequestService.ServerAPI.ReceiveAccessToken(CancellationToken.None, "parent@example.com", "Parent2024");
+            LocalDatabaseAccess.GlobalSettings.MediaStoragePath = Path.Combine(_folder, "media");
+            var devices = new DevicesViewModel();
+
+            await devices.UpdateDevicesAsync();
+
+            Assert.Equal(new[] { "Jamie's phone", "Robin's tablet" }, devices.Devices.Select(d => d.Name));
+            Assert.Equal(new[] { 39, 4 }, devices.Devices.Select(d => d.Badge));
+            Assert.False(devices.IsBusy);
+            Assert.True(devices.HasNoLicense);
         }
     }
 }

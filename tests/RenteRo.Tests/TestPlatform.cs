@@ -44,8 +44,8 @@ namespace RenteRo.Tests
         }
 
         /// <summary>
-        /// Answers GetAssemblies with none and runs main-thread actions at once; every other
-        /// member gets its type's default.
+        /// Answers GetAssemblies with none and runs main-thread work at once; every other member gets
+        /// its type's default.
         /// </summary>
         public class PlatformProxy : DispatchProxy
         {
@@ -53,7 +53,7 @@ namespace RenteRo.Tests
             {
                 if (method.Name == nameof(IPlatformServices.GetAssemblies))
                     return new Assembly[0];
-                // The test's thread stands for the main thread.
+                // The calling thread stands for the main thread: work sent to it runs at once.
                 if (method.Name == nameof(IPlatformServices.BeginInvokeOnMainThread))
                 {
                     ((Action)args[0])();

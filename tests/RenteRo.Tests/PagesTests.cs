@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using DataLayer.Models;
+using DataLayer.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace RenteRo.Tests
+{
+    /// <summary>
+    /// The options, device settings and filter pages, built from their XAML in an application
+    /// that holds the theme, on a fresh database.
+    /// </summary>
+    [Collection("DependencyService")]
+    public class PagesTests : IDisposable
+    {
+        private readonly string _folder;
+
+        public PagesTests()
+        {
+            _folder = TestPlatform.UseFreshFolder();
+            LocalDatabaseAccess.CloseInstance();
+            DependencyService.RegisterSingleton<ISystemResourcesProvider>(new NoSystemResources());
+            var app = new Application();
+            app.Resources.MergedDictionaries.Add(new SellarenTheme());
+            Application.Current = app;
+        }
+
+        public void Dispose()
+        {
+            Application.Current = null;
+            LocalDatabaseAccess.CloseInstance();
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void OptionsSaveOnLeavingAndANewLocationStartsTheRelocation()
+        {
+            var relocations = SetupViewModelTests.BackgroundRecorder.Register();
+            var settings = LocalDatabaseAccess.GlobalSettings;
+            settings.MediaStoragePath = Path.Combine(_folder, "old");
+            var page = new OptionsPage();
+            var model = (SettingsViewModel)page.BindingContext;
+            page.SendAppearing();
+
+            model.SelectedPollingPeriodIndex = 0;
+            model.SetLocationOnExtStorage(false);
+            page.SendDisappearing();
+
+            Assert.Equal(new[] { settings.MediaStoragePath + " -> " + model.InternalPath }, relocations.Calls);
+            Assert.True(model.IsStorageMoving);
+            LocalDatabaseAccess.CloseInstance();
+            Assert.Equal(5, LocalDatabaseAccess.GlobalSettings.PollingPeriod);
+        }
+
+        [Fact]
+        public void DeviceSettingsPageSavesTheDeviceOnLeaving()
+        {
+            var device = new DeviceObject { Id = 4, Name = "old name" };
+            LocalDatabaseAccess.Instance.SaveDevices(new[] { device });
+            var page = new SettingsPageWin(device);
+            page.SendAppearing();
+
+            device.Name = "new name";
+            page.SendDisappearing();
+
+            Assert.Equal("new name", LocalDatabaseAccess.Instance.GetDevices(false, false).Single().Name);
+        }
+
+        [Fact]
+        public async Task ApplyingAnEmptiedFilterReportsItUnapplied()
+        {
+            var filter = ActivityFilterParameters.CreateFilterParameters(ActivityType.Chat, 1);
+            filter.Text = "hi";
+            filter.IsApplied = true;
+            var page = new GeneralFilterPage(filter);
+            ActivityFilterParameters reported = null;
+            page.InformationReady += (s, f) => reported = f;
+            Application.Current.MainPage = new ContentPage();
+            await Application.Current.MainPage.Navigation.PushModalAsync(page);
+
+            filter.Text = string.Empty;
+            var apply = page.Descendants().OfType<Button>().Single(b => b.Text == "Apply");
+            ((IButtonController)apply).SendClicked();
+
+            Assert.Same(filter, reported);
+            Assert.False(filter.IsApplied);
+            Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
+        }
+
+        private class NoSystemResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+    }
+}

@@ -37,8 +37,9 @@ namespace RenteRo
                     () => Device.OpenUri(new Uri(Single.URL)))),
                 new ItemCommand("open_GP", () => Single?.Type == (int)ActivityType.AppAction && !string.IsNullOrEmpty(Single.AppName), () => Run("open_GP",
                     () => DependencyService.Get<IShareable>().OpenAppSource(Single.AppName, null))),
-                // The page opens the map on the selected location when this command reports.
-                new ItemCommand("open_map", () => Single?.Type == (int)ActivityType.Location, () => Run("open_map", () => { })),
+                // The page opens the map of the device's locations on the selected record's day
+                // when this command reports.
+                new ItemCommand("open_map", () => Single != null, () => Run("open_map", () => { })),
             };
         }
 

@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 using Android.OS;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RenteRo.Droid.FileHelper))]
+
 namespace RenteRo.Droid
 {
     /// <summary>
@@ -18,7 +20,7 @@ namespace RenteRo.Droid
     {
         public string GetLocalFilePath(string filename)
         {
-            return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), filename);
+            return Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, filename);
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace RenteRo.Tests
             var devices = (DevicesViewModel)page.BindingContext;
 
             page.SendAppearing();
-            try { WaitFor(() => devices.Devices.Count == 2 && page.ToolbarItems.Count == 2); } catch { Assert.Fail($"{string.Join(",", devices.Devices.Select(d => d.Name + d.IsDeleted))} {LocalDatabaseAccess.GlobalSettings.HideArchiveDevices} {LocalDatabaseAccess.GlobalSettings.HideInactiveDevices} {string.Join(",", LocalDatabaseAccess.Instance.GetDevices(false, false).Select(d => d.Name))} {page.ToolbarItems.Count} {string.Join(",", page.ToolbarItems.Select(t => t.Text))} {page.Content}"); }
+            WaitFor(() => devices.Devices.Count == 2 && page.ToolbarItems.Count == 2);
             Assert.True(devices.HasNoLicense);
 
             var toggle = page.ToolbarItems.Single(i => i.Text == AppResources._CmdHideArchiveDevices);

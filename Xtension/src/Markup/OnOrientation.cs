@@ -60,7 +60,14 @@ namespace Xtension.Markup
             screen.ResolutionChanged += handler;
 
             target.TryGet(out var current);
-            return TryChoose(screen, out var chosen) ? chosen : current.GetValue(target.Property);
+            object result = TryChoose(screen, out var chosen) ? chosen : current.GetValue(target.Property);
+            // Compiled XAML casts the value to the property's type itself, so a number meant for a
+            // GridLength (ColumnDefinition.Width) is handed over as one.
+            if (result is double size && target.Property.ReturnType == typeof(GridLength))
+            {
+                return new GridLength(size);
+            }
+            return result;
         }
 
         /// <summary>

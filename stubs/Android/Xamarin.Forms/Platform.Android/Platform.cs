@@ -135,7 +135,8 @@ namespace Xamarin.Forms.Platform.Android
         internal void AttachWindow()
         {
             _windowAttached = true;
-            foreach (var page in _navModel.Roots)
+            // A page that appears may push a modal at once; the modal shows itself when pushed.
+            foreach (var page in _navModel.Roots.ToList())
             {
                 Show(page);
             }

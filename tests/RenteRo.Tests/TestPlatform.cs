@@ -28,14 +28,8 @@ namespace RenteRo.Tests
         /// </summary>
         public static string UseFreshFolder()
         {
-            try
-            {
-                _ = Device.PlatformServices;
-            }
-            catch (InvalidOperationException)
-            {
-                Device.PlatformServices = DispatchProxy.Create<IPlatformServices, PlatformProxy>();
-            }
+            // Set each time, as a test that brought up the Android host may have left its own.
+            Device.PlatformServices = DispatchProxy.Create<IPlatformServices, PlatformProxy>();
             string folder = Path.Combine(Path.GetTempPath(), "hwviewer-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             DependencyService.RegisterSingleton<IFileHelper>(new FileHelper(folder));

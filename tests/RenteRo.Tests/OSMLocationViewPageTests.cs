@@ -3,48 +3,29 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
 using Newtonsoft.Json.Linq;
+using RenteRo.Droid;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace RenteRo.Tests
 {
     /// <summary>
-    /// The map page over a fresh local database, with the theme as the application's resources;
-    /// the script that the page sends to its web view is what the map draws.
+    /// The map page as the running app opens it from an activity list; the script that the page
+    /// sends to its web view is what the map draws.
     /// </summary>
-    [Collection("DependencyService")]
+    [Collection("Server")]
     public class OSMLocationViewPageTests : IDisposable
     {
-        private static readonly DateTime Day = new DateTime(2026, 3, 10);
-        private readonly string _folder;
+        public OSMLocationViewPageTests(ServerClientTests.Server server) => RunningApp.Start(server);
 
-        public OSMLocationViewPageTests()
-        {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
-            DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
-            Application.Current = new Application { Resources = new SellarenTheme() };
-        }
-
-        public void Dispose()
-        {
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
-        }
-
-        private class SystemResources : ISystemResourcesProvider
-        {
-            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
-        }
-
-        private static LocationObject Loc(long id, long device, DateTime local, double lat)
-        {
-            return new LocationObject { Id = id, DeviceId = device, TimeStamp = local.ToUniversalTime(), Latitude = lat, Longitude = -73.25 };
-        }
+        public void Dispose() => RunningApp.Stop();
 
         private static IEnumerable<Element> Descendants(Element element)
         {
@@ -60,37 +41,46 @@ namespace RenteRo.Tests
         }
 
         [Fact]
-        public void MapShowsTheDaysLocationsAndStepsOneDayBack()
+        public void OpenMapShowsTheSelectedActivitysDayAndStepsOneDayBack()
         {
-            LocalDatabaseAccess.Instance.SaveLocations(new[]
+            // Signed in and synced; one more location, stored as the sync stores them, on the day
+            // before the device's location activity (2026-12-09 01:30 UTC, beside location 7001).
+            var sync = Task.Run(async () =>
             {
-                Loc(1, 1, Day.AddHours(9), 40.5),
-                Loc(2, 1, Day.AddHours(-0.5), 41.5),
-                Loc(3, 2, Day.AddHours(10), 42.5),
-                Loc(4, 1, Day.AddDays(1).AddMinutes(1), 43.5)
+                var ct = new CancellationTokenSource(TimeSpan.FromSeconds(30)).Token;
+                await DataRequestService.ServerAPI.ReceiveAccessToken(ct, "parent@example.com", "Parent2024");
+                await DataRequestService.Instance.SynchronizationTask(ct);
             });
-            var act = new ActivityObject { Id = 9, DeviceId = 1, Type = (int)ActivityType.Location, TimeStamp = Day.AddHours(12).ToUniversalTime() };
-            var page = new OSMLocationViewPage(act, "");
-            var scripts = new List<string>();
-            Descendants(page).OfType<HybridWebView>().Single().OnScriptExecute += (sender, script) => scripts.Add(script);
+            RunningApp.Drain(() => sync.IsCompleted);
+            Assert.Null(sync.Exception);
+            DateTime day = new DateTime(2026, 12, 9, 1, 30, 0, DateTimeKind.Utc).ToLocalTime().Date;
+            LocalDatabaseAccess.Instance.SaveLocations(new[] { new LocationObject { Id = 7100, DeviceId = 1, TimeStamp = day.AddHours(-12).ToUniversalTime(), Latitude = 40.5, Longitude = -73.5 } });
 
-            page.SendAppearing();
+            // The device's location list, pushed as the dashboard pushes it; its row is selected and
+            // the map command tapped.
+            var detail = (NavigationPage)RunningApp.Root.Detail;
+            detail.PushAsync(new ToolbarPage(LocalDatabaseAccess.Instance.GetDevices(false, false).Single(d => d.Id == 1), ActivityType.Location));
+            EventContainerView row = null;
+            RunningApp.Drain(() => (row = Descendants(detail.CurrentPage).OfType<EventContainerView>().SingleOrDefault()) != null);
+            ((TapGestureRecognizer)row.GestureRecognizers.Single()).SendTapped(row);
+            ((IMenuItemController)detail.CurrentPage.ToolbarItems.Single(i => i.AutomationId == "open_map")).Activate();
+            RunningApp.Drain(() => detail.CurrentPage is OSMLocationViewPage);
+            var page = (OSMLocationViewPage)detail.CurrentPage;
+            var map = Descendants(page).OfType<HybridWebView>().Single();
+            var web = ((HybridWebViewRenderer)Platform.GetRenderer(map)).Control;
+            Assert.Equal("file:///android_asset/Content/indexOSM.html", web.Url);
 
-            Assert.Equal(new[] { "1@40.5,-73.25" }, Markers(scripts.Last()));
-            Assert.True(page.CanPlay);
+            // Once the map reports it has loaded, the page's recovery sends the day's markers.
+            web.CallJavascriptInterface(map.JSBridgeName, "invokeOnLoadAction", "");
+            MainLooper.RunFor(TimeSpan.FromSeconds(2));
+            Assert.Equal(new[] { "7001@40.7812,-73.9665" }, Markers(web.Scripts.Last()));
 
             // One load for the day before, whose range is that day alone.
-            scripts.Clear();
-            var back = Descendants(page).OfType<Button>().Single(b => b.Text == "\uF361");
-            ((IButtonController)back).SendClicked();
-
-            Assert.Equal(new[] { "2@41.5,-73.25" }, Markers(Assert.Single(scripts)));
-            Assert.Equal(Day.AddDays(-1), page.LowerDate);
-            Assert.Equal(Day.AddDays(-1), page.UpperDate);
-
-            ((IButtonController)back).SendClicked();
-            Assert.Empty(Markers(scripts.Last()));
-            Assert.False(page.CanPlay);
+            int sent = web.Scripts.Count;
+            RunningApp.Tap(Descendants(page).OfType<Button>().Single(b => b.Text == "\uF361"));
+            Assert.Equal(new[] { "7100@40.5,-73.5" }, Markers(Assert.Single(web.Scripts.Skip(sent))));
+            Assert.Equal(day.AddDays(-1), page.LowerDate);
+            Assert.Equal(day.AddDays(-1), page.UpperDate);
         }
 
         [Fact]

@@ -49,6 +49,9 @@ namespace RenteRo
             _selectedItems = new List<ItemBaseObject>();
 
             btnMore.Clicked += BtnMore_Clicked;
+            // The first rows arrive before the list is laid out; their visibility is decided
+            // again once the list has its size.
+            ActivitiesView.SizeChanged += (s, e) => SetChildsVisibilaty();
         }
 
         public void Dispose()

@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Android.App;
+using Android.OS;
+using DataLayer.Models;
+using DataLayer.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace RenteRo.Tests
+{
+    /// <summary>
+    /// An activity's attachments and the notifications as the running app shows them to a signed-in
+    /// parent, with the data that the app's own sync brings from the server stand-in.
+    /// </summary>
+    [Collection("Server")]
+    public class AttachmentAndNotificationViewTests : IDisposable
+    {
+        private readonly string _media;
+
+        public AttachmentAndNotificationViewTests(ServerClientTests.Server server)
+        {
+            RunningApp.Start(server);
+            _media = Path.Combine(ActivityThread.DataFolder, "media");
+        }
+
+        public void Dispose() => RunningApp.Stop();
+
+        private static GlobalSettingsObject Settings => LocalDatabaseAccess.GlobalSettings;
+
+        /// <summary>
+        /// The process starts again as the setup and a login leave it: a parent's app with a token
+        /// and a media folder, whose RootPage sets the sync alarm. Then the alarm fires once and the
+        /// sync runs to its end.
+        /// </summary>
+        private void RestartSignedInAndSync(Action beforeSync = null)
+        {
+            Xamarin.Forms.Application.Current.Properties["ApplicationType"] = (int)InstallationType.ParentDevice;
+            var saved = Xamarin.Forms.Application.Current.SavePropertiesAsync();
+            RunningApp.Drain(() => saved.IsCompleted);
+            Settings.MediaStoragePath = _media;
+            // No files come with the sync: the user loads them from the activity.
+            Settings.MediaStorageMaxSize = 0;
+            LocalDatabaseAccess.Instance.SaveGlobalSettings();
+            DataRequestService.ServerAPI.ReceiveAccessToken(CancellationToken.None, "parent@example.com", "Parent2024").Wait();
+            LocalDatabaseAccess.CloseInstance();
+            ActivityThread.Reset();
+            ActivityThread.LaunchMainActivity();
+            RunningApp.Drain(() => ActivityThread.AlarmManager.Alarms.Count == 1);
+            beforeSync?.Invoke();
+
+            int finished = 0;
+            EventHandler done = (s, e) => Interlocked.Increment(ref finished);
+            DataRequestService.Instance.Finished += done;
+            ActivityThread.AlarmManager.Alarms.Single().Fire();
+            RunningApp.Drain(() => finished == 1 && ActivityThread.Services.Count == 0);
+            DataRequestService.Instance.Finished -= done;
+            RunningApp.Drain();
+        }
+
+        /// <summary>
+        /// The list page of device 1 and the type, pushed on the detail navigation; returns the
+        /// activity's row once it shows.
+        /// </summary>
+        private static EventContainerView ShowActivity(ActivityType type, long id)
+        {
+            var device = LocalDatabaseAccess.Instance.GetDevices(false, false).Single(d => d.Id == 1);
+            RunningApp.Root.Detail.Navigation.PushAsync(new ToolbarPage(device, type));
+            var page = RunningApp.WaitFor<ToolbarPage>();
+            EventContainerView Row() => page.Descendants().OfType<EventContainerView>().SingleOrDefault(r => ((ActivityObject)r.BindingContext).Id == id);
+            RunningApp.Drain(() => Row() != null);
+            return Row();
+        }
+
+        [Fact]
+        public void ImageShowsNotLoadedDownloadsAndOpensInThePreview()
+        {
+            RestartSignedInAndSync();
+            var view = ShowActivity(ActivityType.Message, 1038).Descendants().OfType<AttachmentView>().Single();
+            var image = RunningApp.Named<FFImageLoading.Forms.CachedImage>(view, "ImgPreview");
+            var placeholder = ((App)Xamarin.Forms.Application.Current).appResources.GetManifestResourceStream("RenteRo.Resx.file_not_loaded.png");
+            var shown = ((StreamImageSource)image.Source).Stream(CancellationToken.None).Result;
+            Assert.Equal(ReadAll(placeholder), ReadAll(shown));
+
+            var model = (AttachmentsViewModel)view.BindingContext;
+            RunningApp.Tap(view.Descendants().OfType<Button>().Single(b => b.Command == model.LoadAttachmentsCommand));
+            RunningApp.Drain(() => image.Source is FileImageSource);
+            string file = ((FileImageSource)image.Source).File;
+            Assert.StartsWith(Path.Combine(_media, "1"), file);
+            Assert.Equal(0x89, File.ReadAllBytes(file)[0]);
+
+            // A tap on the picture opens the preview on it; its close button leaves it.
+            ((TapGestureRecognizer)image.GestureRecognizers.Single()).SendTapped(image);
+            var preview = RunningApp.WaitFor<ImagePreviewPage>();
+            Assert.Equal(file, RunningApp.Named<ZoomableImagePreview>(preview, "ImgView").CurrentImage);
+            var close = preview.Descendants().OfType<Label>().Last(l => l.GestureRecognizers.Count > 0);
+            ((TapGestureRecognizer)close.GestureRecognizers.Single()).SendTapped(close);
+            RunningApp.WaitFor<ToolbarPage>();
+            Assert.Empty(RunningApp.Root.Navigation.ModalStack);
+        }
+
+        private static byte[] ReadAll(Stream stream)
+        {
+            using (var copy = new MemoryStream())
+            {
+                stream.CopyTo(copy);
+                return copy.ToArray();
+            }
+        }
+    }
+}

@@ -101,6 +101,34 @@ namespace RenteRo.Tests
             Assert.Empty(RunningApp.Root.Navigation.ModalStack);
         }
 
+        [Fact]
+        public void VoiceMessagePlaysFollowingTheClockAndStopsAtItsEnd()
+        {
+            RestartSignedInAndSync();
+            var view = ShowActivity(ActivityType.Chat, 1039).Descendants().OfType<AttachmentView>().Single();
+            var model = (AttachmentsViewModel)view.BindingContext;
+            var play = RunningApp.Named<Button>(view, "playBtn");
+            var slider = RunningApp.Named<Slider>(view, "playPosition");
+            // The play button is dimmed until the file is loaded.
+            Assert.True(play.Opacity < 1);
+            RunningApp.Tap(view.Descendants().OfType<Button>().Single(b => b.Command == model.LoadAttachmentsCommand));
+            RunningApp.Drain(() => play.Opacity == 1);
+            string playGlyph = play.Text;
+
+            var positions = new System.Collections.Generic.List<double>();
+            slider.ValueChanged += (s, e) => positions.Add(e.NewValue);
+            RunningApp.Tap(play);
+            // The voice file lasts a quarter of a second (2000 bytes at 8000 a second).
+            Assert.Equal(0.25, slider.Maximum);
+            Assert.True(model.IsPlaying && slider.IsEnabled);
+            Assert.NotEqual(playGlyph, play.Text);
+
+            MainLooper.RunFor(TimeSpan.FromMilliseconds(250));
+            Assert.Equal(new[] { 0.25, 0 }, positions);
+            Assert.False(model.IsPlaying || slider.IsEnabled);
+            Assert.Equal(playGlyph, play.Text);
+        }
+
         private static byte[] ReadAll(Stream stream)
         {
             using (var copy = new MemoryStream())

@@ -129,6 +129,55 @@ namespace RenteRo.Tests
             Assert.Equal(playGlyph, play.Text);
         }
 
+        [Fact]
+        public void SyncNoticeShowsInTheStripASwipeDismissesAndClearAllLeavesWhatMustStay()
+        {
+            const long storage = NotificationsManager.StorageNotificationId;
+            RestartSignedInAndSync(() =>
+            {
+                // A notice left from earlier, and a media folder that cannot be made where a file
+                // stands, as on a removed card: the sync posts the storage notice.
+                LocalDatabaseAccess.Instance.SaveNotifications(new[] { new NotificationObject { Id = 902, Type = NotificationType.NewRecords, Notification = "New records", TimeStamp = DateTime.UtcNow, CanDismiss = true } });
+                Directory.Delete(_media, true);
+                File.WriteAllText(_media, string.Empty);
+            });
+            var strip = RunningApp.Top.Descendants().OfType<BriefNotificationView>().Single();
+            ActiveNotificationTemplate Banner(long id) => strip.Descendants().OfType<ActiveNotificationTemplate>().SingleOrDefault(b => ((NotificationObject)b.BindingContext).Id == id);
+            RunningApp.Drain(() => Banner(storage) != null && Banner(902) != null);
+
+            // A swipe past a third of the width takes a notice off; the storage notice only follows
+            // the finger a little and comes back.
+            Swipe(Banner(storage), 200);
+            Swipe(Banner(902), 200);
+            RunningApp.Drain(() => Banner(902) == null);
+            Assert.NotNull(Banner(storage));
+            Assert.Equal(0, Banner(storage).Content.TranslationX);
+
+            // The side menu opens the notifications page, which lists the dismissed notice too.
+            var menu = RunningApp.Named<ListView>(RunningApp.Root.Master, "MenuList");
+            menu.NotifyRowTapped(((System.Collections.IList)menu.ItemsSource).Count - 3);
+            var page = RunningApp.WaitFor<NotificationsPage>();
+            var listed = (FullNotificationsViewModel)page.BindingContext;
+            RunningApp.Drain(() => listed.Notifications.Count == 2);
+            ((IMenuItemController)page.ToolbarItems.Single(i => i.Text == "Clear All")).Activate();
+            RunningApp.Drain(() => listed.Notifications.Count == 1 && !listed.IsBusy);
+            Assert.Equal(storage, listed.Notifications.Single().Id);
+        }
+
+        /// <summary>
+        /// A one-finger horizontal drag over the banner, as Forms reports it, and the time its
+        /// animation takes.
+        /// </summary>
+        private static void Swipe(View banner, double distance)
+        {
+            IPanGestureController pan = banner.GestureRecognizers.OfType<PanGestureRecognizer>().Single();
+            pan.SendPanStarted(banner, 1);
+            for (double x = 20; x <= distance; x += 20)
+                pan.SendPan(banner, x, 0, 1);
+            pan.SendPanCompleted(banner, 1);
+            MainLooper.RunFor(TimeSpan.FromMilliseconds(300));
+        }
+
         private static byte[] ReadAll(Stream stream)
         {
             using (var copy = new MemoryStream())

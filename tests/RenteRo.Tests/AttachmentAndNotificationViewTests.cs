@@ -57,7 +57,8 @@ namespace RenteRo.Tests
             ActivityThread.AlarmManager.Alarms.Single().Fire();
             RunningApp.Drain(() => finished == 1 && ActivityThread.Services.Count == 0);
             DataRequestService.Instance.Finished -= done;
-            RunningApp.Drain();
+            // Without a viewer licence the licences page may replace the devices page.
+            RunningApp.Drain(() => RunningApp.Root.Detail.Navigation.NavigationStack.Count == 1);
         }
 
         /// <summary>

@@ -2,12 +2,13 @@
 // the Android host replacement (stubs/Android). The app's files go to HWVIEWER_DATA and it finds
 // the server through HWVIEWER_SERVER.
 //
-//   AndroidHost [boot] [alarm]
+//   AndroidHost [boot] [setup EMAIL PASSWORD] [alarm]
 //
 // It makes the application object, with "boot" sends the boot and media-mounted broadcasts as
-// after a device start, starts the launcher activity and drains the main thread; with "alarm" it
-// then fires the recorded alarm and waits until the services it started have stopped. Last it
-// prints the screen: the page titles of the navigation and modal stacks, and the notifications.
+// after a device start, starts the launcher activity and drains the main thread; with "setup" it
+// walks the first-run wizard as a parent would; with "alarm" it then fires the recorded alarm and
+// waits until the services it started have stopped. Last it prints the screen: the page titles of
+// the navigation and modal stacks, and the notifications.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,8 @@ using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using RenteRo;
+using RenteRo.Resx;
 using Xamarin.Forms;
 
 namespace AndroidHost
@@ -45,12 +48,76 @@ namespace AndroidHost
             {
                 Console.WriteLine("The app has no launcher activity.");
             }
+            int setup = Array.IndexOf(args, "setup");
+            if (setup >= 0 && setup + 2 < args.Length)
+            {
+                Setup(args[setup + 1], args[setup + 2]);
+            }
             if (args.Contains("alarm"))
             {
                 FireAlarms();
             }
             PrintScreen();
             return 0;
+        }
+
+        /// <summary>
+        /// Walks the first-run wizard with the pages' own buttons, as a parent does: the
+        /// walkthrough, the parent device, the licence read to its end, the login, the storage
+        /// and licence steps and Finish; returns once the parent UI shows.
+        /// </summary>
+        public static void Setup(string email, string password)
+        {
+            var hello = Await<HelloPage>();
+            for (int step = 0; step < hello.Children.Count; step++)
+            {
+                Tap(ButtonOf(hello.CurrentPage, AppResources.StringNext));
+            }
+            Tap(ButtonOf(Await<InstallTypePage>(), AppResources._StringParentDevice));
+            // The licence button pages down through the text until its end was seen.
+            var accept = Await<LicensePage>().FindByName<Button>("btnAccept");
+            Until(() => accept.Text == AppResources.StringNext || Tap(accept));
+            Tap(accept);
+            var login = Await<SimpleLoginPage>();
+            login.FindByName<Entry>("email").Text = email;
+            login.FindByName<Entry>("password").Text = password;
+            Tap(login.FindByName<Button>("btnLogin"));
+            Tap(Await<InstallSettingsPage>().FindByName<Button>("btnNext"));
+            var licences = Await<InstallUserLicensesPage>().FindByName<Button>("btnNext");
+            Until(() => licences.IsEnabled);
+            Tap(licences);
+            Tap(Await<InstFinishPage>().FindByName<Button>("btnFinish"));
+            Until(() => Xamarin.Forms.Application.Current.MainPage is FlyoutPage root && root.Flyout is MainMenuPage && root.Navigation.ModalStack.Count == 0);
+        }
+
+        private static T Await<T>() where T : Page
+        {
+            Until(() => Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is T);
+            return (T)Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.Last();
+        }
+
+        private static void Until(Func<bool> condition)
+        {
+            if (!MainLooper.RunUntil(condition, StartTime + StartTime))
+            {
+                var top = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault();
+                throw new InvalidOperationException("The wizard stopped at " + (top?.GetType().Name ?? "no page") + ".");
+            }
+        }
+
+        // Clicks the button and runs what is due; false, so a wait can tap until it holds.
+        private static bool Tap(Button button)
+        {
+            ((IButtonController)button).SendClicked();
+            MainLooper.RunPending();
+            return false;
+        }
+
+        // The page's button with this text.
+        private static Button ButtonOf(Element element, string text)
+        {
+            return element is Button button && button.Text == text ? button
+                : ((IElementController)element).LogicalChildren.Select(e => ButtonOf(e, text)).FirstOrDefault(b => b != null);
         }
 
         private static bool HasLauncher()

@@ -22,7 +22,13 @@ namespace RenteRo.Tests
 
         public SetupAndShellTests(ServerClientTests.Server server) => RunningApp.Start(server);
 
-        public void Dispose() => RunningApp.Stop();
+        // The parent UI listens to the data service's events, which outlive the app in a test
+        // process (a new process would start without them).
+        public void Dispose()
+        {
+            (Xamarin.Forms.Application.Current?.MainPage as RootPage)?.UnsubscribeGlobalEvents();
+            RunningApp.Stop();
+        }
 
         [Fact]
         public void FirstRunWalksTheWizardToTheParentUiAndANewStartKeepsIt()
@@ -33,6 +39,7 @@ namespace RenteRo.Tests
             Assert.IsType<MainMenuPage>(RunningApp.Root.Master);
 
             // A new process on the same folder reads the saved type and settings.
+            RunningApp.Root.UnsubscribeGlobalEvents();
             LocalDatabaseAccess.CloseInstance();
             ActivityThread.Reset();
             ActivityThread.LaunchMainActivity();

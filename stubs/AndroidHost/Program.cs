@@ -105,10 +105,11 @@ namespace AndroidHost
             }
         }
 
-        // Clicks the button and runs what is due; false, so a wait can tap until it holds.
+        // Clicks the button on the main thread, as a tap comes, and runs what is due; false, so a
+        // wait can tap until it holds.
         private static bool Tap(Button button)
         {
-            ((IButtonController)button).SendClicked();
+            MainLooper.Post(() => ((IButtonController)button).SendClicked());
             MainLooper.RunPending();
             return false;
         }

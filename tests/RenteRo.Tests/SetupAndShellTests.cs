@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.App;
+using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
 using RenteRo.Resx;
@@ -22,12 +23,18 @@ namespace RenteRo.Tests
 
         public SetupAndShellTests(ServerClientTests.Server server) => RunningApp.Start(server);
 
-        // The parent UI listens to the data service's events, which outlive the app in a test
-        // process (a new process would start without them).
+        // The devices list reads the database off the main thread: the database closes after
+        // that. The parent UI listens to the data service's events, and closed pages to the
+        // screen's changes, which outlive the app in a test process (a new process would start
+        // without them): the subscriptions end and the pages are collected here.
         public void Dispose()
         {
-            (Xamarin.Forms.Application.Current?.MainPage as RootPage)?.UnsubscribeGlobalEvents();
+            RunningApp.Drain(() => !((RunningApp.Root.Detail as NavigationPage)?.RootPage.BindingContext is DevicesViewModel { IsBusy: true }));
+            RunningApp.Root.UnsubscribeGlobalEvents();
             RunningApp.Stop();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
         }
 
         [Fact]
@@ -73,7 +80,7 @@ namespace RenteRo.Tests
             var login = LogOut();
             RunningApp.Named<Entry>(login, "email").Text = Email;
             RunningApp.Named<Entry>(login, "password").Text = "Wrong2024";
-            RunningApp.Tap(RunningApp.Named<Button>(login, "btnLogin"));
+            Tap(RunningApp.Named<Button>(login, "btnLogin"));
 
             var error = RunningApp.Named<Label>(RunningApp.Named<WelcomeLogoTemplate>(login, "logo"), "lblWelcome");
             RunningApp.Drain(() => error.Text == AppResources._StringWrongLogin);
@@ -91,7 +98,7 @@ namespace RenteRo.Tests
             var signUp = RunningApp.WaitFor<RegistrationPage>();
             RunningApp.Named<Entry>(signUp, "email").Text = Email;
             RunningApp.Named<Entry>(signUp, "password1").Text = RunningApp.Named<Entry>(signUp, "password2").Text = "Another2024";
-            RunningApp.Tap(RunningApp.Named<Button>(signUp, "btnRegister"));
+            Tap(RunningApp.Named<Button>(signUp, "btnRegister"));
 
             var error = RunningApp.Named<Label>(RunningApp.Named<WelcomeLogoTemplate>(signUp, "logo"), "lblWelcome");
             RunningApp.Drain(() => error.Text == "A user with that email already exists.");
@@ -127,6 +134,13 @@ namespace RenteRo.Tests
             var login = RunningApp.WaitFor<SimpleLoginPage>();
             RunningApp.Drain(() => !DataRequestService.HasAccessToken);
             return login;
+        }
+
+        // A tap comes on the main thread, where the page's awaits come back.
+        private static void Tap(Button button)
+        {
+            MainLooper.Post(() => ((IButtonController)button).SendClicked());
+            RunningApp.Drain();
         }
 
         private static void TapMenu(string title)

@@ -227,6 +227,9 @@ namespace RenteRo
 			// Master is created after Detail because the menu is given the Detail navigation
 			// stack.
 			Master = new MainMenuPage(Detail.Navigation);
+			// The sync reports the licence only when it changes, maybe before this page listened,
+			// so the start page follows the stored licence state from the start.
+			await SetStartUpPage();
 
 			if (!LocalDatabaseAccess.Instance.CheckMediaPath())
 			{

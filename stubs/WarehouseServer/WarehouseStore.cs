@@ -126,26 +126,32 @@ namespace WarehouseServer
         }
 
         /// <summary>
-        /// The licences an account is shown. This server never grants a viewer licence: a viewer
-        /// licence is shown only once its term is over, so none it serves is valid.
+        /// The licences an account is shown. This server never grants a viewer licence: any
+        /// IsViewerLicense but absent or false makes one, and each is served as expired, its term
+        /// over, whatever the file says.
         /// </summary>
         public static IEnumerable<JsonObject> ServedLicenses(Account account)
         {
+            DateTime now = DateTime.UtcNow;
             foreach (JsonObject licence in account.Licenses)
             {
-                bool viewer = licence["IsViewerLicense"] is JsonValue v && v.TryGetValue(out bool b) && b;
-                if (!viewer)
+                var kind = licence["IsViewerLicense"];
+                if (kind == null || kind is JsonValue v && v.TryGetValue(out bool b) && !b)
                 {
                     yield return licence;
                     continue;
                 }
 
+                var served = (JsonObject)licence.DeepClone();
+                served["IsViewerLicense"] = true;
+                served["IsExpired"] = true;
                 string until = licence["ValidThrough"] is JsonValue u && u.TryGetValue(out string s) ? s : null;
-                if (DateTime.TryParse(until, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out DateTime end)
-                    && end < DateTime.UtcNow)
+                if (!DateTime.TryParse(until, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out DateTime end)
+                    || end >= now)
                 {
-                    yield return licence;
+                    served["ValidThrough"] = now.AddDays(-1).ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
                 }
+                yield return served;
             }
         }
 

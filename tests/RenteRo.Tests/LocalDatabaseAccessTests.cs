@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DataLayer.Models;
 using DataLayer.Services;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace RenteRo.Tests
@@ -131,6 +132,22 @@ namespace RenteRo.Tests
             valid.IsExpired = true;
             db.SaveLicenses(new[] { valid });
             Assert.False(db.HasViewerLicense);
+
+            // A term's end with an offset, read as the sync reads it, ended an hour ago east of UTC too.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                string ended = DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-ddTHH:mm:ss") + "+00:00";
+                db.SaveLicenses(new[] { JObject.Parse("{Id: 1, IsViewerLicense: true, IsActivated: true, ValidThrough: '" + ended + "'}").ToObject<LicenseObject>() });
+                Assert.False(db.HasViewerLicense);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

@@ -44,13 +44,16 @@ namespace RenteRo.Tests
             var settings = LocalDatabaseAccess.GlobalSettings;
             Assert.False(string.IsNullOrEmpty(settings.MediaStoragePath));
             Assert.IsType<MainMenuPage>(RunningApp.Root.Master);
+            // The login already found no viewer licence: the licences page is the start page.
+            RunningApp.WaitFor<UserLicensesPage>();
 
             // A new process on the same folder reads the saved type and settings.
             RunningApp.Root.UnsubscribeGlobalEvents();
             LocalDatabaseAccess.CloseInstance();
             ActivityThread.Reset();
             ActivityThread.LaunchMainActivity();
-            RunningApp.WaitFor<DevicesPage>();
+            RunningApp.WaitFor<UserLicensesPage>();
+            Assert.Single(RunningApp.Root.Detail.Navigation.NavigationStack);
             Assert.Equal(0, Xamarin.Forms.Application.Current.Properties["ApplicationType"]);
             Assert.Equal(settings.MediaStoragePath, LocalDatabaseAccess.GlobalSettings.MediaStoragePath);
             Assert.Equal(settings.MediaStorageMaxSize, LocalDatabaseAccess.GlobalSettings.MediaStorageMaxSize);

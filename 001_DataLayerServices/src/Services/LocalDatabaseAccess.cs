@@ -528,10 +528,14 @@ namespace DataLayer.Services
 
         /// <summary>
         /// Replaces the stored licences with the server's list, which is complete, so a licence
-        /// it no longer reports is dropped.
+        /// it no longer reports is dropped. A term's end given with an offset is stored as UTC,
+        /// as HasViewerLicense compares it with UTC.
         /// </summary>
         public void SaveLicenses(IEnumerable<LicenseObject> licenses)
         {
+            licenses = licenses.ToList();
+            foreach (var license in licenses.Where(l => l.ValidThrough.Kind == DateTimeKind.Local))
+                license.ValidThrough = license.ValidThrough.ToUniversalTime();
             lock (_lock)
             {
                 _db.RunInTransaction(() =>

@@ -131,7 +131,7 @@ namespace RenteRo
                             {
                                 await Navigation.PopModalAsync(false);
 
-                                await Navigation.PushModalAsync(new DeviceNamePage(instState));
+                                await Application.Current.MainPage.Navigation.PushModalAsync(new DeviceNamePage(instState));
                             }
                         }
 

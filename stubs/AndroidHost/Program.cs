@@ -68,12 +68,27 @@ namespace AndroidHost
         /// </summary>
         public static void Setup(string email, string password)
         {
+            SignIn(AppResources._StringParentDevice, email, password);
+            Tap(Await<InstallSettingsPage>().FindByName<Button>("btnNext"));
+            var licences = Await<InstallUserLicensesPage>().FindByName<Button>("btnNext");
+            Until(() => licences.IsEnabled);
+            Tap(licences);
+            Tap(Await<InstFinishPage>().FindByName<Button>("btnFinish"));
+            Until(() => Xamarin.Forms.Application.Current.MainPage is FlyoutPage root && root.Flyout is MainMenuPage && root.Navigation.ModalStack.Count == 0);
+        }
+
+        /// <summary>
+        /// Walks the first-run wizard from the walkthrough through the device type that the
+        /// button's text names and the licence read to its end, and logs in.
+        /// </summary>
+        public static void SignIn(string deviceType, string email, string password)
+        {
             var hello = Await<HelloPage>();
             for (int step = 0; step < hello.Children.Count; step++)
             {
                 Tap(ButtonOf(hello.CurrentPage, AppResources.StringNext));
             }
-            Tap(ButtonOf(Await<InstallTypePage>(), AppResources._StringParentDevice));
+            Tap(ButtonOf(Await<InstallTypePage>(), deviceType));
             // The licence button pages down through the text until its end was seen.
             var accept = Await<LicensePage>().FindByName<Button>("btnAccept");
             Until(() => accept.Text == AppResources.StringNext || Tap(accept));
@@ -82,12 +97,6 @@ namespace AndroidHost
             login.FindByName<Entry>("email").Text = email;
             login.FindByName<Entry>("password").Text = password;
             Tap(login.FindByName<Button>("btnLogin"));
-            Tap(Await<InstallSettingsPage>().FindByName<Button>("btnNext"));
-            var licences = Await<InstallUserLicensesPage>().FindByName<Button>("btnNext");
-            Until(() => licences.IsEnabled);
-            Tap(licences);
-            Tap(Await<InstFinishPage>().FindByName<Button>("btnFinish"));
-            Until(() => Xamarin.Forms.Application.Current.MainPage is FlyoutPage root && root.Flyout is MainMenuPage && root.Navigation.ModalStack.Count == 0);
         }
 
         private static T Await<T>() where T : Page

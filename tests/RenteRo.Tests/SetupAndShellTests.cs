@@ -60,6 +60,22 @@ namespace RenteRo.Tests
         }
 
         [Fact]
+        public void ChildSetupGoesFromTheLoginToTheDeviceNameAndTheChildsStartPage()
+        {
+            AndroidHost.Program.SignIn(AppResources._StringChildDevice, Email, Password);
+            var name = RunningApp.WaitFor<DeviceNamePage>();
+            var next = RunningApp.Named<Button>(name, "btnNext");
+            RunningApp.Named<Entry>(name, "device").Text = "";
+            Assert.False(next.IsEnabled);
+            RunningApp.Named<Entry>(name, "device").Text = "Kid's phone";
+            Tap(next);
+
+            Tap(RunningApp.Named<Button>(RunningApp.WaitFor<InstFinishPage>(), "btnFinish"));
+            RunningApp.Drain(() => RunningApp.Root.Navigation.ModalStack.Count == 0);
+            Assert.Equal("Child's device", RunningApp.Top.Title);
+        }
+
+        [Fact]
         public void LogoutClearsTheAccountsDataAndAsksForLogin()
         {
             AndroidHost.Program.Setup(Email, Password);

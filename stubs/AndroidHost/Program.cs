@@ -2,15 +2,16 @@
 // the Android host replacement (stubs/Android). The app's files go to HWVIEWER_DATA and it finds
 // the server through HWVIEWER_SERVER.
 //
-//   AndroidHost [boot] [setup EMAIL PASSWORD] [alarm]
+//   AndroidHost [boot] [setup EMAIL PASSWORD]
 //
 // It makes the application object, with "boot" sends the boot and media-mounted broadcasts as
 // after a device start, starts the launcher activity and drains the main thread; with "setup" it
-// walks the first-run wizard as a parent would; with "alarm" it then fires the recorded alarm and
-// waits until the services it started have stopped. Last it prints the screen: the page titles of
-// the navigation and modal stacks, and the notifications.
+// walks the first-run wizard as a parent would. While it runs, it fires the alarms as they fall
+// due, as the phone does, and waits until the services they start have stopped. Last it prints
+// the screen: the page titles of the navigation and modal stacks, and the notifications.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -42,7 +43,7 @@ namespace AndroidHost
             if (HasLauncher())
             {
                 ActivityThread.LaunchMainActivity();
-                Drain(() => false, StartTime);
+                Settle();
             }
             else
             {
@@ -52,10 +53,7 @@ namespace AndroidHost
             if (setup >= 0 && setup + 2 < args.Length)
             {
                 Setup(args[setup + 1], args[setup + 2]);
-            }
-            if (args.Contains("alarm"))
-            {
-                FireAlarms();
+                Settle();
             }
             PrintScreen();
             return 0;
@@ -137,35 +135,37 @@ namespace AndroidHost
                 .Any(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
         }
 
-        // Fires each recorded alarm once, then runs the main thread until the services that
-        // started have stopped again.
-        private static void FireAlarms()
+        /// <summary>
+        /// Runs the main thread for the start's time, and on while a service runs or an alarm
+        /// falls due within that time, so the work that the start or a login set off ends.
+        /// </summary>
+        public static void Settle()
         {
-            var alarms = ActivityThread.AlarmManager.Alarms.ToList();
-            Console.WriteLine(alarms.Count == 0 ? "No alarm is set." : "Firing " + alarms.Count + " alarm(s).");
-            if (alarms.Count == 0)
+            var watch = Stopwatch.StartNew();
+            bool ran = false;
+            bool settled = Drain(() =>
             {
-                return;
-            }
-            foreach (var alarm in alarms)
-            {
-                alarm.Fire();
-            }
-            bool started = false;
-            bool stopped = Drain(() =>
-            {
-                started |= ActivityThread.Services.Count > 0;
-                return started && ActivityThread.Services.Count == 0;
+                ran |= ActivityThread.Services.Count > 0;
+                return watch.Elapsed >= StartTime && ActivityThread.Services.Count == 0
+                    && ActivityThread.AlarmManager.Alarms.All(a => a.TriggerAtMillis > SystemClock.ElapsedRealtime() + StartTime.TotalMilliseconds);
             }, ServiceTime);
-            Console.WriteLine(stopped ? "The services have stopped." : "Services still running: " + ActivityThread.Services.Count);
+            if (ran || !settled)
+            {
+                Console.WriteLine(settled ? "The services have stopped." : "Services still running: " + ActivityThread.Services.Count);
+            }
         }
 
-        // Runs the main thread until the condition holds or the time is over, and reports each
+        // Runs the main thread until the condition holds or the time is over, fires the alarms
+        // that fall due (the app sets them on the time since boot), and reports each
         // notification as it is posted or changed.
         private static bool Drain(Func<bool> condition, TimeSpan timeout)
         {
             return MainLooper.RunUntil(() =>
             {
+                foreach (var alarm in ActivityThread.AlarmManager.Alarms.Where(a => a.TriggerAtMillis <= SystemClock.ElapsedRealtime()))
+                {
+                    alarm.Fire();
+                }
                 foreach (var notice in ActivityThread.NotificationManager.ActiveNotifications)
                 {
                     string text = notice.Value.ToString();

@@ -61,7 +61,7 @@ namespace Plugin.SecureStorage
         {
             string folder = Environment.GetEnvironmentVariable("HWVIEWER_DATA");
             if (string.IsNullOrEmpty(folder))
-                folder = Path.Combine(Path.GetTempPath(), "HWViewer");
+                folder = Path.Combine(Path.GetTempPath(), "hwviewer");
             return Path.Combine(folder, FileName);
         }
 

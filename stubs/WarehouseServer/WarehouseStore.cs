@@ -71,8 +71,6 @@ namespace WarehouseServer
                 passwordErrors.Add("Password must contain at least 8 characters.");
             if (password.Any(char.IsWhiteSpace))
                 passwordErrors.Add("Password must not contain spaces.");
-            if (!password.Any(char.IsLetter) || !password.Any(char.IsDigit))
-                passwordErrors.Add("Password must contain both letters and digits.");
 
             lock (_lock)
             {

@@ -24,6 +24,8 @@ namespace RenteRo.Tests
         {
             ActivityThread.Reset();
             LocalDatabaseAccess.CloseInstance();
+            // A new process has not run the sync yet.
+            RenteRo.Droid.AlarmReceiver.lastLaunchTime = DateTime.MinValue;
             System.Environment.SetEnvironmentVariable("HWVIEWER_DATA", Path.Combine(Path.GetTempPath(), "hwviewer-tests", Guid.NewGuid().ToString("N")));
             DataRequestService.ServerAPI = ServerClientTests.Server.ClientFor(server.App);
             CrossSecureStorage.Current.DeleteKey(WareHouseHttpServiceClient.AccessTokenKey);

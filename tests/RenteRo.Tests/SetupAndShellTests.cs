@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Android.App;
+using Android.Content;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
@@ -76,20 +78,65 @@ namespace RenteRo.Tests
         }
 
         [Fact]
-        public void LogoutClearsTheAccountsDataAndAsksForLogin()
+        public void LogoutClearsTheAccountsDataAndANewLoginSyncsTheNewAccount()
         {
+            // The host fires the alarm that the login set, and the sync brings the account's data.
             AndroidHost.Program.Setup(Email, Password);
+            AndroidHost.Program.Settle();
             var db = LocalDatabaseAccess.Instance;
             string media = LocalDatabaseAccess.GlobalSettings.MediaStoragePath;
             var ids = db.GetDevices(false, false).Select(d => d.Id).ToList();
-            ActivityThread.AlarmManager.Alarms.Single().Fire();
-            RunningApp.Drain(() => ActivityThread.Services.Count == 0 && LocalDatabaseAccess.GetMediaFiles(media).Count > 0);
+            Assert.Equal(2, LocalDatabaseAccess.GetMediaFiles(media).Count);
             Assert.NotEqual(0, ids.Sum(id => db.CountActivities(id, ActivityType.All, false)));
 
-            LogOut();
+            var login = LogOut();
             RunningApp.Drain(() => db.GetDevices(false, false).Count == 0 && LocalDatabaseAccess.GetMediaFiles(media).Count == 0);
             Assert.Equal(0, ids.Sum(id => db.CountActivities(id, ActivityType.All, false)));
-            Assert.IsType<SimpleLoginPage>(RunningApp.Top);
+
+            RunningApp.Named<Entry>(login, "email").Text = "other@example.com";
+            RunningApp.Named<Entry>(login, "password").Text = "Other2024";
+            Tap(RunningApp.Named<Button>(login, "btnLogin"));
+            AndroidHost.Program.Settle();
+            TapMenu(AppResources._PageTitleDevices);
+            var devices = (DevicesViewModel)RunningApp.WaitFor<DevicesPage>().BindingContext;
+            RunningApp.Drain(() => devices.Devices.Select(d => d.Name).SequenceEqual(new[] { "Office laptop" }));
+        }
+
+        [Fact]
+        public void OptionsMoveTheMediaToTheRemovableVolume()
+        {
+            AndroidHost.Program.Setup(Email, Password);
+            AndroidHost.Program.Settle();
+            string media = LocalDatabaseAccess.GlobalSettings.MediaStoragePath;
+            TapMenu(AppResources._PageTitleOptions);
+            var mark = RunningApp.Named<Label>(RunningApp.WaitFor<OptionsPage>(), "lblExternalMark");
+            MainLooper.Post(() => ((TapGestureRecognizer)mark.GestureRecognizers.Single()).SendTapped(mark));
+            RunningApp.Answer(true);
+
+            RunningApp.Drain(() => LocalDatabaseAccess.GlobalSettings.MediaStoragePath != media && ActivityThread.Services.Count == 0);
+            string moved = LocalDatabaseAccess.GlobalSettings.MediaStoragePath;
+            Assert.StartsWith(Path.Combine(ActivityThread.DataFolder, "sdcard1"), moved);
+            Assert.Equal(2, LocalDatabaseAccess.GetMediaFiles(moved).Count);
+            Assert.Empty(LocalDatabaseAccess.GetMediaFiles(media));
+        }
+
+        [Fact]
+        public void HelpsBugReportMailsTheZippedLogsWithTheVersion()
+        {
+            AndroidHost.Program.Setup(Email, Password);
+            TapMenu(AppResources._MenuHelp);
+            IMenuItemController report = RunningApp.WaitFor<WebViewPage>().ToolbarItems.First(t => t.Text == AppResources.BugReportSendAction);
+            report.Activate();
+
+            Intent mail = null;
+            RunningApp.Drain(() => (mail = ActivityThread.StartedActivities.LastOrDefault(i => i.Action == Intent.ActionSend)) != null);
+            Assert.StartsWith("BugReport for HW Viewer (" + ActivityThread.VersionName + ", ", (string)mail.Extras[Intent.ExtraSubject]);
+            Assert.StartsWith("Build version: " + ActivityThread.VersionName + ".", (string)mail.Extras[Intent.ExtraText]);
+            string zip = mail.Extras[Intent.ExtraStream].ToString();
+            using var archive = ZipFile.OpenRead(zip.Substring(zip.IndexOf("/root/") + 5));
+            Assert.Contains(archive.Entries, e => e.Name.StartsWith("log0_"));
+            using var logcat = new StreamReader(archive.Entries.Single(e => e.Name.StartsWith("logcat")).Open());
+            Assert.Contains("D/RenteRo.Droid.MainActivity: Init XF", logcat.ReadToEnd());
         }
 
         [Fact]

@@ -238,12 +238,16 @@ namespace Android.App
             }
         }
 
-        // One external storage volume, with the app's folder on it.
+        // Two external storage volumes, the internal one and a removable card (folder "sdcard1" of
+        // the data folder), with the app's folder on each.
         internal static Java.IO.File[] GetExternalFilesDirs(string type)
         {
-            string path = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Android", "data", PackageName, "files", type ?? string.Empty);
-            Directory.CreateDirectory(path);
-            return new[] { new Java.IO.File(path) };
+            return new[] { Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, Path.Combine(DataFolder, "sdcard1") }.Select(volume =>
+            {
+                string path = Path.Combine(volume, "Android", "data", PackageName, "files", type ?? string.Empty);
+                Directory.CreateDirectory(path);
+                return new Java.IO.File(path);
+            }).ToArray();
         }
 
         // The Java class name of a component: its manifest name, else one made from its namespace.

@@ -1,10 +1,26 @@
-// Replacement for the Android host (no Android SDK here): android.util.Log, written to standard error as logcat lines.
+// Replacement for the Android host (no Android SDK here): android.util.Log, written to standard error as logcat lines
+// and kept in the log buffer that logcat reads.
 using System;
+using System.Collections.Generic;
 
 namespace Android.Util
 {
     public static class Log
     {
+        private static readonly List<string> s_buffer = new List<string>();
+
+        // The lines logged since the process started.
+        internal static string[] Lines
+        {
+            get
+            {
+                lock (s_buffer)
+                {
+                    return s_buffer.ToArray();
+                }
+            }
+        }
+
         public static int Debug(string tag, string msg)
         {
             return Write('D', tag, msg);
@@ -34,6 +50,10 @@ namespace Android.Util
         {
             string line = $"{DateTime.Now:MM-dd HH:mm:ss.fff} {priority}/{tag}: {msg}";
             Console.Error.WriteLine(line);
+            lock (s_buffer)
+            {
+                s_buffer.Add(line);
+            }
             return line.Length;
         }
     }

@@ -1,21 +1,20 @@
-// Replacement for the Android host (no Android SDK here): java.lang.Process over a host process.
+// Replacement for the Android host (no Android SDK here): java.lang.Process of a program that has run to its end.
 using System.Threading.Tasks;
 
 namespace Java.Lang
 {
     public class Process : Object
     {
-        private readonly System.Diagnostics.Process _process;
+        private readonly int _exitCode;
 
-        internal Process(System.Diagnostics.Process process)
+        internal Process(int exitCode)
         {
-            _process = process;
+            _exitCode = exitCode;
         }
 
-        public async Task<int> WaitForAsync()
+        public Task<int> WaitForAsync()
         {
-            await _process.WaitForExitAsync();
-            return _process.ExitCode;
+            return Task.FromResult(_exitCode);
         }
     }
 }

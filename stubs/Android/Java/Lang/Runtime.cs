@@ -1,6 +1,8 @@
-// Replacement for the Android host (no Android SDK here): java.lang.Runtime; Exec starts a host program and fails as Java does when it is missing.
-using System.ComponentModel;
-using System.Diagnostics;
+// Replacement for the Android host (no Android SDK here): java.lang.Runtime. The only program the phone runs for the app
+// is logcat: "logcat ... -f FILE" writes the lines logged through android.util.Log to FILE; any
+// other program fails as Java does when it is missing.
+using System;
+using System.IO;
 
 namespace Java.Lang
 {
@@ -19,19 +21,16 @@ namespace Java.Lang
 
         public Process Exec(string[] cmdarray)
         {
-            var info = new ProcessStartInfo(cmdarray[0]) { UseShellExecute = false };
-            for (int i = 1; i < cmdarray.Length; i++)
-            {
-                info.ArgumentList.Add(cmdarray[i]);
-            }
-            try
-            {
-                return new Process(System.Diagnostics.Process.Start(info));
-            }
-            catch (Win32Exception)
+            if (cmdarray[0] != "logcat")
             {
                 throw new Java.IO.IOException($"Cannot run program \"{cmdarray[0]}\": error=2, No such file or directory");
             }
+            int file = Array.IndexOf(cmdarray, "-f");
+            if (file > 0 && file + 1 < cmdarray.Length)
+            {
+                File.WriteAllLines(cmdarray[file + 1], Android.Util.Log.Lines);
+            }
+            return new Process(0);
         }
     }
 }

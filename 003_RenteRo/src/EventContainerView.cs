@@ -62,7 +62,7 @@ namespace RenteRo
                 FontSize = 14,
                 TextColor = ResourceHelper.getNamedColorResource("EventTitleColor", Color.Default)
             });
-            layout.Children.Add(CreateActivityView((ActivityType)activity.Type));
+            layout.Children.Add(CreateActivityView(activity));
             if (activity.Attachments.Count > 0)
             {
                 _attachmentView = new AttachmentView(activity.Attachments) { PreviewButtonEnabled = _previewButtonEnabled, Visibility = _visibilaty };
@@ -71,20 +71,35 @@ namespace RenteRo
             Content = layout;
         }
 
-        private static View CreateActivityView(ActivityType type)
+        private static View CreateActivityView(ActivityObject activity)
         {
-            switch (type)
+            switch ((ActivityType)activity.Type)
             {
                 case ActivityType.Call: return new CallView();
                 case ActivityType.Message:
                 case ActivityType.Chat: return new MessageView();
                 case ActivityType.VisitedSite: return new VisitedSiteView();
                 case ActivityType.Contact: return new ContactView();
-                case ActivityType.AppAction: return new AppActView();
-                case ActivityType.SystemAction: return new SysActView();
+                case ActivityType.AppAction: return Named(activity, new AppActView());
+                case ActivityType.SystemAction: return Named(activity, new SysActView());
                 case ActivityType.Text: return new TextView();
                 default: return new BaseActivityView();
             }
+        }
+
+        /// <summary>
+        /// The view under a line that names the record, which the view itself does not: its app,
+        /// else its title.
+        /// </summary>
+        private static View Named(ActivityObject activity, View view)
+        {
+            var name = new Label
+            {
+                Text = string.IsNullOrEmpty(activity.AppName) ? activity.Title : activity.AppName,
+                Margin = new Thickness(40, 0, 0, 0),
+                FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label))
+            };
+            return new StackLayout { Spacing = 0, Children = { name, view } };
         }
     }
 }

@@ -12,8 +12,8 @@ using Xunit;
 namespace RenteRo.Tests
 {
     /// <summary>
-    /// An activity's attachments and the notifications as the running app shows them to a signed-in
-    /// parent, with the data that the app's own sync brings from the server stand-in.
+    /// An activity's row, its attachments and the notifications as the running app shows them to a
+    /// signed-in parent, with the data that the app's own sync brings from the server stand-in.
     /// </summary>
     [Collection("Server")]
     public class AttachmentAndNotificationViewTests : IDisposable
@@ -73,6 +73,16 @@ namespace RenteRo.Tests
             EventContainerView Row() => page.Descendants().OfType<EventContainerView>().SingleOrDefault(r => ((ActivityObject)r.BindingContext).Id == id);
             RunningApp.Drain(() => Row() != null);
             return Row();
+        }
+
+        private static string[] Texts(View view) => view.Descendants().OfType<Label>().Select(l => l.Text).ToArray();
+
+        [Fact]
+        public void ActionRowsNameTheAppElseTheTitle()
+        {
+            RestartSignedInAndSync();
+            Assert.Contains("Camera", Texts(ShowActivity(ActivityType.AppAction, 1005)));
+            Assert.Contains("Phone restarted", Texts(ShowActivity(ActivityType.SystemAction, 1031)));
         }
 
         [Fact]

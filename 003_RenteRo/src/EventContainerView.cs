@@ -1,5 +1,6 @@
 using System;
 using DataLayer.Models;
+using DataLayer.Services;
 using Xamarin.Forms;
 
 namespace RenteRo
@@ -80,6 +81,8 @@ namespace RenteRo
                 case ActivityType.Chat: return new MessageView();
                 case ActivityType.VisitedSite: return new VisitedSiteView();
                 case ActivityType.Contact: return new ContactView();
+                // The calendar view binds the event that the sync stored under the record's id.
+                case ActivityType.Calendar: return Named(activity, new CalendarView { BindingContext = LocalDatabaseAccess.Instance.GetCalendarEvent(activity.Id) });
                 case ActivityType.AppAction: return Named(activity, new AppActView());
                 case ActivityType.SystemAction: return Named(activity, new SysActView());
                 case ActivityType.Text: return new TextView();

@@ -78,6 +78,17 @@ namespace RenteRo.Tests
         private static string[] Texts(View view) => view.Descendants().OfType<Label>().Select(l => l.Text).ToArray();
 
         [Fact]
+        public void CalendarRecordShowsItsEventInItsRow()
+        {
+            RestartSignedInAndSync();
+            var texts = Texts(ShowActivity(ActivityType.Calendar, 1035));
+            Assert.Contains("Football practice", texts);
+            Assert.Contains("Bring boots", texts);
+            Assert.Contains("Location: School field", texts);
+            Assert.Contains("1:30:00", texts);
+        }
+
+        [Fact]
         public void ActionRowsNameTheAppElseTheTitle()
         {
             RestartSignedInAndSync();

@@ -404,6 +404,17 @@ namespace DataLayer.Services
             }
         }
 
+        /// <summary>
+        /// The calendar event that the calendar activity record with this id brought, or null.
+        /// </summary>
+        public CalendarObject GetCalendarEvent(long id)
+        {
+            lock (_lock)
+            {
+                return _db.Find<CalendarObject>(id);
+            }
+        }
+
         public void SaveCalendarEvents(IEnumerable<CalendarObject> events)
         {
             SaveAll(events);

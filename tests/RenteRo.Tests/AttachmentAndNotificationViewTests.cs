@@ -6,6 +6,7 @@ using Android.App;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
 
@@ -94,6 +95,38 @@ namespace RenteRo.Tests
             RestartSignedInAndSync();
             Assert.Contains("Camera", Texts(ShowActivity(ActivityType.AppAction, 1005)));
             Assert.Contains("Phone restarted", Texts(ShowActivity(ActivityType.SystemAction, 1031)));
+        }
+
+        [Fact]
+        public void ForwardedMessageAndNoticeShowTheLocalTime()
+        {
+            // Pacific time, where a time left in UTC reads eight hours off.
+            string zone = System.Environment.GetEnvironmentVariable("TZ");
+            System.Environment.SetEnvironmentVariable("TZ", "America/Los_Angeles");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                RestartSignedInAndSync();
+                // A forwarded SMS, stored as the sync stores the server's record.
+                LocalDatabaseAccess.Instance.SaveActivities(new[] { JObject.Parse("{Id: 1100, DeviceId: 1, Type: 2, TimeStamp: '2026-12-10T12:00:00Z', OriginalTime: '2026-12-09T20:15:00Z'}").ToObject<ActivityObject>() });
+                var sent = new DateTime(2026, 12, 9, 20, 15, 0, DateTimeKind.Utc).ToLocalTime();
+                Assert.Contains("Message Time: " + sent.ToString("g"), Texts(ShowActivity(ActivityType.Message, 1100)));
+
+                NotificationsManager.CreateStorageAvailabilatyNotification(false);
+                var menu = RunningApp.Named<ListView>(RunningApp.Root.Master, "MenuList");
+                menu.NotifyRowTapped(((System.Collections.IList)menu.ItemsSource).Count - 3);
+                var page = RunningApp.WaitFor<NotificationsPage>();
+                RunningApp.Drain(() => ((FullNotificationsViewModel)page.BindingContext).Notifications.Count == 1);
+                // The list's row as its template makes it.
+                var row = ((ITemplatedItemsView<Cell>)page.Descendants().OfType<ListView>().Single()).TemplatedItems[0];
+                var shown = DateTime.Parse(Texts(((ViewCell)row).View).Last());
+                Assert.InRange(shown, DateTime.Now.AddMinutes(-2), DateTime.Now);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

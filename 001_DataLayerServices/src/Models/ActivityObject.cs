@@ -45,9 +45,11 @@ namespace DataLayer.Models
         public string AppName { get; set; }
 
         /// <summary>
-        /// Time the message was first sent, when the record is a copy or a forward.
+        /// Time the message was first sent, when the record is a copy or a forward; stored and
+        /// synced under the name OriginalTime.
         /// </summary>
-        public DateTime? OriginalTime { get; set; }
+        [Column("OriginalTime"), JsonProperty("OriginalTime")]
+        public DateTime? OriginalTimeUtc { get; set; }
 
         public bool HaveScreenshot { get; set; }
 
@@ -67,6 +69,12 @@ namespace DataLayer.Models
 
         [Ignore, JsonIgnore]
         public DateTime TimeStampLocal => TimeStamp.ToLocalTime();
+
+        /// <summary>
+        /// OriginalTimeUtc in local time, the name the message views bind.
+        /// </summary>
+        [Ignore, JsonIgnore]
+        public DateTime? OriginalTime => OriginalTimeUtc?.ToLocalTime();
 
         [Ignore, JsonIgnore]
         public string FormatedOriginalMessageTime => OriginalTime.HasValue ? OriginalTime.Value.ToLocalTime().ToString("g") : string.Empty;

@@ -42,7 +42,8 @@ namespace DataLayer.Services
                         Id = StorageNotificationId,
                         Type = NotificationType.Storage,
                         Notification = AppResources._StringStorageUnavailable,
-                        TimeStamp = DateTime.UtcNow,
+                        // Local time, as the notifications page shows the stored value.
+                        TimeStamp = DateTime.Now,
                         CanDismiss = false
                     }
                 });

@@ -6,14 +6,15 @@ using Android.App;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
 
 namespace RenteRo.Tests
 {
     /// <summary>
-    /// An activity's attachments and the notifications as the running app shows them to a signed-in
-    /// parent, with the data that the app's own sync brings from the server stand-in.
+    /// An activity's row, its attachments and the notifications as the running app shows them to a
+    /// signed-in parent, with the data that the app's own sync brings from the server stand-in.
     /// </summary>
     [Collection("Server")]
     public class AttachmentAndNotificationViewTests : IDisposable
@@ -73,6 +74,59 @@ namespace RenteRo.Tests
             EventContainerView Row() => page.Descendants().OfType<EventContainerView>().SingleOrDefault(r => ((ActivityObject)r.BindingContext).Id == id);
             RunningApp.Drain(() => Row() != null);
             return Row();
+        }
+
+        private static string[] Texts(View view) => view.Descendants().OfType<Label>().Select(l => l.Text).ToArray();
+
+        [Fact]
+        public void CalendarRecordShowsItsEventInItsRow()
+        {
+            RestartSignedInAndSync();
+            var texts = Texts(ShowActivity(ActivityType.Calendar, 1035));
+            Assert.Contains("Football practice", texts);
+            Assert.Contains("Bring boots", texts);
+            Assert.Contains("Location: School field", texts);
+            Assert.Contains("1:30:00", texts);
+        }
+
+        [Fact]
+        public void ActionRowsNameTheAppElseTheTitle()
+        {
+            RestartSignedInAndSync();
+            Assert.Contains("Camera", Texts(ShowActivity(ActivityType.AppAction, 1005)));
+            Assert.Contains("Phone restarted", Texts(ShowActivity(ActivityType.SystemAction, 1031)));
+        }
+
+        [Fact]
+        public void ForwardedMessageAndNoticeShowTheLocalTime()
+        {
+            // Pacific time, where a time left in UTC reads eight hours off.
+            string zone = System.Environment.GetEnvironmentVariable("TZ");
+            System.Environment.SetEnvironmentVariable("TZ", "America/Los_Angeles");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                RestartSignedInAndSync();
+                // A forwarded SMS, stored as the sync stores the server's record.
+                LocalDatabaseAccess.Instance.SaveActivities(new[] { JObject.Parse("{Id: 1100, DeviceId: 1, Type: 2, TimeStamp: '2026-12-10T12:00:00Z', OriginalTime: '2026-12-09T20:15:00Z'}").ToObject<ActivityObject>() });
+                var sent = new DateTime(2026, 12, 9, 20, 15, 0, DateTimeKind.Utc).ToLocalTime();
+                Assert.Contains("Message Time: " + sent.ToString("g"), Texts(ShowActivity(ActivityType.Message, 1100)));
+
+                NotificationsManager.CreateStorageAvailabilatyNotification(false);
+                var menu = RunningApp.Named<ListView>(RunningApp.Root.Master, "MenuList");
+                menu.NotifyRowTapped(((System.Collections.IList)menu.ItemsSource).Count - 3);
+                var page = RunningApp.WaitFor<NotificationsPage>();
+                RunningApp.Drain(() => ((FullNotificationsViewModel)page.BindingContext).Notifications.Count == 1);
+                // The list's row as its template makes it.
+                var row = ((ITemplatedItemsView<Cell>)page.Descendants().OfType<ListView>().Single()).TemplatedItems[0];
+                var shown = DateTime.Parse(Texts(((ViewCell)row).View).Last());
+                Assert.InRange(shown, DateTime.Now.AddMinutes(-2), DateTime.Now);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using DataLayer.Helpers;
 using DataLayer.Models;
 using DataLayer.Services;
 using RenteRo.Helpers;
+using RenteRo.Resx;
 using Xamarin.Forms;
 using Xtension;
 
@@ -193,6 +194,8 @@ namespace RenteRo
                     return;
                 _player = player;
                 _player.Completion += Player_Completion;
+                // Leaving the activity list pauses the playback, for as long as the file is open.
+                MessagingCenter.Subscribe<string>(this, AppResources._constPlaybackPaused, _ => { if (IsPlaying) StartStopPlayback(); });
                 PlaybackStarted?.Invoke(this, _player.Duration);
             }
             _player.Play();
@@ -210,6 +213,7 @@ namespace RenteRo
             if (_player != null)
             {
                 _player.Completion -= Player_Completion;
+                MessagingCenter.Unsubscribe<string>(this, AppResources._constPlaybackPaused);
                 _player.Close();
                 _player = null;
             }

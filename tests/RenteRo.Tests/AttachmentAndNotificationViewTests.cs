@@ -131,6 +131,25 @@ namespace RenteRo.Tests
         }
 
         [Fact]
+        public void VoiceMessagePausesWhenItsListIsLeft()
+        {
+            RestartSignedInAndSync();
+            var view = ShowActivity(ActivityType.Chat, 1039).Descendants().OfType<AttachmentView>().Single();
+            var model = (AttachmentsViewModel)view.BindingContext;
+            var play = RunningApp.Named<Button>(view, "playBtn");
+            RunningApp.Tap(view.Descendants().OfType<Button>().Single(b => b.Command == model.LoadAttachmentsCommand));
+            RunningApp.Drain(() => play.Opacity == 1);
+            RunningApp.Tap(play);
+
+            RunningApp.Root.SendBackButtonPressed();
+            RunningApp.Drain(() => !(RunningApp.Top is ToolbarPage));
+            MainLooper.RunFor(TimeSpan.FromMilliseconds(500));
+            // Paused, not played to its end.
+            Assert.False(model.IsPlaying);
+            Assert.True(model.PlaybackLeft > 0);
+        }
+
+        [Fact]
         public void SyncNoticeShowsInTheStripASwipeDismissesAndClearAllLeavesWhatMustStay()
         {
             const long storage = NotificationsManager.StorageNotificationId;

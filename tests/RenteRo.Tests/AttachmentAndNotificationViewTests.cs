@@ -18,6 +18,8 @@ namespace RenteRo.Tests
     [Collection("Server")]
     public class AttachmentAndNotificationViewTests : IDisposable
     {
+        private const int StorageNotice = 10002;
+
         private readonly string _media;
 
         public AttachmentAndNotificationViewTests(ServerClientTests.Server server)
@@ -32,8 +34,7 @@ namespace RenteRo.Tests
 
         /// <summary>
         /// The process starts again as the setup and a login leave it: a parent's app with a token
-        /// and a media folder, whose RootPage sets the sync alarm. Then the alarm fires once and the
-        /// sync runs to its end.
+        /// and a media folder, whose RootPage sets the sync alarm. Then the sync runs.
         /// </summary>
         private void RestartSignedInAndSync(Action beforeSync = null)
         {
@@ -50,7 +51,14 @@ namespace RenteRo.Tests
             ActivityThread.LaunchMainActivity();
             RunningApp.Drain(() => ActivityThread.AlarmManager.Alarms.Count == 1);
             beforeSync?.Invoke();
+            Sync();
+        }
 
+        /// <summary>
+        /// The alarm fires once and the sync runs to its end.
+        /// </summary>
+        private static void Sync()
+        {
             int finished = 0;
             EventHandler done = (s, e) => Interlocked.Increment(ref finished);
             DataRequestService.Instance.Finished += done;
@@ -147,6 +155,22 @@ namespace RenteRo.Tests
             // Paused, not played to its end.
             Assert.False(model.IsPlaying);
             Assert.True(model.PlaybackLeft > 0);
+        }
+
+        [Fact]
+        public void StorageNoticesGoWithTheNextSyncOnceTheStorageIsBack()
+        {
+            RestartSignedInAndSync(() =>
+            {
+                Directory.Delete(_media, true);
+                File.WriteAllText(_media, string.Empty);
+            });
+            // Continue: the paused sync goes on at the next alarm, where the card is back.
+            RunningApp.Answer(true);
+            File.Delete(_media);
+            Sync();
+            Assert.DoesNotContain(LocalDatabaseAccess.Instance.GetNotifications(), n => n.Id == NotificationsManager.StorageNotificationId);
+            Assert.False(ActivityThread.NotificationManager.ActiveNotifications.ContainsKey(StorageNotice));
         }
 
         [Fact]

@@ -143,6 +143,9 @@ namespace DataLayer.Services
                 OnStorageUnavailable();
                 return;
             }
+            // The storage is back: the notices that it was gone are taken away.
+            if (db.GetNotifications().Any(n => n.Id == NotificationsManager.StorageNotificationId))
+                await NotificationsManager.CreateStorageAvailabilatyNotification(true);
 
             var devices = new List<DeviceObject>();
             if (!Succeeded(await UpdateBaseInfoAsync(ct, true, devices)))

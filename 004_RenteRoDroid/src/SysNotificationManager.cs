@@ -246,7 +246,7 @@ namespace RenteRo.Droid
             }
         }
 
-        internal void MakeUnauthorizedWarning()
+        public void MakeUnauthorizedWarning()
         {
             var notificationManager = (NotificationManager)AppContext.GetSystemService(Context.NotificationService);
 

@@ -6,6 +6,9 @@ using Android.App;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
+using DataLayerPCL;
+using Plugin.SecureStorage;
+using RenteRo.Resx;
 using Xamarin.Forms;
 using Xunit;
 
@@ -19,6 +22,7 @@ namespace RenteRo.Tests
     public class AttachmentAndNotificationViewTests : IDisposable
     {
         private const int StorageNotice = 10002;
+        private const int AuthNotice = 10005;
 
         private readonly string _media;
 
@@ -171,6 +175,18 @@ namespace RenteRo.Tests
             Sync();
             Assert.DoesNotContain(LocalDatabaseAccess.Instance.GetNotifications(), n => n.Id == NotificationsManager.StorageNotificationId);
             Assert.False(ActivityThread.NotificationManager.ActiveNotifications.ContainsKey(StorageNotice));
+        }
+
+        [Fact]
+        public void RefusedTokenInTheAlarmsSyncPostsTheLoginWarning()
+        {
+            RestartSignedInAndSync(() =>
+            {
+                string token = CrossSecureStorage.Current.GetValue(WareHouseHttpServiceClient.AccessTokenKey);
+                DataRequestService.ServerAPI.RevokeAccessToken().Wait();
+                CrossSecureStorage.Current.SetValue(WareHouseHttpServiceClient.AccessTokenKey, token);
+            });
+            Assert.Equal(AppResources._StringNeedAuth, ActivityThread.NotificationManager.ActiveNotifications[AuthNotice].ContentTitle);
         }
 
         [Fact]

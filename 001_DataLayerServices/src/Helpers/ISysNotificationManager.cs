@@ -3,7 +3,7 @@ using System;
 namespace DataLayer.Helpers
 {
     /// <summary>
-    /// Posts and cancels the system notifications of the sync, the storage and the licence.
+    /// Posts and cancels the system notifications of the sync, the storage, the licence and the login.
     /// </summary>
     public interface ISysNotificationManager
     {
@@ -26,5 +26,7 @@ namespace DataLayer.Helpers
         void MakeLicenseErrorNotification();
 
         void CancelLicenseErrorNotification();
+
+        void MakeUnauthorizedWarning();
     }
 }

@@ -295,6 +295,8 @@ namespace DataLayer.Services
             Logger.Warning("Server exchange stopped: {0}", status);
             if (status == RequestStatus.NeedLogin)
             {
+                // The system notice tells it when no screen is open to ask.
+                Notifications.MakeUnauthorizedWarning();
                 NeedLogin?.Invoke(this, new MessagingCenterAlert
                 {
                     Title = AppResources._constNeedLogin,

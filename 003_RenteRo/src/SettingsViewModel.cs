@@ -31,6 +31,8 @@ namespace RenteRo
         private int _selectedMaxSize;
         private int _mediaStorageMaxSizePercent;
         private bool _isStorageMoving;
+        // The polling period that the alarm was set with, to see a new one on saving.
+        private int _pollingPeriod;
 
         public SettingsViewModel(GlobalSettingsObject settings)
         {
@@ -67,6 +69,7 @@ namespace RenteRo
             _selectedPath = string.IsNullOrEmpty(settings.MediaStoragePath) ? InternalPath : settings.MediaStoragePath;
             _selectedMaxSize = settings.MediaStorageMaxSize;
             _mediaStorageMaxSizePercent = FreeSpace > 0 ? (int)Math.Min(100, 100L * _selectedMaxSize / FreeSpace) : 0;
+            _pollingPeriod = settings.PollingPeriod;
 
             StorageRelocationService.Instance.Finished += Relocation_Finished;
         }
@@ -200,6 +203,12 @@ namespace RenteRo
             }
 
             LocalDatabaseAccess.Instance.SaveGlobalSettings();
+
+            // A new period takes effect at once: the alarm, where it is set, is set again with it.
+            var background = DependencyService.Get<IBackgroundService>();
+            if (Settings.PollingPeriod != _pollingPeriod && background.IsBackgroundServiceRunnning())
+                background.StartBackgroundService(Settings.PollingPeriod, false);
+            _pollingPeriod = Settings.PollingPeriod;
         }
 
         public void Dispose()

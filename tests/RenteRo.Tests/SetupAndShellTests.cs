@@ -127,6 +127,21 @@ namespace RenteRo.Tests
             Assert.Contains(new Uri("http://127.0.0.1:9/hwviewer.apk"), ActivityThread.OpenedUris);
         }
 
+        [Fact]
+        public void ANewPollingPeriodSetsTheAlarmAgainAtOnce()
+        {
+            AndroidHost.Program.Setup(Email, Password);
+            Assert.Equal(30 * 60 * 1000, ActivityThread.AlarmManager.Alarms.Single().IntervalMillis);
+            TapMenu(AppResources._PageTitleOptions);
+            var options = RunningApp.WaitFor<OptionsPage>();
+            var periods = options.Descendants().OfType<Picker>().Single(p => p.ItemsSource == ((SettingsViewModel)options.BindingContext).PollingPeriods);
+            periods.SelectedIndex = 0;
+
+            RunningApp.Root.SendBackButtonPressed();
+            RunningApp.Drain(() => !(RunningApp.Top is OptionsPage));
+            Assert.Equal(5 * 60 * 1000, ActivityThread.AlarmManager.Alarms.Single().IntervalMillis);
+        }
+
         // Logs out from the side menu and returns the login page that asks for a new login.
         private static SimpleLoginPage LogOut()
         {

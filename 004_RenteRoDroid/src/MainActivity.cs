@@ -74,6 +74,8 @@ namespace RenteRo.Droid
                 {
                     Android.Util.Log.Debug(TAG, "Init XF");
                     Forms.Init(this, bundle);
+                    // Opening the database applies the saved logging level before the first line.
+                    _ = DataLayer.Services.LocalDatabaseAccess.Instance;
                     Logger.Debug("Init XF from {0}", TAG);
                 }
 

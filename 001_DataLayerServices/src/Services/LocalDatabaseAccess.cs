@@ -42,7 +42,6 @@ namespace DataLayer.Services
         private LocalDatabaseAccess()
         {
             string path = DependencyService.Get<IFileHelper>().GetLocalFilePath(DatabaseFileName);
-            DependencyService.Get<ILogProvider>().GetLogger().Debug("Opening database {0}", path);
             _db = new SQLiteConnection(path);
             _db.CreateTable<GlobalSettingsObject>();
             _db.CreateTable<DeviceObject>();
@@ -60,6 +59,9 @@ namespace DataLayer.Services
                     _db.Execute(index.GetCreateSQL());
             }
             _settings = _db.Find<GlobalSettingsObject>(1) ?? new GlobalSettingsObject();
+            // The saved logging level holds from the moment the settings are read, in any start.
+            DependencyService.Get<ILogProvider>().SetLoggingLevel((Serilog.Events.LogEventLevel)_settings.LoggingLevel);
+            DependencyService.Get<ILogProvider>().GetLogger().Debug("Opening database {0}", path);
         }
 
         public static LocalDatabaseAccess Instance

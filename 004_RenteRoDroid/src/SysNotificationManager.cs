@@ -221,6 +221,17 @@ namespace RenteRo.Droid
         }
 
         /// <summary>
+        /// Takes the place of the new-records notice, as the outcome of the last sync.
+        /// </summary>
+        public void MakeNoWiFiNotification()
+        {
+            var notificationManager = (NotificationManager)AppContext.GetSystemService(Context.NotificationService);
+            status_builder = null;
+            StatusBuilder.SetContentTitle(AppResources._StringNoWiFi);
+            notificationManager.Notify(Constants.NEW_RECORDS_NOTIFICATION_ID, StatusBuilder.Build());
+        }
+
+        /// <summary>
         /// _alarm_Id is never assigned, so the channel is created again on each access; creating an
         /// existing channel leaves it as it is.
         /// </summary>

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Android.App;
+using Android.Net;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
@@ -21,6 +22,7 @@ namespace RenteRo.Tests
     [Collection("Server")]
     public class AttachmentAndNotificationViewTests : IDisposable
     {
+        private const int StatusNotice = 10001;
         private const int StorageNotice = 10002;
         private const int AuthNotice = 10005;
 
@@ -187,6 +189,25 @@ namespace RenteRo.Tests
                 CrossSecureStorage.Current.SetValue(WareHouseHttpServiceClient.AccessTokenKey, token);
             });
             Assert.Equal(AppResources._StringNeedAuth, ActivityThread.NotificationManager.ActiveNotifications[AuthNotice].ContentTitle);
+        }
+
+        [Fact]
+        public void WiFiOnlyOnMobileDataLoadsNothingAndSaysSo()
+        {
+            try
+            {
+                RestartSignedInAndSync(() =>
+                {
+                    Settings.WiFiOnly = true;
+                    ConnectivityManager.ActiveNetworkType = ConnectivityType.Mobile;
+                });
+            }
+            finally
+            {
+                ConnectivityManager.ActiveNetworkType = ConnectivityType.Wifi;
+            }
+            Assert.Empty(LocalDatabaseAccess.Instance.GetDevices(false, false));
+            Assert.Equal(AppResources._StringNoWiFi, ActivityThread.NotificationManager.ActiveNotifications[StatusNotice].ContentTitle);
         }
 
         [Fact]

@@ -15,6 +15,11 @@ namespace DataLayer.Helpers
 
         void CancelStatusNotification();
 
+        /// <summary>
+        /// Tells that a sync loaded nothing for want of a Wi-Fi connection.
+        /// </summary>
+        void MakeNoWiFiNotification();
+
         void MakeStorageUnavailableNotification();
 
         void CancelStorageUnavailableNotification();

@@ -146,6 +146,13 @@ namespace DataLayer.Services
             // The storage is back: the notices that it was gone are taken away.
             if (db.GetNotifications().Any(n => n.Id == NotificationsManager.StorageNotificationId))
                 await NotificationsManager.CreateStorageAvailabilatyNotification(true);
+            // Wi-Fi only: over another connection nothing is loaded, and the user is told why.
+            if (settings.WiFiOnly && !DependencyService.Get<IConnectionInfo>().IsWiFiConnected())
+            {
+                Logger.Information("Sync skipped: no Wi-Fi connection");
+                Notifications.MakeNoWiFiNotification();
+                return;
+            }
 
             var devices = new List<DeviceObject>();
             if (!Succeeded(await UpdateBaseInfoAsync(ct, true, devices)))

@@ -229,6 +229,8 @@ namespace Android.App
                     return s_alarmManager;
                 case Context.ClipboardService:
                     return s_clipboardManager;
+                case Context.ConnectivityService:
+                    return new Android.Net.ConnectivityManager();
                 case Context.NotificationService:
                     return s_notificationManager;
                 case Context.PowerService:

@@ -14,6 +14,7 @@ namespace Android.Content
         public const string ActivityService = "activity";
         public const string AlarmService = "alarm";
         public const string ClipboardService = "clipboard";
+        public const string ConnectivityService = "connectivity";
         public const string NotificationService = "notification";
         public const string PowerService = "power";
 

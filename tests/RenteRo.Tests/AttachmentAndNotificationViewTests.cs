@@ -3,10 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Android.App;
+using Android.Net;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
+using DataLayerPCL;
 using Newtonsoft.Json.Linq;
+using Plugin.SecureStorage;
+using RenteRo.Resx;
 using Xamarin.Forms;
 using Xunit;
 
@@ -19,6 +23,10 @@ namespace RenteRo.Tests
     [Collection("Server")]
     public class AttachmentAndNotificationViewTests : IDisposable
     {
+        private const int StatusNotice = 10001;
+        private const int StorageNotice = 10002;
+        private const int AuthNotice = 10005;
+
         private readonly string _media;
 
         public AttachmentAndNotificationViewTests(ServerClientTests.Server server)
@@ -33,8 +41,7 @@ namespace RenteRo.Tests
 
         /// <summary>
         /// The process starts again as the setup and a login leave it: a parent's app with a token
-        /// and a media folder, whose RootPage sets the sync alarm. Then the alarm fires once and the
-        /// sync runs to its end.
+        /// and a media folder, whose RootPage sets the sync alarm. Then the sync runs.
         /// </summary>
         private void RestartSignedInAndSync(Action beforeSync = null)
         {
@@ -51,7 +58,14 @@ namespace RenteRo.Tests
             ActivityThread.LaunchMainActivity();
             RunningApp.Drain(() => ActivityThread.AlarmManager.Alarms.Count == 1);
             beforeSync?.Invoke();
+            Sync();
+        }
 
+        /// <summary>
+        /// The alarm fires once and the sync runs to its end.
+        /// </summary>
+        private static void Sync()
+        {
             int finished = 0;
             EventHandler done = (s, e) => Interlocked.Increment(ref finished);
             DataRequestService.Instance.Finished += done;
@@ -182,6 +196,72 @@ namespace RenteRo.Tests
             Assert.Equal(new[] { 0.25, 0 }, positions);
             Assert.False(model.IsPlaying || slider.IsEnabled);
             Assert.Equal(playGlyph, play.Text);
+        }
+
+        [Fact]
+        public void VoiceMessagePausesWhenItsListIsLeft()
+        {
+            RestartSignedInAndSync();
+            var view = ShowActivity(ActivityType.Chat, 1039).Descendants().OfType<AttachmentView>().Single();
+            var model = (AttachmentsViewModel)view.BindingContext;
+            var play = RunningApp.Named<Button>(view, "playBtn");
+            RunningApp.Tap(view.Descendants().OfType<Button>().Single(b => b.Command == model.LoadAttachmentsCommand));
+            RunningApp.Drain(() => play.Opacity == 1);
+            RunningApp.Tap(play);
+
+            RunningApp.Root.SendBackButtonPressed();
+            RunningApp.Drain(() => !(RunningApp.Top is ToolbarPage));
+            MainLooper.RunFor(TimeSpan.FromMilliseconds(500));
+            // Paused, not played to its end.
+            Assert.False(model.IsPlaying);
+            Assert.True(model.PlaybackLeft > 0);
+        }
+
+        [Fact]
+        public void StorageNoticesGoWithTheNextSyncOnceTheStorageIsBack()
+        {
+            RestartSignedInAndSync(() =>
+            {
+                Directory.Delete(_media, true);
+                File.WriteAllText(_media, string.Empty);
+            });
+            // Continue: the paused sync goes on at the next alarm, where the card is back.
+            RunningApp.Answer(true);
+            File.Delete(_media);
+            Sync();
+            Assert.DoesNotContain(LocalDatabaseAccess.Instance.GetNotifications(), n => n.Id == NotificationsManager.StorageNotificationId);
+            Assert.False(ActivityThread.NotificationManager.ActiveNotifications.ContainsKey(StorageNotice));
+        }
+
+        [Fact]
+        public void RefusedTokenInTheAlarmsSyncPostsTheLoginWarning()
+        {
+            RestartSignedInAndSync(() =>
+            {
+                string token = CrossSecureStorage.Current.GetValue(WareHouseHttpServiceClient.AccessTokenKey);
+                DataRequestService.ServerAPI.RevokeAccessToken().Wait();
+                CrossSecureStorage.Current.SetValue(WareHouseHttpServiceClient.AccessTokenKey, token);
+            });
+            Assert.Equal(AppResources._StringNeedAuth, ActivityThread.NotificationManager.ActiveNotifications[AuthNotice].ContentTitle);
+        }
+
+        [Fact]
+        public void WiFiOnlyOnMobileDataLoadsNothingAndSaysSo()
+        {
+            try
+            {
+                RestartSignedInAndSync(() =>
+                {
+                    Settings.WiFiOnly = true;
+                    ConnectivityManager.ActiveNetworkType = ConnectivityType.Mobile;
+                });
+            }
+            finally
+            {
+                ConnectivityManager.ActiveNetworkType = ConnectivityType.Wifi;
+            }
+            Assert.Empty(LocalDatabaseAccess.Instance.GetDevices(false, false));
+            Assert.Equal(AppResources._StringNoWiFi, ActivityThread.NotificationManager.ActiveNotifications[StatusNotice].ContentTitle);
         }
 
         [Fact]

@@ -3,7 +3,7 @@ using System;
 namespace DataLayer.Helpers
 {
     /// <summary>
-    /// Posts and cancels the system notifications of the sync, the storage and the licence.
+    /// Posts and cancels the system notifications of the sync, the storage, the licence and the login.
     /// </summary>
     public interface ISysNotificationManager
     {
@@ -14,6 +14,11 @@ namespace DataLayer.Helpers
         void MakeStatusNotification(DateTime lastUpdate, int lastNewCnt, int totalNewCnt);
 
         void CancelStatusNotification();
+
+        /// <summary>
+        /// Tells that a sync loaded nothing for want of a Wi-Fi connection.
+        /// </summary>
+        void MakeNoWiFiNotification();
 
         void MakeStorageUnavailableNotification();
 
@@ -26,5 +31,7 @@ namespace DataLayer.Helpers
         void MakeLicenseErrorNotification();
 
         void CancelLicenseErrorNotification();
+
+        void MakeUnauthorizedWarning();
     }
 }

@@ -143,6 +143,16 @@ namespace DataLayer.Services
                 OnStorageUnavailable();
                 return;
             }
+            // The storage is back: the notices that it was gone are taken away.
+            if (db.GetNotifications().Any(n => n.Id == NotificationsManager.StorageNotificationId))
+                await NotificationsManager.CreateStorageAvailabilatyNotification(true);
+            // Wi-Fi only: over another connection nothing is loaded, and the user is told why.
+            if (settings.WiFiOnly && !DependencyService.Get<IConnectionInfo>().IsWiFiConnected())
+            {
+                Logger.Information("Sync skipped: no Wi-Fi connection");
+                Notifications.MakeNoWiFiNotification();
+                return;
+            }
 
             var devices = new List<DeviceObject>();
             if (!Succeeded(await UpdateBaseInfoAsync(ct, true, devices)))
@@ -292,6 +302,8 @@ namespace DataLayer.Services
             Logger.Warning("Server exchange stopped: {0}", status);
             if (status == RequestStatus.NeedLogin)
             {
+                // The system notice tells it when no screen is open to ask.
+                Notifications.MakeUnauthorizedWarning();
                 NeedLogin?.Invoke(this, new MessagingCenterAlert
                 {
                     Title = AppResources._constNeedLogin,

@@ -44,6 +44,8 @@ namespace RenteRo
         private TimeSpan _lowerTime, _upperTime;
         private bool _isFilterApplied, _canPlay;
         private int _actTypeIndex;
+        // The locations whose markers the map shows.
+        private List<LocationObject> _locations = new List<LocationObject>();
 
         /// <summary>
         /// The map of a device's locations on the day of act; title is the page's title.
@@ -60,6 +62,7 @@ namespace RenteRo
             UpperTime = EndOfDay;
             OSMView.OnLoad += (sender, data) => _mapLoaded = true;
             OSMView.OnError += (sender, data) => DependencyService.Get<ILogProvider>().GetLogger().Warning("Map page error: {0}", data);
+            OSMView.OnItemSelected += (sender, data) => Device.BeginInvokeOnMainThread(() => ShowPreview(data));
             BindingContext = this;
         }
 
@@ -179,12 +182,35 @@ namespace RenteRo
         private void GetLocationData(bool fromHistory)
         {
             DateTime lower = dtMin.Date + lowerTime.Time, upper = dtMax.Date + upperTime.Time;
-            var markers = LocalDatabaseAccess.Instance.GetLocations(_consoleUser.ID, lower, upper)
+            _locations = LocalDatabaseAccess.Instance.GetLocations(_consoleUser.ID, lower, upper);
+            var markers = _locations
                 .Select(l => new OSMMarkerData(l.Latitude.ToString(CultureInfo.InvariantCulture), l.Longitude.ToString(CultureInfo.InvariantCulture),
                     l.TimeStampLocal.ToString("t"), null, l.Id.ToString(CultureInfo.InvariantCulture), null))
                 .ToList();
             CanPlay = markers.Count > 0;
             OSMView.ExecuteScript("setMarkers(" + JsonConvert.SerializeObject(markers) + ");");
+        }
+
+        /// <summary>
+        /// A tapped marker (info is its location's Id): the preview panel shows the location's
+        /// records, as the activity list shows them, and slides in; a tap on a record slides it
+        /// out again, as the search panel leaves.
+        /// </summary>
+        private void ShowPreview(string info)
+        {
+            var location = _locations.FirstOrDefault(l => l.Id.ToString(CultureInfo.InvariantCulture) == info);
+            if (location == null)
+                return;
+            ActivitiesLayout.Children.Clear();
+            foreach (var activity in LocalDatabaseAccess.Instance.GetActivities(_consoleUser.ID, ActivityType.Location, null,
+                location.TimeStampLocal, location.TimeStampLocal, false, null, false, 0, int.MaxValue))
+            {
+                var row = new EventContainerView(true, false) { BindingContext = activity, Visibilaty = true };
+                row.Tapped += (sender, e) => previewPannel.TranslateTo(0, -350, 250, Easing.SinIn);
+                ActivitiesLayout.Children.Add(row);
+            }
+            // Without records the panel stays out of sight: it would hold no record to tap it away.
+            previewPannel.TranslateTo(0, ActivitiesLayout.Children.Count > 0 ? 0 : -350, 250, Easing.SinOut);
         }
 
         /// <summary>

@@ -40,8 +40,8 @@ namespace RenteRo.Tests
                 .Select(m => $"{m["Info"]}@{m["Latitude"]},{m["Longitude"]}").ToArray();
         }
 
-        [Fact]
-        public void OpenMapShowsTheSelectedActivitysDayAndStepsOneDayBack()
+        // The map as a parent opens it from the device's location list, once it has loaded.
+        private static (OSMLocationViewPage page, HybridWebView map, Android.Webkit.WebView web, DateTime day) OpenMap()
         {
             // Signed in and synced; one more location, stored as the sync stores them, on the day
             // before the device's location activity (2026-12-09 01:30 UTC, beside location 7001).
@@ -68,11 +68,18 @@ namespace RenteRo.Tests
             var page = (OSMLocationViewPage)detail.CurrentPage;
             var map = Descendants(page).OfType<HybridWebView>().Single();
             var web = ((HybridWebViewRenderer)Platform.GetRenderer(map)).Control;
-            Assert.Equal("file:///android_asset/Content/indexOSM.html", web.Url);
-
-            // Once the map reports it has loaded, the page's recovery sends the day's markers.
             web.CallJavascriptInterface(map.JSBridgeName, "invokeOnLoadAction", "");
             MainLooper.RunFor(TimeSpan.FromSeconds(2));
+            return (page, map, web, day);
+        }
+
+        [Fact]
+        public void OpenMapShowsTheSelectedActivitysDayAndStepsOneDayBack()
+        {
+            var (page, map, web, day) = OpenMap();
+            Assert.Equal("file:///android_asset/Content/indexOSM.html", web.Url);
+
+            // Once the map reported it had loaded, the page's recovery sent the day's markers.
             Assert.Equal(new[] { "7001@40.7812,-73.9665" }, Markers(web.Scripts.Last()));
 
             // One load for the day before, whose range is that day alone.
@@ -81,6 +88,21 @@ namespace RenteRo.Tests
             Assert.Equal(new[] { "7100@40.5,-73.5" }, Markers(Assert.Single(web.Scripts.Skip(sent))));
             Assert.Equal(day.AddDays(-1), page.LowerDate);
             Assert.Equal(day.AddDays(-1), page.UpperDate);
+        }
+
+        [Fact]
+        public void MarkerTapSlidesInItsLocationsRecordUntilTheRecordIsTapped()
+        {
+            // The script's call for location 7001's marker: its Location record slides in.
+            var (page, map, web, _) = OpenMap();
+            web.CallJavascriptInterface(map.JSBridgeName, "invokeOnItemSelectedAction", "7001");
+            EventContainerView row = null;
+            RunningApp.Drain(() => (row = Descendants(page).OfType<EventContainerView>().SingleOrDefault()) != null && row.Parent.Parent is Grid { TranslationY: 0 });
+            Assert.Equal(1037, ((ActivityObject)row.BindingContext).Id);
+
+            // A tap on the record slides the panel out again.
+            MainLooper.Post(() => ((TapGestureRecognizer)row.GestureRecognizers.Single()).SendTapped(row));
+            RunningApp.Drain(() => Math.Round(((Grid)row.Parent.Parent).TranslationY) == -350);
         }
 
         [Fact]

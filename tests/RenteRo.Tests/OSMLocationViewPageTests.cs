@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
@@ -40,8 +41,8 @@ namespace RenteRo.Tests
                 .Select(m => $"{m["Info"]}@{m["Latitude"]},{m["Longitude"]}").ToArray();
         }
 
-        [Fact]
-        public void OpenMapShowsTheSelectedActivitysDayAndStepsOneDayBack()
+        // The map as a parent opens it from the device's location list, once it has loaded.
+        private static (OSMLocationViewPage page, HybridWebView map, Android.Webkit.WebView web, DateTime day) OpenMap()
         {
             // Signed in and synced; one more location, stored as the sync stores them, on the day
             // before the device's location activity (2026-12-09 01:30 UTC, beside location 7001).
@@ -68,11 +69,18 @@ namespace RenteRo.Tests
             var page = (OSMLocationViewPage)detail.CurrentPage;
             var map = Descendants(page).OfType<HybridWebView>().Single();
             var web = ((HybridWebViewRenderer)Platform.GetRenderer(map)).Control;
-            Assert.Equal("file:///android_asset/Content/indexOSM.html", web.Url);
-
-            // Once the map reports it has loaded, the page's recovery sends the day's markers.
             web.CallJavascriptInterface(map.JSBridgeName, "invokeOnLoadAction", "");
             MainLooper.RunFor(TimeSpan.FromSeconds(2));
+            return (page, map, web, day);
+        }
+
+        [Fact]
+        public void OpenMapShowsTheSelectedActivitysDayAndStepsOneDayBack()
+        {
+            var (page, map, web, day) = OpenMap();
+            Assert.Equal("file:///android_asset/Content/indexOSM.html", web.Url);
+
+            // Once the map reported it had loaded, the page's recovery sent the day's markers.
             Assert.Equal(new[] { "7001@40.7812,-73.9665" }, Markers(web.Scripts.Last()));
 
             // One load for the day before, whose range is that day alone.
@@ -84,17 +92,48 @@ namespace RenteRo.Tests
         }
 
         [Fact]
-        public void MapPageLoadsLeafletFromItsInstalledPackage()
+        public void MarkerTapSlidesInItsLocationsRecordUntilTheRecordIsTapped()
+        {
+            // The script's call for location 7001's marker: its Location record slides in.
+            var (page, map, web, _) = OpenMap();
+            web.CallJavascriptInterface(map.JSBridgeName, "invokeOnItemSelectedAction", "7001");
+            EventContainerView row = null;
+            RunningApp.Drain(() => (row = Descendants(page).OfType<EventContainerView>().SingleOrDefault()) != null && row.Parent.Parent is Grid { TranslationY: 0 });
+            Assert.Equal(1037, ((ActivityObject)row.BindingContext).Id);
+
+            // A tap on the record slides the panel out again.
+            MainLooper.Post(() => ((TapGestureRecognizer)row.GestureRecognizers.Single()).SendTapped(row));
+            RunningApp.Drain(() => Math.Round(((Grid)row.Parent.Parent).TranslationY) == -350);
+        }
+
+        // The Android head's folder in the checkout.
+        private static string HeadFolder()
         {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "RenteRo.sln")))
                 root = Path.GetDirectoryName(root);
-            string content = Path.Combine(root, "004_RenteRoDroid", "Assets", "Content");
+            return Path.Combine(root, "004_RenteRoDroid");
+        }
+
+        [Fact]
+        public void MapPageLoadsLeafletFromItsInstalledPackage()
+        {
+            string content = Path.Combine(HeadFolder(), "Assets", "Content");
             var files = Regex.Matches(File.ReadAllText(Path.Combine(content, "indexOSM.html")), "(?:src|href)=\"(node_modules/leaflet/[^\"]+)\"")
                 .Select(m => m.Groups[1].Value).ToList();
 
             Assert.Equal(new[] { "node_modules/leaflet/dist/leaflet.css", "node_modules/leaflet/dist/leaflet.js" }, files);
             Assert.All(files, file => Assert.True(File.Exists(Path.Combine(content, file)), file));
+        }
+
+        [Fact]
+        public void AndroidHeadsBuildInstallsLeafletBesideThePage()
+        {
+            // Any build of the app, the start's included, builds the head, so it installs Leaflet first.
+            var exec = XDocument.Load(Path.Combine(HeadFolder(), "RenteRo.Droid.csproj")).Root.Elements("Target")
+                .Where(t => (string)t.Attribute("BeforeTargets") == "Build").Elements("Exec").Single();
+            Assert.StartsWith("npm ci ", (string)exec.Attribute("Command"));
+            Assert.Equal(@"Assets\Content", (string)exec.Attribute("WorkingDirectory"));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace RenteRo
     /// </summary>
     public class Boolean2OpacityConverter : IValueConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return value is bool flag && flag ? 1.0 : 0.5;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using DataLayer;
 using DataLayer.Helpers;
@@ -11,6 +10,7 @@ using DataLayer.Services;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xtension;
 
 namespace RenteRo
 {
@@ -74,42 +74,34 @@ namespace RenteRo
         /// True once the search panel's range is applied: the tool panel then shows it instead
         /// of the day selector.
         /// </summary>
-        public bool IsFilterApplied { get => _isFilterApplied; set => Set(ref _isFilterApplied, value); }
+        public bool IsFilterApplied { get => _isFilterApplied; set => ObservableObject.SetProperty(ref _isFilterApplied, value, OnPropertyChanged); }
 
         /// <summary>
         /// The day shown while no filter is applied.
         /// </summary>
-        public DateTime Date { get => _date; set => Set(ref _date, value); }
+        public DateTime Date { get => _date; set => ObservableObject.SetProperty(ref _date, value, OnPropertyChanged); }
 
         /// <summary>
         /// True when the range has locations to show.
         /// </summary>
-        public bool CanPlay { get => _canPlay; set => Set(ref _canPlay, value); }
+        public bool CanPlay { get => _canPlay; set => ObservableObject.SetProperty(ref _canPlay, value, OnPropertyChanged); }
 
-        public DateTime LowerDate { get => _lowerDate; set => Set(ref _lowerDate, value); }
+        public DateTime LowerDate { get => _lowerDate; set => ObservableObject.SetProperty(ref _lowerDate, value, OnPropertyChanged); }
 
-        public TimeSpan LowerTime { get => _lowerTime; set => Set(ref _lowerTime, value); }
+        public TimeSpan LowerTime { get => _lowerTime; set => ObservableObject.SetProperty(ref _lowerTime, value, OnPropertyChanged); }
 
-        public DateTime UpperDate { get => _upperDate; set => Set(ref _upperDate, value); }
+        public DateTime UpperDate { get => _upperDate; set => ObservableObject.SetProperty(ref _upperDate, value, OnPropertyChanged); }
 
-        public TimeSpan UpperTime { get => _upperTime; set => Set(ref _upperTime, value); }
+        public TimeSpan UpperTime { get => _upperTime; set => ObservableObject.SetProperty(ref _upperTime, value, OnPropertyChanged); }
 
         /// <summary>
         /// Names of the activity types whose records carry a position.
         /// </summary>
         public List<string> PredefinedActTypes { get; private set; }
 
-        public int ActTypeIndex { get => _actTypeIndex; set => Set(ref _actTypeIndex, value); }
+        public int ActTypeIndex { get => _actTypeIndex; set => ObservableObject.SetProperty(ref _actTypeIndex, value, OnPropertyChanged); }
 
         public string NetworkName { get; set; }
-
-        private void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value))
-                return;
-            field = value;
-            OnPropertyChanged(name);
-        }
 
         #endregion  // Binding context
 

@@ -83,7 +83,8 @@ namespace RenteRo
 			{ // We need some kind of configuration
 				Logger.Information("Application is unconfigured");
 
-				if (Application.Current.Resources.TryGetValue("Brand1DarkerAltColor", out var colorObj) && colorObj is Color color)
+				var colorObj = Application.Current.Resources["Brand1DarkerAltColor"];
+				if (colorObj != null && colorObj is Color color)
 					DependencyService.Get<IThemeHelper>().SetStatusBarColor(color);
 				InstallationState state = new InstallationState();
 				HelloPage helloPage = new HelloPage(state);
@@ -212,7 +213,8 @@ namespace RenteRo
 		async void InitializeParentsMasterDetail()
 		{
 			Logger.Debug("Initialize Parent's configuration");
-			if (Application.Current.Resources.TryGetValue("Brand1DarkColor", out var colorObj) && colorObj is Color color)
+			var colorObj = Application.Current.Resources["Brand1DarkColor"];
+			if (colorObj != null && colorObj is Color color)
 				DependencyService.Get<IThemeHelper>().SetStatusBarColor(color);
 			var NMR = DependencyService.Get<ISysNotificationManager>();
             // Notifications left from an earlier session are cleared when the parent UI is built.

@@ -19,6 +19,11 @@ using System.Diagnostics;
 using System.Security.Cryptography;
 using Xtension.Android;
 using Plugin.SecureStorage;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: Dependency(typeof(RenteRo.Droid.BluetoothInfo))]
+[assembly: Dependency(typeof(RenteRo.Droid.PackageInfo))]
+[assembly: Dependency(typeof(RenteRo.Droid.DroidThemeHelper))]
 
 namespace RenteRo.Droid
 {
@@ -182,6 +187,176 @@ namespace RenteRo.Droid
             }
 
             return result;
+        }
+    }
+
+    public class BluetoothInfo : IBluetoothInfo
+    {
+        public string GetDeviceName()
+        {
+            // DefaultAdapter is null on devices without Bluetooth, and Name is read without a
+            // check.
+            var mBluetoothAdapter = Android.Bluetooth.BluetoothAdapter.DefaultAdapter;   
+            return mBluetoothAdapter.Name;
+        }
+    }
+
+    public class PackageInfo : IApplicationInfo
+    {
+        private static Context AppContext => Android.App.Application.Context;
+
+        public string GetAppName()
+        {
+            return AppContext.PackageName;
+        }
+
+        public string GetAppVersion()
+        {
+            // Flags 0 asks for basic package data; the empty string covers a null result.
+            var info = AppContext.PackageManager.GetPackageInfo(AppContext.PackageName, 0);
+            if (info != null)
+                return info.VersionName;
+
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// This option for user is "Remove animation" in "Developer Options"
+        /// </summary>
+        /// <returns>If animations are disabled, false otherwise</returns>
+        public bool AreAnimationsDisabled()
+        {
+            // Power-save mode counts as animations disabled; if reading it throws, the check falls
+            // through to the animator setting.
+            if (AppContext.GetSystemService(Context.PowerService) is Android.OS.PowerManager power)
+            {
+                try
+                {
+                    if (power.IsPowerSaveMode)
+                    {
+                        return true;
+                    }
+                }
+                catch {}
+            }
+            // The default of 1 means a missing setting is read as animations enabled; only a scale
+            // of exactly 0 counts as disabled.
+            var scale = Android.Provider.Settings.Global.GetFloat(AppContext.ContentResolver,
+                                                                  Android.Provider.Settings.Global.AnimatorDurationScale,
+                                                                  1);
+            return scale == 0;
+        }
+    }
+
+    public class DroidThemeHelper : Helpers.IThemeHelper
+    {
+        public bool KeepScreenOn
+        {
+            get
+            {
+                try
+                {
+                    // The window belongs to the activity tracked by MainApp; with no current
+                    // activity or window the flag reads as off.
+                    if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
+                        ma.CurrentActivity.Window != null)
+                    {
+                        var val = ma.CurrentActivity.Window.Attributes;
+                        return (val.Flags & WindowManagerFlags.KeepScreenOn) > 0;
+                    }
+
+                    return false;
+                }
+                catch (Exception ex)
+                {
+                    return false;
+                }
+            }
+
+            set
+            {
+                try
+                {
+                    if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
+                        ma.CurrentActivity.Window != null)
+                    {
+                        var val = ma.CurrentActivity.Window.Attributes;
+                        if (value)
+                        {
+                            val.Flags |= WindowManagerFlags.KeepScreenOn;
+                        }
+                        else
+                        {
+                            val.Flags &= ~WindowManagerFlags.KeepScreenOn;
+                        }
+
+                        // The changed attributes must be assigned back to the window for the flag
+                        // to take effect; changing the copy alone does nothing.
+                        ma.CurrentActivity.Window.Attributes = val;
+                    }
+
+                }
+                catch (Exception ex)
+                {
+                }
+            }
+        }
+
+        public void MakeFullScreen()
+        {
+            try
+            {
+                if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
+                    ma.CurrentActivity.Window != null)
+                {
+                    var val = ma.CurrentActivity.Window.Attributes;
+                    // Full screen hides the status bar and makes the navigation bar translucent;
+                    // RestoreFromFullScreen clears the same two flags.
+                    val.Flags |= WindowManagerFlags.Fullscreen;
+                    val.Flags |= WindowManagerFlags.TranslucentNavigation;
+                    ma.CurrentActivity.Window.Attributes = val;
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public void RestoreFromFullScreen()
+        {
+            try
+            {
+                if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
+                    ma.CurrentActivity.Window != null)
+                {
+                    var val = ma.CurrentActivity.Window.Attributes;
+                    val.Flags &= ~WindowManagerFlags.Fullscreen;
+                    val.Flags &= ~WindowManagerFlags.TranslucentNavigation;
+                    ma.CurrentActivity.Window.Attributes = val;
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public void SetStatusBarColor(Color color)
+        {
+            // Status-bar colour needs API 21 or later; on older versions the call does nothing.
+            if ((int) Android.OS.Build.VERSION.SdkInt >= 21)
+            {
+                try
+                {
+                    if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
+                        ma.CurrentActivity.Window != null)
+                    {
+                        ma.CurrentActivity.Window.SetStatusBarColor(color.ToAndroid());
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
     }
 }

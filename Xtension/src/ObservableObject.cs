@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -17,13 +18,22 @@ namespace Xtension
         /// </summary>
         protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
+            return SetProperty(ref field, value, OnPropertyChanged, propertyName);
+        }
+
+        /// <summary>
+        /// The same for a class that has its own change notice (a page, say): stores the value
+        /// and calls changed with the property's name only when it differs from the field.
+        /// </summary>
+        public static bool SetProperty<T>(ref T field, T value, Action<string> changed, [CallerMemberName] string propertyName = null)
+        {
             if (EqualityComparer<T>.Default.Equals(field, value))
             {
                 return false;
             }
 
             field = value;
-            OnPropertyChanged(propertyName);
+            changed(propertyName);
             return true;
         }
 

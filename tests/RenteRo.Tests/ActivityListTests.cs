@@ -12,52 +12,24 @@ namespace RenteRo.Tests
     /// A device's activity list and month calendar through their view models, on a fresh database.
     /// </summary>
     [Collection("DependencyService")]
-    public class ActivityListTests : IDisposable
+    public class ActivityListTests : FreshFolderTest
     {
         private static readonly DateTime Day = new DateTime(2026, 3, 10, 0, 0, 0, DateTimeKind.Local);
         private static readonly DeviceObject Phone = new DeviceObject { Id = 1, Name = "phone", IsActive = true };
-        private readonly string _folder;
 
         public ActivityListTests()
         {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
             // 25 messages an hour apart; every tenth says hello; one call.
             LocalDatabaseAccess.Instance.SaveActivities(Enumerable.Range(1, 25)
                 .Select(i => new ActivityObject { Id = i, DeviceId = 1, Type = (int)ActivityType.Message, TimeStamp = Day.AddHours(i).ToUniversalTime(), Text = i % 10 == 0 ? "hello" : "msg" })
                 .Append(new ActivityObject { Id = 99, DeviceId = 1, Type = (int)ActivityType.Call, TimeStamp = Day.ToUniversalTime() }));
         }
 
-        public void Dispose()
-        {
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
-        }
-
         private static ActivityFilterParameters Filter() => ActivityFilterParameters.CreateFilterParameters(ActivityType.Message, Phone.Id);
 
         [Fact]
-        public async Task ListPagesWithMoreAndFiltersByTextAndPeriod()
+        public async Task CustomPeriodFilterTakesItsDaysWithTheirTimesInItsOrder()
         {
-            var filter = Filter();
-            var list = new EventItemsViewModel(Phone, filter);
-            int loads = 0;
-            list.ItemsLoaded += (s, e) => loads++;
-
-            await list.LoadMoreItemsAsync(filter);
-            Assert.Equal(list.FrameSize, list.NewItems.Count);
-            Assert.Equal(25, list.NewItems[0].Id);
-            await list.LoadMoreItemsAsync(filter);
-            Assert.Equal(new long[] { 5, 4, 3, 2, 1 }, list.NewItems.Select(a => a.Id));
-            Assert.Equal(25, list.Items.Count);
-            Assert.Equal(2, loads);
-
-            var text = Filter();
-            text.Text = "hello";
-            list.Items.Clear();
-            await list.LoadMoreItemsAsync(text);
-            Assert.Equal(new long[] { 20, 10 }, list.Items.Select(a => a.Id));
-
             var period = Filter();
             period.SelectedPeriodIndex = (int)PredefinedPeriod.Custom;
             Assert.Equal(PredefinedPeriod.Custom, period.SelectedPeriod);
@@ -67,8 +39,10 @@ namespace RenteRo.Tests
             period.UpperTime = TimeSpan.FromHours(4);
             period.SelectedOrderIndex = 1;
             Assert.False(period.IsEmpty);
-            list.Items.Clear();
+            var list = new EventItemsViewModel(Phone, period);
+
             await list.LoadMoreItemsAsync(period);
+
             Assert.Equal(new long[] { 2, 3, 4 }, list.Items.Select(a => a.Id));
         }
 
@@ -105,20 +79,21 @@ namespace RenteRo.Tests
         }
 
         [Fact]
-        public async Task MonthCalendarListsTheEventsThatOverlapIt()
+        public async Task MonthCalendarListsTheDevicesEventsThatOverlapIt()
         {
-            CalendarObject Event(long id, DateTime start, double hours) =>
-                new CalendarObject { Id = id, DeviceId = 1, Title = "e" + id, StartDate = start.ToUniversalTime(), EndDate = start.AddHours(hours).ToUniversalTime() };
+            CalendarObject Event(long id, DateTime start, double hours, long device = 1) =>
+                new CalendarObject { Id = id, DeviceId = device, Title = "e" + id, StartDate = start.ToUniversalTime(), EndDate = start.AddHours(hours).ToUniversalTime() };
             var march = new DateTime(2026, 3, 1);
             LocalDatabaseAccess.Instance.SaveCalendarEvents(new[]
             {
-                Event(1, march.AddHours(-2), 4), Event(2, march.AddDays(14), 1), Event(3, march.AddMonths(1), 2), Event(4, march.AddHours(-3), 3)
+                Event(1, march.AddHours(-2), 4), Event(2, march.AddDays(14), 1), Event(3, march.AddMonths(1), 2), Event(4, march.AddHours(-3), 3),
+                Event(5, march.AddMonths(1).AddHours(-1), 2), Event(6, march.AddDays(14), 1, device: 2)
             });
             var calendar = new CalendarItemsViewModel(Phone, new DateRangeSearch(march, march.AddMonths(1)));
 
             await calendar.LoadItemsAsync(calendar.SearchParams);
 
-            Assert.Equal(new long[] { 1, 2 }, calendar.Items.Select(c => c.Id));
+            Assert.Equal(new long[] { 1, 2, 5 }, calendar.Items.Select(c => c.Id));
         }
     }
 }

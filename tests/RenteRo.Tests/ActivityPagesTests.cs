@@ -18,16 +18,13 @@ namespace RenteRo.Tests
     /// in an application that holds the theme, on a fresh database.
     /// </summary>
     [Collection("DependencyService")]
-    public class ActivityPagesTests : IDisposable
+    public class ActivityPagesTests : FreshFolderTest
     {
         private static readonly DeviceObject Phone = new DeviceObject { Id = 1, Name = "phone", IsActive = true };
-        private readonly string _folder;
         private readonly Application _app;
 
         public ActivityPagesTests()
         {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new NoSystemResources());
             _app = new Application();
             _app.Resources.MergedDictionaries.Add(new SellarenTheme());
@@ -39,11 +36,10 @@ namespace RenteRo.Tests
                 .Append(new ActivityObject { Id = 99, DeviceId = 1, Type = (int)ActivityType.Call, TimeStamp = day.ToUniversalTime() }));
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Application.Current = null;
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
+            base.Dispose();
         }
 
         private static void WaitFor(Func<bool> condition)
@@ -59,24 +55,33 @@ namespace RenteRo.Tests
         private static void Tap(ToolbarItem item) => ((IMenuItemController)item).Activate();
 
         [Fact]
-        public void DevicesPageHidesArchivedDevicesAndShowsThemAgain()
+        public void DevicesPageHidesArchivedAndInactiveDevicesAndShowsThemAgain()
         {
-            LocalDatabaseAccess.Instance.SaveDevices(new[] { Phone, new DeviceObject { Id = 2, Name = "old", IsActive = true, IsDeleted = true } });
+            LocalDatabaseAccess.Instance.SaveDevices(new[]
+            {
+                Phone, new DeviceObject { Id = 2, Name = "old", IsActive = true, IsDeleted = true }, new DeviceObject { Id = 3, Name = "off" }
+            });
             var page = new DevicesPage();
             var devices = (DevicesViewModel)page.BindingContext;
 
             page.SendAppearing();
-            WaitFor(() => devices.Devices.Count == 2 && page.ToolbarItems.Count == 2);
+            WaitFor(() => devices.Devices.Count == 3 && page.ToolbarItems.Count == 3);
             Assert.True(devices.HasNoLicense);
 
-            var toggle = page.ToolbarItems.Single(i => i.Text == AppResources._CmdHideArchiveDevices);
-            Tap(toggle);
-            WaitFor(() => devices.Devices.Count == 1);
-            Assert.Equal(AppResources._CmdShowArchiveDevices, toggle.Text);
-            Assert.Contains(toggle, page.ToolbarItems);
-
-            Tap(toggle);
+            // Hidden devices keep their toggles, which show them again.
+            var archived = page.ToolbarItems.Single(i => i.Text == AppResources._CmdHideArchiveDevices);
+            var inactive = page.ToolbarItems.Single(i => i.Text == AppResources._CmdHideInactiveDevices);
+            Tap(archived);
             WaitFor(() => devices.Devices.Count == 2);
+            Tap(inactive);
+            WaitFor(() => devices.Devices.Count == 1);
+            Assert.Equal(AppResources._CmdShowArchiveDevices, archived.Text);
+            Assert.Equal(AppResources._CmdShowInactiveDevices, inactive.Text);
+            Assert.Contains(archived, page.ToolbarItems);
+            Assert.Contains(inactive, page.ToolbarItems);
+
+            Tap(archived);
+            WaitFor(() => devices.Devices.Select(d => d.Name).SequenceEqual(new[] { "old", "phone" }));
         }
 
         [Fact]

@@ -34,8 +34,7 @@ namespace RenteRo.Tests
             foreach (var file in Directory.GetFiles(logs, "log*"))
                 File.Delete(file);
 
-            ActivityThread.Reset();
-            ActivityThread.LaunchMainActivity();
+            RunningApp.Restart();
             RunningApp.WaitFor<HelloPage>();
             string written = string.Concat(Directory.GetFiles(logs, "log*").Select(File.ReadAllText));
             Assert.DoesNotContain("[DBG]", written);

@@ -53,9 +53,7 @@ namespace RenteRo.Tests
             Settings.MediaStorageMaxSize = 0;
             LocalDatabaseAccess.Instance.SaveGlobalSettings();
             DataRequestService.ServerAPI.ReceiveAccessToken(CancellationToken.None, "parent@example.com", "Parent2024").Wait();
-            LocalDatabaseAccess.CloseInstance();
-            ActivityThread.Reset();
-            ActivityThread.LaunchMainActivity();
+            RunningApp.Restart();
             RunningApp.Drain(() => ActivityThread.AlarmManager.Alarms.Count == 1);
             beforeSync?.Invoke();
             Sync();

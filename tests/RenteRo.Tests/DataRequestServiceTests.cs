@@ -17,9 +17,8 @@ namespace RenteRo.Tests
     /// The sync against the server stand-in, each test on a fresh database.
     /// </summary>
     [Collection("Server")]
-    public class DataRequestServiceTests : IDisposable
+    public class DataRequestServiceTests : FreshFolderTest
     {
-        private readonly string _folder;
         private readonly NotificationRecorder _notifications;
         private readonly CancellationToken _ct = new CancellationTokenSource(TimeSpan.FromSeconds(30)).Token;
         private int _finished;
@@ -27,8 +26,6 @@ namespace RenteRo.Tests
 
         public DataRequestServiceTests(ServerClientTests.Server server)
         {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
             _notifications = NotificationRecorder.Register();
             DataRequestService.ServerAPI = ServerClientTests.Server.ClientFor(server.App);
             CrossSecureStorage.Current.DeleteKey(WareHouseHttpServiceClient.AccessTokenKey);
@@ -36,12 +33,11 @@ namespace RenteRo.Tests
             DataRequestService.Instance.NeedLogin += OnNeedLogin;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             DataRequestService.Instance.Finished -= OnFinished;
             DataRequestService.Instance.NeedLogin -= OnNeedLogin;
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
+            base.Dispose();
         }
 
         private void OnFinished(object sender, EventArgs e) => Interlocked.Increment(ref _finished);
@@ -63,12 +59,15 @@ namespace RenteRo.Tests
             Directory.CreateDirectory(Path.Combine(settings.MediaStoragePath, "2"));
             File.WriteAllBytes(Path.Combine(settings.MediaStoragePath, "2", "old.bin"), new byte[1024 * 1024 - 1000]);
 
-            await DataRequestService.Instance.SynchronizationTask(_ct);
+            // The devices page's Update runs the sync, then lists what it brought.
+            var devices = new DevicesViewModel();
+            await devices.UpdateDevicesAsync();
 
             var db = LocalDatabaseAccess.Instance;
             Assert.Equal(1, _finished);
-            Assert.Equal(2, db.GetDevices(false, false).Count);
-            Assert.Equal(39, db.CountActivities(1, ActivityType.All, true));
+            Assert.Equal(new[] { "Jamie's phone", "Robin's tablet" }, devices.Devices.Select(d => d.Name));
+            Assert.Equal(new[] { 39, 4 }, devices.Devices.Select(d => d.Badge));
+            Assert.True(devices.HasNoLicense);
             var contact = Assert.IsType<ContactObject>(db.GetActivities(1, ActivityType.Contact, null, null, null, false, null, false, 0, 1).Single());
             Assert.Equal("Phone", contact.Src);
             Assert.Equal(2, db.GetCalendarEvents(1, DateTime.MinValue, DateTime.MaxValue).Count);
@@ -120,6 +119,8 @@ namespace RenteRo.Tests
             await app.DisposeAsync();
             await DataRequestService.Instance.SynchronizationTask(_ct);
 
+            // A stopped server is told apart from a refused login, so the login page says so.
+            Assert.Equal(RequestStatus.ServiceUnavailable, await DataRequestService.ServerAPI.ReceiveAccessToken(_ct, "parent@example.com", "Parent2024"));
             Assert.Equal(2, _finished);
             Assert.Null(_needLogin);
             Assert.Empty(LocalDatabaseAccess.Instance.GetDevices(false, false));

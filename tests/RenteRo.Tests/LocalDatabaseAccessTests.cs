@@ -14,22 +14,9 @@ namespace RenteRo.Tests
     /// The local database through LocalDatabaseAccess, each test on a fresh database file.
     /// </summary>
     [Collection("DependencyService")]
-    public class LocalDatabaseAccessTests : IDisposable
+    public class LocalDatabaseAccessTests : FreshFolderTest
     {
         private static readonly DateTime Day = new DateTime(2026, 3, 10, 0, 0, 0, DateTimeKind.Utc);
-        private readonly string _folder;
-
-        public LocalDatabaseAccessTests()
-        {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
-        }
-
-        public void Dispose()
-        {
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
-        }
 
         private static ActivityObject Act(long id, ActivityType type, int hour, string title = null, long device = 1, int ext = 0)
         {
@@ -148,22 +135,6 @@ namespace RenteRo.Tests
                 Environment.SetEnvironmentVariable("TZ", zone);
                 TimeZoneInfo.ClearCachedData();
             }
-        }
-
-        [Fact]
-        public void CalendarQueryTakesEventsOverlappingTheRange()
-        {
-            var db = LocalDatabaseAccess.Instance;
-            db.SaveCalendarEvents(new[]
-            {
-                new CalendarObject { Id = 1, DeviceId = 1, StartDate = Day.AddDays(-1), EndDate = Day },
-                new CalendarObject { Id = 2, DeviceId = 1, StartDate = Day.AddDays(-1), EndDate = Day.AddHours(1) },
-                new CalendarObject { Id = 3, DeviceId = 1, StartDate = Day.AddDays(1).AddHours(-1), EndDate = Day.AddDays(2) },
-                new CalendarObject { Id = 4, DeviceId = 1, StartDate = Day.AddDays(1), EndDate = Day.AddDays(2) },
-                new CalendarObject { Id = 5, DeviceId = 2, StartDate = Day, EndDate = Day.AddHours(1) }
-            });
-
-            Assert.Equal(new long[] { 2, 3 }, db.GetCalendarEvents(1, Day, Day.AddDays(1)).Select(c => c.Id));
         }
 
         [Fact]

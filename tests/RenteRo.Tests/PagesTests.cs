@@ -15,45 +15,20 @@ namespace RenteRo.Tests
     /// that holds the theme, on a fresh database.
     /// </summary>
     [Collection("DependencyService")]
-    public class PagesTests : IDisposable
+    public class PagesTests : FreshFolderTest
     {
-        private readonly string _folder;
-
         public PagesTests()
         {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new NoSystemResources());
             var app = new Application();
             app.Resources.MergedDictionaries.Add(new SellarenTheme());
             Application.Current = app;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Application.Current = null;
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
-        }
-
-        [Fact]
-        public void OptionsSaveOnLeavingAndANewLocationStartsTheRelocation()
-        {
-            var relocations = SetupViewModelTests.BackgroundRecorder.Register();
-            var settings = LocalDatabaseAccess.GlobalSettings;
-            settings.MediaStoragePath = Path.Combine(_folder, "old");
-            var page = new OptionsPage();
-            var model = (SettingsViewModel)page.BindingContext;
-            page.SendAppearing();
-
-            model.SelectedPollingPeriodIndex = 0;
-            model.SetLocationOnExtStorage(false);
-            page.SendDisappearing();
-
-            Assert.Equal(new[] { settings.MediaStoragePath + " -> " + model.InternalPath }, relocations.Calls);
-            Assert.True(model.IsStorageMoving);
-            LocalDatabaseAccess.CloseInstance();
-            Assert.Equal(5, LocalDatabaseAccess.GlobalSettings.PollingPeriod);
+            base.Dispose();
         }
 
         [Fact]

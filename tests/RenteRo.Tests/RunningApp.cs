@@ -24,19 +24,50 @@ namespace RenteRo.Tests
         {
             ActivityThread.Reset();
             LocalDatabaseAccess.CloseInstance();
-            // A new process has not run the sync yet.
-            RenteRo.Droid.AlarmReceiver.lastLaunchTime = DateTime.MinValue;
             System.Environment.SetEnvironmentVariable("HWVIEWER_DATA", Path.Combine(Path.GetTempPath(), "hwviewer-tests", Guid.NewGuid().ToString("N")));
             DataRequestService.ServerAPI = ServerClientTests.Server.ClientFor(server.App);
             CrossSecureStorage.Current.DeleteKey(WareHouseHttpServiceClient.AccessTokenKey);
+            Launch();
+        }
+
+        /// <summary>
+        /// A new process on the same folder: the old one ends as Stop ends it.
+        /// </summary>
+        public static void Restart()
+        {
+            Stop();
+            Launch();
+        }
+
+        private static void Launch()
+        {
+            // A new process has not run the sync yet.
+            RenteRo.Droid.AlarmReceiver.lastLaunchTime = DateTime.MinValue;
             ActivityThread.LaunchMainActivity();
             Drain();
         }
 
+        /// <summary>
+        /// Ends the process. The devices list reads the database off the main thread: the
+        /// database closes after that. The parent UI listens to the data service's events, the
+        /// shown pages' notification strips to their shared model, and pages to the screen's
+        /// changes, which outlive the app in a test process (a new process would start without
+        /// them): the subscriptions end and the pages are collected here.
+        /// </summary>
         public static void Stop()
         {
+            if (Xamarin.Forms.Application.Current?.MainPage is RootPage root)
+            {
+                Drain(() => !((root.Detail as NavigationPage)?.RootPage.BindingContext is DevicesViewModel { IsBusy: true }));
+                root.UnsubscribeGlobalEvents();
+                foreach (var page in root.Detail.Navigation.NavigationStack.Concat(root.Navigation.ModalStack).OfType<IDisposable>())
+                    page.Dispose();
+            }
             LocalDatabaseAccess.CloseInstance();
             ActivityThread.Reset();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
         }
 
         /// <summary>

@@ -25,19 +25,7 @@ namespace RenteRo.Tests
 
         public SetupAndShellTests(ServerClientTests.Server server) => RunningApp.Start(server);
 
-        // The devices list reads the database off the main thread: the database closes after
-        // that. The parent UI listens to the data service's events, and closed pages to the
-        // screen's changes, which outlive the app in a test process (a new process would start
-        // without them): the subscriptions end and the pages are collected here.
-        public void Dispose()
-        {
-            RunningApp.Drain(() => !((RunningApp.Root.Detail as NavigationPage)?.RootPage.BindingContext is DevicesViewModel { IsBusy: true }));
-            RunningApp.Root.UnsubscribeGlobalEvents();
-            RunningApp.Stop();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            GC.Collect();
-        }
+        public void Dispose() => RunningApp.Stop();
 
         [Fact]
         public void FirstRunWalksTheWizardToTheParentUiAndANewStartKeepsIt()
@@ -46,14 +34,14 @@ namespace RenteRo.Tests
             var settings = LocalDatabaseAccess.GlobalSettings;
             Assert.False(string.IsNullOrEmpty(settings.MediaStoragePath));
             Assert.IsType<MainMenuPage>(RunningApp.Root.Master);
-            // The login already found no viewer licence: the licences page is the start page.
-            RunningApp.WaitFor<UserLicensesPage>();
+            // The login already found no viewer licence: the licences page is the start page,
+            // with the account's licences.
+            var licences = (UserLicensesViewModel)RunningApp.WaitFor<UserLicensesPage>().BindingContext;
+            RunningApp.Drain(() => licences.Items?.Count == 2);
+            Assert.False(licences.HasViewerLicense);
 
             // A new process on the same folder reads the saved type and settings.
-            RunningApp.Root.UnsubscribeGlobalEvents();
-            LocalDatabaseAccess.CloseInstance();
-            ActivityThread.Reset();
-            ActivityThread.LaunchMainActivity();
+            RunningApp.Restart();
             RunningApp.WaitFor<UserLicensesPage>();
             Assert.Single(RunningApp.Root.Detail.Navigation.NavigationStack);
             Assert.Equal(0, Xamarin.Forms.Application.Current.Properties["ApplicationType"]);

@@ -11,28 +11,8 @@ using Xunit;
 namespace RenteRo.Tests
 {
     [Collection("DependencyService")]
-    public class SetupViewModelTests : IDisposable
+    public class SetupViewModelTests : FreshFolderTest
     {
-        private readonly string _folder;
-
-        public SetupViewModelTests()
-        {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
-        }
-
-        public void Dispose()
-        {
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
-        }
-
-        [Fact]
-        public void LicenseTextLoadsFromTheResources()
-        {
-            Assert.StartsWith("SOFTWARE LICENSE AGREEMENT", new LicenseViewModel().LicenseText);
-        }
-
         [Fact]
         public void ChoicesAreSavedAndANewLocationStartsTheRelocation()
         {
@@ -65,23 +45,6 @@ namespace RenteRo.Tests
             }
             Assert.Equal(new[] { $"{old} -> {_folder}" }, service.Calls);
             Assert.Equal(old, settings.MediaStoragePath);
-        }
-
-        [Fact]
-        public void LicencesAndTheViewerLicenceComeFromTheDatabase()
-        {
-            LocalDatabaseAccess.Instance.SaveLicenses(new[]
-            {
-                new LicenseObject { Id = 1, IsViewerLicense = true, IsActivated = true, ValidThrough = DateTime.UtcNow.AddDays(1) },
-                new LicenseObject { Id = 2, IsActivated = true, IsExpired = true }
-            });
-            using (var model = new UserLicensesViewModel())
-            {
-                model.LoadItemsCommand.Execute(null);
-
-                Assert.Equal(2, model.Items.Count);
-                Assert.True(model.HasViewerLicense);
-            }
         }
 
         /// <summary>

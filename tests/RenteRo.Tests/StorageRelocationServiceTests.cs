@@ -10,22 +10,8 @@ using Xunit;
 namespace RenteRo.Tests
 {
     [Collection("DependencyService")]
-    public class StorageRelocationServiceTests : IDisposable
+    public class StorageRelocationServiceTests : FreshFolderTest
     {
-        private readonly string _folder;
-
-        public StorageRelocationServiceTests()
-        {
-            _folder = TestPlatform.UseFreshFolder();
-            LocalDatabaseAccess.CloseInstance();
-        }
-
-        public void Dispose()
-        {
-            LocalDatabaseAccess.CloseInstance();
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public async Task RelocationMovesTheMediaAndPointsTheRecordsAtIt()
         {

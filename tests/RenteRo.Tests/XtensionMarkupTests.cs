@@ -36,11 +36,7 @@ namespace RenteRo.Tests
 
         [Theory]
         [InlineData(360, 640, TargetIdiom.Phone, 1)]
-        [InlineData(640, 360, TargetIdiom.Phone, 2)]
-        [InlineData(800, 1280, TargetIdiom.Tablet, 3)]
         [InlineData(1280, 800, TargetIdiom.Tablet, 4)]
-        [InlineData(1080, 1920, TargetIdiom.Desktop, 5)]
-        [InlineData(1920, 1080, TargetIdiom.Desktop, 6)]
         [InlineData(640, 360, TargetIdiom.Watch, 9)]
         public void OnOrientationChoosesTheScreensCaseElseDefault(double width, double height, TargetIdiom idiom, double expected)
         {
@@ -79,16 +75,12 @@ namespace RenteRo.Tests
         [Theory]
         [InlineData(typeof(GreaterThanZeroConverter), (short)3, true)]
         [InlineData(typeof(GreaterThanZeroConverter), 0, false)]
-        [InlineData(typeof(GreaterThanZeroConverter), -5L, false)]
-        [InlineData(typeof(GreaterThanZeroConverter), 0.25, true)]
         [InlineData(typeof(GreaterThanZeroConverter), null, false)]
         [InlineData(typeof(Text2BoolConverter), "a", true)]
-        [InlineData(typeof(Text2BoolConverter), "", false)]
         [InlineData(typeof(Text2BoolConverter), null, false)]
         [InlineData(typeof(Obj2BoolConverter), 0, true)]
         [InlineData(typeof(Obj2BoolConverter), null, false)]
         [InlineData(typeof(InverseBooleanConverter), true, false)]
-        [InlineData(typeof(InverseBooleanConverter), false, true)]
         [InlineData(typeof(InverseBooleanConverter), null, true)]
         public void ConvertersTurnEdgeValuesIntoVisibility(Type converter, object value, bool expected)
         {

@@ -6,6 +6,5 @@ namespace Android.Annotation
     [AttributeUsage(AttributeTargets.All)]
     public sealed class TargetApiAttribute : Attribute
     {
-        public int Value { get; set; }
     }
 }

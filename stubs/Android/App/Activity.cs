@@ -1,6 +1,5 @@
 // Replacement for the Android host (no Android SDK here): android.app.Activity. ActivityThread creates activities and drives
 // their lifecycle; the base lifecycle methods report to the application's lifecycle callbacks.
-using System;
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
@@ -23,10 +22,6 @@ namespace Android.App
         }
 
         public Activity()
-        {
-        }
-
-        protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
@@ -59,17 +54,6 @@ namespace Android.App
         public void StartActivityForResult(Intent intent, int requestCode)
         {
             ActivityThread.StartActivity(intent, this, requestCode);
-        }
-
-        public void SetResult(Result resultCode)
-        {
-            SetResult(resultCode, null);
-        }
-
-        public void SetResult(Result resultCode, Intent data)
-        {
-            ResultCode = resultCode;
-            ResultData = data;
         }
 
         public virtual void Finish()

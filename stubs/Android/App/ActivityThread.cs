@@ -1,8 +1,8 @@
 // Replacement for the Android host (no Android SDK here): the process that hosts the app. It makes the application object,
 // creates activities, services and broadcast receivers and drives their lifecycles on the main
 // thread (MainLooper), as Android does, and records what the app asked of the system so a host or
-// a test can look at it: started activities and services, broadcasts, opened addresses,
-// notifications (NotificationManager) and alarms (AlarmManager).
+// a test can look at it: started activities, opened addresses, notifications
+// (NotificationManager) and alarms (AlarmManager).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,8 +23,6 @@ namespace Android.App
         private static readonly Dictionary<Type, Service> s_services = new Dictionary<Type, Service>();
         private static readonly HashSet<Type> s_requestedServices = new HashSet<Type>();
         private static readonly List<Intent> s_startedActivities = new List<Intent>();
-        private static readonly List<Intent> s_startedServices = new List<Intent>();
-        private static readonly List<Intent> s_broadcasts = new List<Intent>();
         private static readonly List<System.Uri> s_openedUris = new List<System.Uri>();
         private static Application s_application;
         private static Configuration s_configuration = DefaultConfiguration();
@@ -120,10 +118,6 @@ namespace Android.App
 
         public static IReadOnlyList<Intent> StartedActivities => Snapshot(s_startedActivities);
 
-        public static IReadOnlyList<Intent> StartedServices => Snapshot(s_startedServices);
-
-        public static IReadOnlyList<Intent> Broadcasts => Snapshot(s_broadcasts);
-
         public static IReadOnlyList<System.Uri> OpenedUris => Snapshot(s_openedUris);
 
         // The loaded assemblies; the app's assemblies are all loaded at the start, as
@@ -206,8 +200,6 @@ namespace Android.App
                 s_services.Clear();
                 s_requestedServices.Clear();
                 s_startedActivities.Clear();
-                s_startedServices.Clear();
-                s_broadcasts.Clear();
                 s_openedUris.Clear();
                 s_configuration = DefaultConfiguration();
                 s_notificationManager = new NotificationManager();
@@ -296,7 +288,6 @@ namespace Android.App
 
         internal static ComponentName StartService(Intent intent)
         {
-            Record(s_startedServices, intent);
             var type = intent.ComponentType;
             if (type == null || !typeof(Service).IsAssignableFrom(type))
             {
@@ -360,7 +351,6 @@ namespace Android.App
         // [IntentFilter] names its action (and the scheme of its data, when the filter names one).
         internal static void SendBroadcast(Intent intent)
         {
-            Record(s_broadcasts, intent);
             var copy = new Intent(intent);
             MainLooper.Post(() =>
             {

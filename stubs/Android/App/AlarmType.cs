@@ -3,9 +3,6 @@ namespace Android.App
 {
     public enum AlarmType
     {
-        RtcWakeup = 0,
-        Rtc = 1,
         ElapsedRealtimeWakeup = 2,
-        ElapsedRealtime = 3
     }
 }

@@ -1,5 +1,5 @@
 // Replacement for the Android host (no Android SDK here): android.app.NotificationManager. It keeps the posted notifications
-// by id and the channels, so the host can list them.
+// by id, so the host can list them, and the channels they are posted on.
 using System.Collections.Generic;
 using Android.Util;
 
@@ -22,17 +22,6 @@ namespace Android.App
                 lock (_lock)
                 {
                     return new Dictionary<int, Notification>(_posted);
-                }
-            }
-        }
-
-        public IReadOnlyDictionary<string, NotificationChannel> Channels
-        {
-            get
-            {
-                lock (_lock)
-                {
-                    return new Dictionary<string, NotificationChannel>(_channels);
                 }
             }
         }

@@ -4,7 +4,6 @@ namespace Android.App
     public enum NotificationVisibility
     {
         Secret = -1,
-        Private = 0,
         Public = 1
     }
 }

@@ -5,6 +5,5 @@ namespace Android.App
     {
         Canceled = 0,
         Ok = -1,
-        FirstUser = 1
     }
 }

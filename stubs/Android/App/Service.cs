@@ -1,18 +1,12 @@
 // Replacement for the Android host (no Android SDK here): android.app.Service; ActivityThread creates it and drives its lifecycle.
-using System;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 
 namespace Android.App
 {
     public abstract class Service : Context
     {
         protected Service()
-        {
-        }
-
-        protected Service(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

@@ -7,9 +7,5 @@ namespace Android.App
     public sealed class ServiceAttribute : Attribute
     {
         public string Name { get; set; }
-
-        public bool Enabled { get; set; } = true;
-
-        public bool Exported { get; set; }
     }
 }

@@ -10,7 +10,6 @@ namespace Android.Content
         GrantWriteUriPermission = 0x2,
         ClearTask = 0x8000,
         NoAnimation = 0x10000,
-        ClearTop = 0x4000000,
         NewTask = 0x10000000,
         SingleTop = 0x20000000
     }

@@ -9,7 +9,5 @@ namespace Android.Content
         public string Name { get; set; }
 
         public bool Enabled { get; set; } = true;
-
-        public bool Exported { get; set; }
     }
 }

@@ -21,10 +21,6 @@ namespace Android.Content
 
         private readonly Dictionary<string, object> _extras = new Dictionary<string, object>();
 
-        public Intent()
-        {
-        }
-
         public Intent(string action)
         {
             Action = action;

@@ -3,15 +3,9 @@ namespace Android.OS
 {
     public static class Build
     {
-        public static string Manufacturer => "Generic";
-
-        public static string Model => "Phone";
-
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Q;
-
-            public static string Release => "10";
         }
     }
 }

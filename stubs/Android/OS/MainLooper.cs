@@ -27,18 +27,6 @@ namespace Android.OS
 
         public static bool IsMainThread => s_threadId == System.Environment.CurrentManagedThreadId;
 
-        // How many posted items are due now.
-        public static int PendingCount
-        {
-            get
-            {
-                lock (s_lock)
-                {
-                    return s_queue.FindAll(i => i.Due <= s_nowMs).Count;
-                }
-            }
-        }
-
         public static object Post(Action action)
         {
             return PostDelayed(action, TimeSpan.Zero);

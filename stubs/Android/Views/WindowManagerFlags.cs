@@ -8,7 +8,6 @@ namespace Android.Views
     {
         KeepScreenOn = 0x80,
         Fullscreen = 0x400,
-        TranslucentStatus = 0x4000000,
         TranslucentNavigation = 0x8000000
     }
 }

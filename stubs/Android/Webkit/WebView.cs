@@ -25,8 +25,6 @@ namespace Android.Webkit
 
         public string Url { get; private set; }
 
-        public IReadOnlyDictionary<string, Java.Lang.Object> JavascriptInterfaces => _interfaces;
-
         public IReadOnlyList<string> Scripts => _scripts;
 
         public void AddJavascriptInterface(Java.Lang.Object obj, string name)

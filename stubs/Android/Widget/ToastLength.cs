@@ -4,6 +4,5 @@ namespace Android.Widget
     public enum ToastLength
     {
         Short = 0,
-        Long = 1
     }
 }

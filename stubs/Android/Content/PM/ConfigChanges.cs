@@ -8,9 +8,7 @@ namespace Android.Content.PM
     {
         Locale = 0x4,
         Orientation = 0x80,
-        ScreenLayout = 0x100,
         ScreenSize = 0x400,
-        SmallestScreenSize = 0x800,
         LayoutDirection = 0x2000
     }
 }

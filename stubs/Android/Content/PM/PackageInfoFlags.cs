@@ -6,8 +6,5 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlags
     {
-        Activities = 0x1,
-        Receivers = 0x2,
-        Services = 0x4
     }
 }

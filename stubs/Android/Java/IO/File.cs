@@ -16,10 +16,6 @@ namespace Java.IO
 
         public string AbsolutePath => System.IO.Path.GetFullPath(_path);
 
-        public string Path => _path;
-
-        public string Name => System.IO.Path.GetFileName(_path.TrimEnd('/'));
-
         public bool IsDirectory => Directory.Exists(_path);
 
         public bool Exists()
@@ -86,11 +82,6 @@ namespace Java.IO
                 ? Directory.EnumerateFileSystemEntries(_path).Select(p => new File(p)).ToArray()
                 : null;
             return Task.FromResult(files);
-        }
-
-        public override string ToString()
-        {
-            return _path;
         }
     }
 }

@@ -14,9 +14,6 @@ namespace Java.Lang
         {
         }
 
-        // No Java peer exists here, so every object has the null handle.
-        public IntPtr Handle => IntPtr.Zero;
-
         public void Dispose()
         {
             Dispose(true);

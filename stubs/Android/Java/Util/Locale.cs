@@ -34,10 +34,5 @@ namespace Java.Util
         {
             return (Language + "_" + Country).GetHashCode();
         }
-
-        public override string ToString()
-        {
-            return Country.Length == 0 ? Language : Language + "_" + Country;
-        }
     }
 }

@@ -2,8 +2,8 @@
 // shows the application's main page and the modal pages (the platform's side of Forms'
 // navigation), creates the renderers of what is on screen (those exported with
 // [assembly: ExportRenderer], a PageRenderer for pages, a ScrollViewRenderer for scroll views),
-// lays pages out at the screen's size and keeps the alerts and action sheets pages ask for until
-// the host answers them.
+// lays pages out at the screen's size and keeps the alerts pages ask for until the host answers
+// them.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -20,7 +20,6 @@ namespace Xamarin.Forms.Platform.Android
     {
         private static readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> s_renderers = new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
         private static readonly List<AlertArguments> s_alerts = new List<AlertArguments>();
-        private static readonly List<ActionSheetArguments> s_actionSheets = new List<ActionSheetArguments>();
         private static readonly object s_dialogSubscriber = new object();
         private static bool s_subscribed;
 
@@ -45,18 +44,6 @@ namespace Xamarin.Forms.Platform.Android
                 lock (s_alerts)
                 {
                     return s_alerts.Where(a => !a.Result.Task.IsCompleted).ToArray();
-                }
-            }
-        }
-
-        // Action sheets that wait for an answer (ActionSheetArguments.SetResult).
-        public static IReadOnlyList<ActionSheetArguments> ActionSheets
-        {
-            get
-            {
-                lock (s_alerts)
-                {
-                    return s_actionSheets.Where(a => !a.Result.Task.IsCompleted).ToArray();
                 }
             }
         }
@@ -86,13 +73,6 @@ namespace Xamarin.Forms.Platform.Android
                     s_alerts.Add(args);
                 }
             });
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_dialogSubscriber, Page.ActionSheetSignalName, (page, args) =>
-            {
-                lock (s_alerts)
-                {
-                    s_actionSheets.Add(args);
-                }
-            });
         }
 
         internal static void ClearDialogs()
@@ -100,7 +80,6 @@ namespace Xamarin.Forms.Platform.Android
             lock (s_alerts)
             {
                 s_alerts.Clear();
-                s_actionSheets.Clear();
             }
         }
 

@@ -16,8 +16,6 @@ namespace Xamarin.Forms.Platform.Android
 
         public TElement Element { get; private set; }
 
-        VisualElement IVisualElementRenderer.Element => Element;
-
         global::Android.Views.View IVisualElementRenderer.View => this;
 
         public void SetElement(TElement element)

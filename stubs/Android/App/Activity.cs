@@ -244,10 +244,5 @@ namespace Android.App
         {
             OnActivityResult(requestCode, resultCode, data);
         }
-
-        internal void PerformConfigurationChanged(Configuration newConfig)
-        {
-            OnConfigurationChanged(newConfig);
-        }
     }
 }

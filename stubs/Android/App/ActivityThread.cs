@@ -155,41 +155,6 @@ namespace Android.App
             StartActivity(new Intent(Application, type).AddFlags(ActivityFlags.NewTask), null, -1);
         }
 
-        // A configuration change goes to each activity that declares it handles it; the others
-        // are recreated.
-        public static void ChangeConfiguration(Configuration newConfig)
-        {
-            ConfigChanges changes = 0;
-            if (!Equals(newConfig.Locale, s_configuration.Locale))
-            {
-                changes |= ConfigChanges.Locale;
-            }
-            if (newConfig.Orientation != s_configuration.Orientation)
-            {
-                changes |= ConfigChanges.Orientation;
-            }
-            if (newConfig.ScreenWidthDp != s_configuration.ScreenWidthDp || newConfig.ScreenHeightDp != s_configuration.ScreenHeightDp)
-            {
-                changes |= ConfigChanges.ScreenSize;
-            }
-            s_configuration = new Configuration(newConfig);
-            MainLooper.Post(() =>
-            {
-                foreach (var activity in Activities)
-                {
-                    var handled = activity.GetType().GetCustomAttribute<ActivityAttribute>()?.ConfigurationChanges ?? 0;
-                    if ((handled & changes) == changes)
-                    {
-                        activity.PerformConfigurationChanged(new Configuration(s_configuration));
-                    }
-                    else
-                    {
-                        RecreateNow(activity);
-                    }
-                }
-            });
-        }
-
         // Forgets the process: application, components, records, pending work and Forms' start.
         public static void Reset()
         {

@@ -7,14 +7,6 @@ namespace Android.Content.Res
         {
         }
 
-        public Configuration(Configuration o)
-        {
-            Locale = o.Locale;
-            Orientation = o.Orientation;
-            ScreenWidthDp = o.ScreenWidthDp;
-            ScreenHeightDp = o.ScreenHeightDp;
-        }
-
         public Java.Util.Locale Locale { get; set; }
 
         public Orientation Orientation { get; set; }

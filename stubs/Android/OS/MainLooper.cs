@@ -17,7 +17,7 @@ namespace Android.OS
         private static readonly object s_lock = new object();
         private static readonly List<Item> s_queue = new List<Item>();
         private static readonly ManualResetEventSlim s_posted = new ManualResetEventSlim(false);
-        private static readonly SynchronizationContext s_context = new LooperSynchronizationContext();
+        private static SynchronizationContext s_context = new LooperSynchronizationContext();
         private static long s_nowMs;
         private static long s_sequence;
         private static int s_threadId;
@@ -114,6 +114,8 @@ namespace Android.OS
                 s_queue.Clear();
                 s_nowMs = 0;
             }
+            // The awaits of the process that ended never come back.
+            s_context = new LooperSynchronizationContext();
         }
 
         // The first thread that starts Forms is the main thread until another one drains the queue.
@@ -192,7 +194,10 @@ namespace Android.OS
         {
             public override void Post(SendOrPostCallback d, object state)
             {
-                MainLooper.Post(() => d(state));
+                if (this == s_context)
+                {
+                    MainLooper.Post(() => d(state));
+                }
             }
 
             public override void Send(SendOrPostCallback d, object state)

@@ -37,6 +37,16 @@ namespace Xamarin.Forms
             Application.ClearCurrent();
             Xamarin.Forms.Platform.Android.Platform.ClearDialogs();
             ClearDependencies();
+            ClearLayoutChanges();
+        }
+
+        // A new process has no layout change waiting either: the main thread's queue that held
+        // the resolution of the old one's is gone.
+        private static void ClearLayoutChanges()
+        {
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+            ((IList)typeof(Layout).GetField("s_resolutionList", flags).GetValue(null)).Clear();
+            typeof(Layout).GetField("s_relayoutInProgress", flags).SetValue(null, false);
         }
 
         // A new process has no dependency registered or looked up yet.

@@ -70,8 +70,6 @@ namespace RenteRo
             _selectedMaxSize = settings.MediaStorageMaxSize;
             _mediaStorageMaxSizePercent = FreeSpace > 0 ? (int)Math.Min(100, 100L * _selectedMaxSize / FreeSpace) : 0;
             _pollingPeriod = settings.PollingPeriod;
-
-            StorageRelocationService.Instance.Finished += Relocation_Finished;
         }
 
         public GlobalSettingsObject Settings { get; }
@@ -199,7 +197,12 @@ namespace RenteRo
                 if (string.IsNullOrEmpty(Settings.MediaStoragePath))
                     Settings.MediaStoragePath = SelectedPath;
                 else if (!IsStorageMoving)
+                {
+                    // The service is listened to while it moves the media only, so a page that
+                    // never moves them is not kept by it.
+                    StorageRelocationService.Instance.Finished += Relocation_Finished;
                     IsStorageMoving = DependencyService.Get<IBackgroundService>().StartBackgroundStorageRelocationService(Settings.MediaStoragePath, SelectedPath);
+                }
             }
 
             LocalDatabaseAccess.Instance.SaveGlobalSettings();
@@ -237,6 +240,7 @@ namespace RenteRo
 
         private void Relocation_Finished(object sender, EventArgs e)
         {
+            StorageRelocationService.Instance.Finished -= Relocation_Finished;
             // The relocation ends on a worker thread; the pages bound here are updated on the
             // main thread. Whatever folder the relocation left set is the selected one.
             Device.BeginInvokeOnMainThread(() =>

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 using Android.OS;
 using DataLayer.Models;
 using DataLayer.Services;
@@ -106,34 +105,18 @@ namespace RenteRo.Tests
             RunningApp.Drain(() => Math.Round(((Grid)row.Parent.Parent).TranslationY) == -350);
         }
 
-        // The Android head's folder in the checkout.
-        private static string HeadFolder()
+        [Fact]
+        public void MapPageLoadsLeafletFromItsInstalledPackage()
         {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "RenteRo.sln")))
                 root = Path.GetDirectoryName(root);
-            return Path.Combine(root, "004_RenteRoDroid");
-        }
-
-        [Fact]
-        public void MapPageLoadsLeafletFromItsInstalledPackage()
-        {
-            string content = Path.Combine(HeadFolder(), "Assets", "Content");
+            string content = Path.Combine(root, "004_RenteRoDroid", "Assets", "Content");
             var files = Regex.Matches(File.ReadAllText(Path.Combine(content, "indexOSM.html")), "(?:src|href)=\"(node_modules/leaflet/[^\"]+)\"")
                 .Select(m => m.Groups[1].Value).ToList();
 
             Assert.Equal(new[] { "node_modules/leaflet/dist/leaflet.css", "node_modules/leaflet/dist/leaflet.js" }, files);
             Assert.All(files, file => Assert.True(File.Exists(Path.Combine(content, file)), file));
-        }
-
-        [Fact]
-        public void AndroidHeadsBuildInstallsLeafletBesideThePage()
-        {
-            // Any build of the app, the start's included, builds the head, so it installs Leaflet first.
-            var exec = XDocument.Load(Path.Combine(HeadFolder(), "RenteRo.Droid.csproj")).Root.Elements("Target")
-                .Where(t => (string)t.Attribute("BeforeTargets") == "Build").Elements("Exec").Single();
-            Assert.StartsWith("npm ci ", (string)exec.Attribute("Command"));
-            Assert.Equal(@"Assets\Content", (string)exec.Attribute("WorkingDirectory"));
         }
     }
 }

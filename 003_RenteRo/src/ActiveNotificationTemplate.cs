@@ -170,11 +170,13 @@ namespace RenteRo
                                 {
                                     isPanStarted = false;
                                     isPanCompleted = false;
-                                    _ = Content.TranslateToExtended(Content.Width * System.Math.Sign(LastX), 0.0, 250, Easing.CubicInOut).ContinueWith(t => 
+                                    // The end of the animation is handed back to the main
+                                    // thread, where the dismiss handlers update the UI.
+                                    _ = Content.TranslateToExtended(Content.Width * System.Math.Sign(LastX), 0.0, 250, Easing.CubicInOut).ContinueWith(t => Device.BeginInvokeOnMainThread(() =>
                                     {
                                         isPanCompleted = true;
                                         NotificationDismissed?.Invoke(this, (int)(BindingContext as NotificationObject).Id);
-                                    });
+                                    }));
                                 }
                                 else
                                 {
@@ -198,7 +200,7 @@ namespace RenteRo
                     if (isPanCompleted)
                     {
                         isPanCompleted = false;
-                        _ = Content.TranslateToExtended(0.0, 0.0, 250, Easing.CubicInOut).ContinueWith(t => isPanCompleted = true);
+                        _ = Content.TranslateToExtended(0.0, 0.0, 250, Easing.CubicInOut).ContinueWith(t => Device.BeginInvokeOnMainThread(() => isPanCompleted = true));
                     }
                     break;
             }

@@ -55,11 +55,11 @@ namespace RenteRo
 
         private void ViewModel_AttachmentLoaded(object sender, EventArgs e)
         {
-            // A hidden view skips the reload. It picks up the new state the next time Visibility
-            // becomes true.
+            // The button is rechecked after each load. A hidden view skips the reload; it picks
+            // up the new state the next time Visibility becomes true.
+            SetPreviewButtonVisibilaty();
             if (isVisible)
             {
-                SetPreviewButtonVisibilaty();
                 // Toggling off then on forces a reload, because the setter returns early when the
                 // value is unchanged. The off pass clears the source and detaches Finish; the on
                 // pass reattaches it and re-reads PrimaryImageState.

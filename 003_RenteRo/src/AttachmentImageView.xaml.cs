@@ -64,7 +64,8 @@ namespace RenteRo
                 .Preload();
 		}
 
-        void DeviceOrientationService_OrientationChanged(object sender, EventArgs e)
+        // Static, as the size it keeps: the service's event holds no view.
+        static void DeviceOrientationService_OrientationChanged(object sender, EventArgs e)
         {
             _screenResolution = Xtension.Core.PlatformInstance.DeviceOrientationService.SceenSize;
         }

@@ -123,9 +123,10 @@ namespace RenteRo
 
         private void ViewModel_AttachmentLoaded(object sender, EventArgs e)
         {
+            // The button is rechecked after each load, also while the view is hidden.
+            SetPreviewButtonVisibilaty();
             if(isVisible)
             {
-                SetPreviewButtonVisibilaty();
                 // Visibility returns early when the value does not change, so toggling it off and
                 // on forces the image source to be rebuilt once the attachment state has changed.
                 Visibility = false;

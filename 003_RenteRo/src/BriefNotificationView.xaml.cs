@@ -1,4 +1,5 @@
 using System;
+using DataLayer.Helpers;
 using DataLayer.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -113,8 +114,9 @@ namespace RenteRo
 
 				this.InvalidateMeasure();
 			}
-			catch
+			catch (Exception ex)
 			{
+				DependencyService.Get<ILogProvider>()?.GetLogger().Error(ex, "Showing the notifications failed");
 			}
 		}
 

@@ -61,8 +61,11 @@ namespace RenteRo
         }
         async void RequestRefresh()
         {
-            // The short wait lets binding finish before the items are cleared and reloaded.
+            // The short wait lets binding finish before the items are cleared and reloaded; a
+            // context that went meanwhile leaves nothing to reload.
             await Task.Delay(200);
+            if (viewModel == null)
+                return;
             // Refresh Items Source
             viewModel.Items.Clear();
             try

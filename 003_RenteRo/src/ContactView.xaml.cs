@@ -19,7 +19,8 @@ namespace RenteRo
             base.OnBindingContextChanged();
 
             // The details label is filled and shown only when the context is an ActivityObject
-            // whose ContactJSON is not null.
+            // whose ContactJSON gives text; any other context hides it.
+            lblDetails.IsVisible = false;
             if (BindingContext is DataLayer.Models.ActivityObject obj)
             {
                 if (obj.ContactJSON != null)

@@ -56,10 +56,11 @@ namespace RenteRo
 
         public void Dispose()
         {
-            // Only ItemsLoaded is detached here; CommandExecuted stays subscribed.
+            // Both handlers are detached, so the view model neither keeps nor calls this view.
             if (viewModel != null)
             { 
                 viewModel.ItemsLoaded -= ViewModel_ItemsLoadedEvent;
+                viewModel.CommandExecuted -= ViewModel_CommandExecuted;
             }
         }
 
@@ -115,8 +116,8 @@ namespace RenteRo
         }
 
         /// <summary>
-        /// async void: exceptions here are not observable by callers. Requires viewModel to be
-        /// non-null.
+        /// async void: exceptions here are not observable by callers. Without a viewModel after
+        /// the delay nothing is loaded.
         /// </summary>
         public async void RequestRefresh()
         {
@@ -127,8 +128,11 @@ namespace RenteRo
             curDate = new DateTime(0L);
 
             // The short delay lets the cleared layout settle before the view model lists are
-            // emptied and a fresh load starts.
+            // emptied and a fresh load starts; a context that went meanwhile leaves nothing to
+            // load.
             await Task.Delay(200);
+            if (viewModel == null)
+                return;
 
             viewModel.Items.Clear();
             viewModel.NewItems.Clear();
@@ -246,12 +250,13 @@ namespace RenteRo
                 // the layout, and the bounds check then skips the caption logic.
                 int itemIndex = ActivitiesLayout.Children.IndexOf(bco);
                 // A date caption sits directly above its first entry. If the entry is also the
-                // last one of that date (next child is another caption or the "more" button), the
-                // caption would be left orphaned, so it is removed first.
-                if (itemIndex > 0 && itemIndex < (ActivitiesLayout.Children.Count - 1))
+                // last one of that date (next child is another caption, the "more" button or none),
+                // the caption would be left orphaned, so it is removed first.
+                if (itemIndex > 0)
                 {
                     if( ActivitiesLayout.Children[itemIndex - 1] is Label
-                        && (ActivitiesLayout.Children[itemIndex + 1] is Label
+                        && (itemIndex == ActivitiesLayout.Children.Count - 1
+                            || ActivitiesLayout.Children[itemIndex + 1] is Label
                             || ActivitiesLayout.Children[itemIndex + 1] is Button)
                     )
                         ActivitiesLayout.Children.RemoveAt(itemIndex - 1);

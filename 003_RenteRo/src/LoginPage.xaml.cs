@@ -166,7 +166,7 @@ namespace RenteRo
                 }
                 catch (Exception)
                 {
-                    // ignore
+                    await logo.ShowError(AppResources._StringUnknownError);
                 }
                 finally
                 {

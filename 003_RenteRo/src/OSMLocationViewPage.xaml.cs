@@ -554,7 +554,8 @@ namespace RenteRo
         {
             if (e.PropertyName.Equals("Time"))
             {
-                if (lowerTime.Time > upperTime.Time)
+                // Times are compared with their dates, so a later time on an earlier day stays.
+                if (dtMin.Date + lowerTime.Time > dtMax.Date + upperTime.Time)
                     upperTime.Time = lowerTime.Time;
             }
         }
@@ -568,7 +569,7 @@ namespace RenteRo
         {
             if (e.PropertyName.Equals("Time"))
             {
-                if (upperTime.Time < lowerTime.Time)
+                if (dtMax.Date + upperTime.Time < dtMin.Date + lowerTime.Time)
                     lowerTime.Time = upperTime.Time;
             }
         }

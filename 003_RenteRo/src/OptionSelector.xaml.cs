@@ -164,15 +164,18 @@ namespace RenteRo
                 // Tapping the option that is already selected does nothing and raises no event.
                 if (0 <= ndx && ndx != this.SelectedIndx)
                 {
-                    //unselect the current
-                    foreach (var itm in ((StackLayout)_items[SelectedIndx]).Children)
+                    //unselect the current; a selection kept from a longer source has no row here
+                    if (SelectedIndx >= 0 && SelectedIndx < _items.Count)
                     {
-                        // Each row holds a Label followed by the underline BoxView, so anything
-                        // that is not a Label is the underline.
-                        if (itm is Label)
-                            ((Label)itm).TextColor = LabelColor;
-                        else
-                            ((View)itm).BackgroundColor = Color.Transparent;
+                        foreach (var itm in ((StackLayout)_items[SelectedIndx]).Children)
+                        {
+                            // Each row holds a Label followed by the underline BoxView, so anything
+                            // that is not a Label is the underline.
+                            if (itm is Label)
+                                ((Label)itm).TextColor = LabelColor;
+                            else
+                                ((View)itm).BackgroundColor = Color.Transparent;
+                        }
                     }
                     //mark new selected
                     SelectedIndx = ndx;

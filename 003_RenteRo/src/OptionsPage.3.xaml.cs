@@ -55,10 +55,11 @@ namespace RenteRo
             lblExternalSpace.SetBinding(Label.TextProperty, nameof(SettingsViewModel.FreeSpaceExt));
             lblExternalMark = new Label();
 
-            sliderMaxSize = new Slider();
-            // The slider's Minimum and Maximum keep their defaults of 0 and 1 here, so a
-            // SelectedMaxSize outside that range is clamped on display.
-            sliderMaxSize.SetBinding(Slider.ValueProperty, nameof(SettingsViewModel.SelectedMaxSize), BindingMode.TwoWay);
+            sliderMaxSize = new Slider(0, 100, 0);
+            // As in the XAML, the slider shows the percent of the free space, 0 to 100, and a
+            // drag computes SelectedMaxSize from it in AllowedSpace_Changed.
+            sliderMaxSize.SetBinding(Slider.ValueProperty, nameof(SettingsViewModel.MediaStorageMaxSizePercent), BindingMode.TwoWay);
+            sliderMaxSize.ValueChanged += AllowedSpace_Changed;
 
             NotificationPannel = new BriefNotificationView();
 

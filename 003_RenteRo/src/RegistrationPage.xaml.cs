@@ -147,11 +147,12 @@ namespace RenteRo
             }
             catch (Exception)
             {
+                await this.logo.ShowError(AppResources._StringUnknownError);
             }
             finally
             {
                 // On a thrown exception the stop call after the await is skipped, so the indicator
-                // is stopped here as well; the exception itself is swallowed by the empty catch.
+                // is stopped here as well; the exception itself is shown as an unknown error.
                 this.logo.StopIndicator(); //necessary sometime
                 this.logo.ResetAnimation();
                 // Runs on every exit, including after a successful push to InstallSettingsPage, so

@@ -121,12 +121,12 @@ namespace RenteRo
 				lblExternalMark.GestureRecognizers.Add(gestureRecognizer);
 			}
 
-			// Runs even when SelectedPath is empty; a null path would throw here.
-			if (viewModel.SelectedPath.CompareTo (viewModel.InternalPath) == 0) 
+			// Runs even when SelectedPath is empty or null; neither marks a location.
+			if (viewModel.SelectedPath?.CompareTo (viewModel.InternalPath) == 0) 
 			{
 				lblIntrnalMark.Text = "\ue906";
 			} 
-			else if (viewModel.SelectedPath.CompareTo (viewModel.ExternalPath) == 0)
+			else if (viewModel.SelectedPath?.CompareTo (viewModel.ExternalPath) == 0)
 			{
 				lblExternalMark.Text = "\ue906";
 			}

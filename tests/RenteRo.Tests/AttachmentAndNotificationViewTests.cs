@@ -99,6 +99,33 @@ namespace RenteRo.Tests
             Assert.Contains("Bring boots", texts);
             Assert.Contains("Location: School field", texts);
             Assert.Contains("1:30:00", texts);
+
+            // The view options switch to the month calendar. A calendar whose context goes within
+            // its refresh delay loads nothing.
+            var page = RunningApp.Top;
+            var calendar = RunningApp.Named<CalendarListView>(page, "CalendarView");
+            var options = RunningApp.Named<OptionSelector>(page, "ViewOptions");
+            void Choose(int index)
+            {
+                var option = ((StackLayout)options.Content).Children[index];
+                MainLooper.Post(() => ((TapGestureRecognizer)option.GestureRecognizers.Single()).SendTapped(option));
+                RunningApp.Drain();
+            }
+            Choose(1);
+            Assert.True(calendar.IsVisible);
+            var month = calendar.BindingContext;
+            MainLooper.Post(() =>
+            {
+                calendar.BindingContext = null;
+                calendar.BindingContext = month;
+                calendar.BindingContext = null;
+            });
+            MainLooper.RunUntil(() => false, TimeSpan.FromMilliseconds(500));
+
+            // Options shorter than the kept choice still switch back to the list.
+            options.ItemsSource = new[] { "list" };
+            Choose(0);
+            Assert.False(calendar.IsVisible);
         }
 
         [Fact]
@@ -278,11 +305,14 @@ namespace RenteRo.Tests
             ActiveNotificationTemplate Banner(long id) => strip.Descendants().OfType<ActiveNotificationTemplate>().SingleOrDefault(b => ((NotificationObject)b.BindingContext).Id == id);
             RunningApp.Drain(() => Banner(storage) != null && Banner(902) != null);
 
-            // A swipe past a third of the width takes a notice off; the storage notice only follows
-            // the finger a little and comes back.
+            // A swipe past a third of the width takes a notice off, telling its handlers on the
+            // main thread; the storage notice only follows the finger a little and comes back.
+            bool? dismissedOnMainThread = null;
+            Banner(902).NotificationDismissed += (s, id) => dismissedOnMainThread = MainLooper.IsMainThread;
             Swipe(Banner(storage), 200);
             Swipe(Banner(902), 200);
             RunningApp.Drain(() => Banner(902) == null);
+            Assert.True(dismissedOnMainThread);
             Assert.NotNull(Banner(storage));
             Assert.Equal(0, Banner(storage).Content.TranslationX);
 

@@ -27,6 +27,7 @@ namespace RenteRo.Droid
             {
                 FileStream objFileStream = null;
                 ZipOutputStream objZipOutputStream = null;
+                FileInputStream objFileInputStream = null;
                 try
                 {
                     // Reference for FileStream class  
@@ -42,7 +43,7 @@ namespace RenteRo.Droid
                     for (int index = 0; index < arrFiles.Length; index++)
                     {
                         //Reference to Filestream class  
-                        FileInputStream objFileInputStream = new FileInputStream(arrFiles[index]);
+                        objFileInputStream = new FileInputStream(arrFiles[index]);
                         //create ZipEntry object for zipping each file as a separate entry  
                         ZipEntry objZipEntry = new ZipEntry(Path.GetFileName(arrFiles[index]));
 
@@ -57,6 +58,7 @@ namespace RenteRo.Droid
 
                         //CloseEntry is critical as it saves all the entries to the ZipOutputStream   
                         objZipOutputStream.CloseEntry();
+                        objFileInputStream.Close();
                     }
                     // Closing the zip stream writes the archive's central directory. Without this,
                     // the file would not be a readable zip.
@@ -70,6 +72,10 @@ namespace RenteRo.Droid
                 }
                 finally
                 {
+                    // A file that failed mid-loop leaves its streams open: they are closed here.
+                    objFileInputStream?.Close();
+                    objZipOutputStream?.Close();
+                    objFileStream?.Close();
                     // Release the stream references  
                     objFileStream = null;
                     objZipOutputStream = null;

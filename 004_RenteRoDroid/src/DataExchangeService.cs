@@ -264,6 +264,8 @@ namespace RenteRo.Droid
                 {
                     if (!_cts.IsCancellationRequested)
                         _cts.Cancel();
+                    // Its timer goes with it.
+                    _cts.Dispose();
                 }
 
                 DataRequestService.Instance.Finished -= DataRequestService_Finished;

@@ -206,8 +206,8 @@ namespace RenteRo.Droid
             return fstream;
         }
         /// <summary>
-        /// Creates missing parent folders before opening. OpenWrite does not truncate, so writing
-        /// less than an existing file leaves its old tail and the returned length counts it.
+        /// Creates missing parent folders before opening. Create empties an existing file first,
+        /// so the file and the returned length are the new content alone.
         /// </summary>
         public long WriteToFile(string filepath, Stream source)
         {
@@ -216,7 +216,7 @@ namespace RenteRo.Droid
             Java.IO.File dir = new Java.IO.File(dirPath);
             if (!dir.Exists())
                 dir.Mkdirs();
-            using (FileStream fstream = File.OpenWrite(filepath))
+            using (FileStream fstream = File.Create(filepath))
             {
                 source.CopyTo(fstream);
                 sz = fstream.Length;

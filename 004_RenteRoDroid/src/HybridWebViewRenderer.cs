@@ -112,11 +112,13 @@ namespace RenteRo.Droid
             {
                 onErrorAction = (e) =>
                 {
-                    completitionSource.SetCanceled();
+                    completitionSource.TrySetCanceled();
                 };
+                // The error handler is cleared when the result arrives, which may follow an error.
                 var cbk = new JSCallback((e) =>
                 {
-                    completitionSource.SetResult(e);
+                    onErrorAction = null;
+                    completitionSource.TrySetResult(e);
                 });
 
 
@@ -126,9 +128,6 @@ namespace RenteRo.Droid
             {
                 completitionSource.SetException(ex);
             }
-            // The error handler is cleared as soon as the call is queued, before the asynchronous
-            // result arrives.
-            onErrorAction = null;
             return completitionSource.Task;
         }
 

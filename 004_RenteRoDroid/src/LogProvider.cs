@@ -80,6 +80,10 @@ namespace RenteRo.Droid
 
         public void CloseAndFlush()
         {
+            // The loggers made here are flushed and closed too; a later GetLogger makes new ones.
+            foreach (var logger in loggers.Values)
+                logger.Dispose();
+            loggers.Clear();
             Serilog.Log.CloseAndFlush();
         }
 

@@ -194,10 +194,9 @@ namespace RenteRo.Droid
     {
         public string GetDeviceName()
         {
-            // DefaultAdapter is null on devices without Bluetooth, and Name is read without a
-            // check.
+            // DefaultAdapter is null on devices without Bluetooth, which have no name to offer.
             var mBluetoothAdapter = Android.Bluetooth.BluetoothAdapter.DefaultAdapter;   
-            return mBluetoothAdapter.Name;
+            return mBluetoothAdapter?.Name;
         }
     }
 

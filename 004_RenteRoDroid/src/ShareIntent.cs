@@ -95,6 +95,7 @@ namespace RenteRo.Droid
 
         /// <summary>
         /// Each path in attachments becomes a content URI; one bad path throws and no e-mail opens.
+        /// The URIs go as a list, which SEND_MULTIPLE carries.
         /// </summary>
         public void OpenEmailIntentWithAttachments(string emailbox, string subject, string text, string[] attachments = null)
         {
@@ -103,7 +104,7 @@ namespace RenteRo.Droid
                 Intent selectorIntent = new Intent(Intent.ActionSendto);
                 selectorIntent.SetData(Android.Net.Uri.Parse("mailto:"));
 
-                Intent intent = new Intent(Intent.ActionSend);
+                Intent intent = new Intent(Intent.ActionSendMultiple);
                 intent.Selector = selectorIntent;
 
                 intent.PutExtra(Intent.ExtraEmail, new string[] { emailbox })

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -11,6 +14,7 @@ using DataLayer.Services;
 using DataLayerPCL;
 using Plugin.SecureStorage;
 using RenteRo.Resx;
+using RenteRo.Views;
 using Xamarin.Forms;
 using Xunit;
 
@@ -118,6 +122,38 @@ namespace RenteRo.Tests
             var notice = ActivityThread.NotificationManager.ActiveNotifications[StorageNotice];
             Assert.Equal(AppResources._StringSDCardNotFound, notice.ContentTitle);
             Assert.Equal(AppResources._StringReload, Assert.Single(notice.Actions).Title);
+        }
+
+        [Fact]
+        public void AFileWrittenAgainHoldsTheNewContentAlone()
+        {
+            var files = DependencyService.Get<IFileHelper>();
+            string path = Path.Combine(ActivityThread.DataFolder, "notes", "note.txt");
+            files.WriteToFile(path, new MemoryStream(Encoding.UTF8.GetBytes("a longer note")));
+
+            Assert.Equal(5, files.WriteToFile(path, new MemoryStream(Encoding.UTF8.GetBytes("short"))));
+            Assert.Equal("short", File.ReadAllText(path));
+        }
+
+        [Fact]
+        public void AnEmailWithAttachmentsSendsTheirListAsSendMultiple()
+        {
+            DependencyService.Get<IShareable>().OpenEmailIntentWithAttachments("parent@example.com", "Files", "Two files",
+                new[] { Path.Combine(_media, "a.png"), Path.Combine(_media, "b.png") });
+
+            var mail = ActivityThread.StartedActivities.Last();
+            Assert.Equal(Intent.ActionSendMultiple, mail.Action);
+            Assert.Equal(2, ((ICollection<Android.OS.IParcelable>)mail.Extras[Intent.ExtraStream]).Count);
+        }
+
+        [Fact]
+        public void AFormLaunchedWithNamedParametersOpensInTheFullScreenActivity()
+        {
+            DependencyService.Get<ILaunchActivity>().LaunchActivity("NotificationsPage", new Dictionary<string, string> { ["from"] = "test" });
+            MainLooper.RunPending();
+
+            Assert.IsType<RenteRo.Droid.FullScreenActivity>(ActivityThread.Activities.Last());
+            Assert.IsType<NotificationsPage>(Xamarin.Forms.Application.Current.MainPage);
         }
     }
 }

@@ -121,10 +121,13 @@ namespace RenteRo.Tests
             Assert.StartsWith("BugReport for HW Viewer (" + ActivityThread.VersionName + ", ", (string)mail.Extras[Intent.ExtraSubject]);
             Assert.StartsWith("Build version: " + ActivityThread.VersionName + ".", (string)mail.Extras[Intent.ExtraText]);
             string zip = mail.Extras[Intent.ExtraStream].ToString();
-            using var archive = ZipFile.OpenRead(zip.Substring(zip.IndexOf("/root/") + 5));
+            zip = zip.Substring(zip.IndexOf("/root/") + 5);
+            using var archive = ZipFile.OpenRead(zip);
             Assert.Contains(archive.Entries, e => e.Name.StartsWith("log0_"));
             using var logcat = new StreamReader(archive.Entries.Single(e => e.Name.StartsWith("logcat")).Open());
             Assert.Contains("D/RenteRo.Droid.MainActivity: Init XF", logcat.ReadToEnd());
+            // The zipped files were closed again: the system log opens for writing alone.
+            using (File.Open(Directory.GetFiles(Path.GetDirectoryName(zip), "logcat*.txt").Single(), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
         }
 
         [Fact]

@@ -19,6 +19,11 @@ namespace Java.IO
             return read == 0 ? -1 : read;
         }
 
+        public void Close()
+        {
+            _stream.Dispose();
+        }
+
         protected override void Dispose(bool disposing)
         {
             _stream.Dispose();

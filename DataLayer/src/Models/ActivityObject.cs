@@ -77,7 +77,7 @@ namespace DataLayer.Models
         public DateTime? OriginalTime => OriginalTimeUtc?.ToLocalTime();
 
         [Ignore, JsonIgnore]
-        public string FormatedOriginalMessageTime => OriginalTime.HasValue ? OriginalTime.Value.ToLocalTime().ToString("g") : string.Empty;
+        public string FormatedOriginalMessageTime => OriginalTime.HasValue ? OriginalTime.Value.ToString("g") : string.Empty;
 
         /// <summary>
         /// Filled by the activity query from the attachment table.

@@ -11,7 +11,7 @@ namespace DataLayer.Services
     public class RequestResponse
     {
         public RequestStatus ret_code;
-        public List<string> content = new List<string>();    //json serialized instances of LocalAuthority
+        public List<string> content = new List<string>();    //json serialized records, one per string
         public string json_content;
         public int rec_counter;                 //records we have processed so far
         /// <summary>

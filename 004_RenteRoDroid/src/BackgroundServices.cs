@@ -52,18 +52,18 @@ namespace RenteRo.Droid
 		public bool StartBackgroundStorageRelocationService(string srcPath, string dstPath)
 		{
 			Intent intent = new Intent(AppContext, typeof(MediaStorageRelocationService));
-			intent.SetAction("ExchangeService.action.START_SERVICE")
+			intent.SetAction(Constants.ACTION_START_SERVICE)
 				.PutExtra("src", srcPath)
 				.PutExtra("dst", dstPath)
 			;
 
 			try
 			{
-				if (!IsBackgroundServiceRunnningOld())
+				if (!IsStorageRelocationServiceRunning())
 				{
 					// From Android 8.0 on, a service started from the background must be started
 					// as a foreground service.
-					if ((int)global::Android.OS.Build.VERSION.SdkInt >= 26)  // >= Android 8.0
+					if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
 					{
 						ComponentName name = AppContext.StartForegroundService(intent);
 						Logger.Debug($"Start foreground service {name}");
@@ -86,9 +86,9 @@ namespace RenteRo.Droid
 		public bool StopBackgroundStorageRelocationService()
 		{
 			Intent intent = new Intent(AppContext, typeof(MediaStorageRelocationService));
-			intent.SetAction("ExchangeService.action.STOP_SERVICE");
+			intent.SetAction(Constants.ACTION_STOP_SERVICE);
 
-			if (IsBackgroundServiceRunnningOld())
+			if (IsStorageRelocationServiceRunning())
 			{
 				AppContext.StopService(intent);
 			}
@@ -100,7 +100,7 @@ namespace RenteRo.Droid
 		/// A service counts as running only if it is in this package's process and its class name
 		/// ends with the relocation service's name.
 		/// </summary>
-		public bool IsBackgroundServiceRunnningOld()
+		public bool IsStorageRelocationServiceRunning()
 		{
 			bool rval = false;
 
@@ -117,7 +117,7 @@ namespace RenteRo.Droid
 				}
 			}
 
-			Logger.Verbose("IsBackgroundServiceRunnning = {0}", rval);
+			Logger.Verbose("IsStorageRelocationServiceRunning = {0}", rval);
 
 			return rval;
 		}
@@ -179,16 +179,16 @@ namespace RenteRo.Droid
 				else if (interval < 30)
 				{
 					// можно запустить 4 раза в час
-					am.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + delayMs, 900000, pi);
+					am.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + delayMs, AlarmManager.IntervalFifteenMinutes, pi);
 				}
 				else if (interval < 60)
 				{
 					// можно запустить 2 раза в час
-					am.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + delayMs, 1800000, pi);
+					am.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + delayMs, AlarmManager.IntervalHalfHour, pi);
 				}
 				else
 				{
-					am.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + delayMs, 3600000, pi);
+					am.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + delayMs, AlarmManager.IntervalHour, pi);
 				}
 
 				// Called only for its log line. The result is ignored.
@@ -228,7 +228,7 @@ namespace RenteRo.Droid
 
 				// Also stops an exchange that is already running, not only the future alarms.
 				Intent intentService = new Intent(AppContext, typeof(DataExchangeService))
-					.SetAction("ExchangeService.action.STOP_SERVICE");
+					.SetAction(Constants.ACTION_STOP_SERVICE);
 
 				AppContext.StopService(intentService);
 
@@ -311,18 +311,18 @@ namespace RenteRo.Droid
 			// moment.
 			lastLaunchTime = DateTime.Now;
 
-			Intent mediaService = new Intent(context, typeof(DataExchangeService));
-			mediaService.SetAction("ExchangeService.action.START_SERVICE");
+			Intent serviceIntent = new Intent(context, typeof(DataExchangeService));
+			serviceIntent.SetAction(Constants.ACTION_START_SERVICE);
 			try
 			{
-				if ((int)Build.VERSION.SdkInt >= 26)  // >= Android 8.0
+				if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
 				{
-					ComponentName name = context.StartForegroundService(mediaService);
+					ComponentName name = context.StartForegroundService(serviceIntent);
 					Logger.Debug($"Start foreground service {name}");
 				}
 				else
 				{
-					ComponentName name = context.StartService(mediaService);
+					ComponentName name = context.StartService(serviceIntent);
 					Logger.Debug($"Start service {name}");
 				}
 			}

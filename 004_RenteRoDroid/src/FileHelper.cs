@@ -39,8 +39,7 @@ namespace RenteRo.Droid
 
         public string GetExternalStorage()
         {
-            string externalPath = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
-            return externalPath;
+            return Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
         }
 
         /// <summary>
@@ -50,7 +49,6 @@ namespace RenteRo.Droid
         public List<string> GetExternalStoragePaths()
         {
             List<string> extPaths = new List<string>();
-            string state = string.Empty;
             var files = Android.App.Application.Context.GetExternalFilesDirs(null);
             foreach (var file in files)
             {
@@ -59,7 +57,7 @@ namespace RenteRo.Droid
                     extPaths.Add(file.AbsolutePath);
                     try
                     {
-                        state = Android.OS.Environment.GetExternalStorageState(file);
+                        Android.OS.Environment.GetExternalStorageState(file);
                     }
                     catch (Exception)
                     {
@@ -85,8 +83,7 @@ namespace RenteRo.Droid
                 StatFs stat = new StatFs(path);
                 if (stat != null)
                 {
-                    long totalBytes = stat.TotalBytes;
-                    return totalBytes;
+                    return stat.TotalBytes;
                 }
             }
             catch (Exception)
@@ -100,8 +97,7 @@ namespace RenteRo.Droid
         public long GetFreeStorageSize(string path)
         {
             StatFs stat = new StatFs(path);
-            long freeBytes = stat.FreeBytes;
-            return freeBytes;
+            return stat.FreeBytes;
         }
 
         public bool FileExists(string filepath)
@@ -144,8 +140,7 @@ namespace RenteRo.Droid
             Java.IO.File dir = new Java.IO.File(path);
             if (!dir.Exists() || !dir.IsDirectory)
                 return null;
-            var list = await dir.ListAsync();
-            return list;
+            return await dir.ListAsync();
         }
 
         public bool RemoveFile(string filepath)
@@ -157,8 +152,7 @@ namespace RenteRo.Droid
         public async Task<bool> RemoveDirAsync(string dirpath)
         {
             Java.IO.File f = new Java.IO.File(dirpath);
-            var ret = await RemoveDirectory(f);
-            return ret;
+            return await RemoveDirectory(f);
         }
 
         /// <summary>
@@ -197,13 +191,11 @@ namespace RenteRo.Droid
         public StreamReader ReadTextFromFile(string filename)
         {
             string filepath = GetExternalDocumentPath(filename);
-            StreamReader stream = File.OpenText(filepath);
-            return stream;
+            return File.OpenText(filepath);
         }
         public Stream ReadFromFile(string filepath)
         {
-            FileStream fstream = File.OpenRead(filepath);
-            return fstream;
+            return File.OpenRead(filepath);
         }
         /// <summary>
         /// Creates missing parent folders before opening. Create empties an existing file first,

@@ -53,21 +53,20 @@ namespace RenteRo.Droid
             if (e.OldElement != null)
             {
                 Control.RemoveJavascriptInterface(e.OldElement.JSBridgeName);
-                var hybridWebView = e.OldElement as HybridWebView;
-                hybridWebView.OnScriptExecute -= OnScriptExecute;
-                (e.OldElement).Cleanup();
+                e.OldElement.OnScriptExecute -= OnScriptExecute;
+                e.OldElement.Cleanup();
             }
 
             if (e.NewElement != null)
             {
-                ((HybridWebView)e.NewElement).SetUpJSProvider(this);
+                e.NewElement.SetUpJSProvider(this);
 
                 // The bridge is registered before the page loads so script on the page can find it
                 // as soon as it runs.
                 Control.AddJavascriptInterface(ProduceJavaScriptInterface(), Element.JSBridgeName);
 
-                if (!string.IsNullOrEmpty(((HybridWebView)Element).Uri))
-                    Control.LoadUrl($"file:///android_asset/Content/{((HybridWebView)Element).Uri}");
+                if (!string.IsNullOrEmpty(Element.Uri))
+                    Control.LoadUrl($"file:///android_asset/Content/{Element.Uri}");
                 Element.OnScriptExecute += OnScriptExecute;
             }
         }
@@ -78,7 +77,7 @@ namespace RenteRo.Droid
 
             if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
             {
-                Control.LoadUrl($"file:///android_asset/Content/{((HybridWebView)Element).Uri}");
+                Control.LoadUrl($"file:///android_asset/Content/{Element.Uri}");
             }
         }
 
@@ -102,23 +101,23 @@ namespace RenteRo.Droid
         /// </summary>
         public Task<String> EvaluateJScript(string script)
         {
-            TaskCompletionSource<string> completitionSource = new TaskCompletionSource<string>();
+            TaskCompletionSource<string> completionSource = new TaskCompletionSource<string>();
             if (Control == null)
             {
-                completitionSource.SetResult("null");
-                return completitionSource.Task;
+                completionSource.SetResult("null");
+                return completionSource.Task;
             }
             try
             {
                 onErrorAction = (e) =>
                 {
-                    completitionSource.TrySetCanceled();
+                    completionSource.TrySetCanceled();
                 };
                 // The error handler is cleared when the result arrives, which may follow an error.
                 var cbk = new JSCallback((e) =>
                 {
                     onErrorAction = null;
-                    completitionSource.TrySetResult(e);
+                    completionSource.TrySetResult(e);
                 });
 
 
@@ -126,9 +125,9 @@ namespace RenteRo.Droid
             }
             catch ( Exception ex )
             {
-                completitionSource.SetException(ex);
+                completionSource.SetException(ex);
             }
-            return completitionSource.Task;
+            return completionSource.Task;
         }
 
         public void InvokeOnErrorAction(string data)

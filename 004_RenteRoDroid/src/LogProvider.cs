@@ -65,8 +65,8 @@ namespace RenteRo.Droid
             // others.
             if (string.IsNullOrEmpty(logpath))
             {
-                var extentPaths = DependencyService.Get<IFileHelper>().GetExternalStoragePaths();
-                logpath = extentPaths.Count > 0 ? extentPaths[0] : DependencyService.Get<IFileHelper>().GetExternalDocumentPath("");
+                var externalPaths = DependencyService.Get<IFileHelper>().GetExternalStoragePaths();
+                logpath = externalPaths.Count > 0 ? externalPaths[0] : DependencyService.Get<IFileHelper>().GetExternalDocumentPath("");
             }
             string fpath = Path.Combine(logpath, $"log{id}_.txt");
 

@@ -114,7 +114,6 @@ namespace RenteRo.Droid
             {
                 // Any failure during startup is logged and the activity closes rather than showing
                 // a partial interface.
-                var k = ex.InnerException;
                 Logger.Error(ex, "OnCreate(Bundle bundle)");
                 
                 Finish();
@@ -147,7 +146,7 @@ namespace RenteRo.Droid
             Core.NotifyConfigurationChanged(newConfig);
             // On API 19 and below, a locale change is applied by recreating the activity; newer
             // versions rely on the Core notification above.
-            if ((int)Android.OS.Build.VERSION.SdkInt <= 19 &&
+            if (Android.OS.Build.VERSION.SdkInt <= BuildVersionCodes.Kitkat &&
                 (!_locale.Equals(newConfig.Locale)))
             {
                 Recreate();
@@ -195,8 +194,8 @@ namespace RenteRo.Droid
         public string GetDeviceName()
         {
             // DefaultAdapter is null on devices without Bluetooth, which have no name to offer.
-            var mBluetoothAdapter = Android.Bluetooth.BluetoothAdapter.DefaultAdapter;   
-            return mBluetoothAdapter?.Name;
+            var adapter = Android.Bluetooth.BluetoothAdapter.DefaultAdapter;
+            return adapter?.Name;
         }
     }
 
@@ -260,13 +259,13 @@ namespace RenteRo.Droid
                     if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
                         ma.CurrentActivity.Window != null)
                     {
-                        var val = ma.CurrentActivity.Window.Attributes;
-                        return (val.Flags & WindowManagerFlags.KeepScreenOn) > 0;
+                        var attrs = ma.CurrentActivity.Window.Attributes;
+                        return (attrs.Flags & WindowManagerFlags.KeepScreenOn) > 0;
                     }
 
                     return false;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return false;
                 }
@@ -279,23 +278,23 @@ namespace RenteRo.Droid
                     if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
                         ma.CurrentActivity.Window != null)
                     {
-                        var val = ma.CurrentActivity.Window.Attributes;
+                        var attrs = ma.CurrentActivity.Window.Attributes;
                         if (value)
                         {
-                            val.Flags |= WindowManagerFlags.KeepScreenOn;
+                            attrs.Flags |= WindowManagerFlags.KeepScreenOn;
                         }
                         else
                         {
-                            val.Flags &= ~WindowManagerFlags.KeepScreenOn;
+                            attrs.Flags &= ~WindowManagerFlags.KeepScreenOn;
                         }
 
                         // The changed attributes must be assigned back to the window for the flag
                         // to take effect; changing the copy alone does nothing.
-                        ma.CurrentActivity.Window.Attributes = val;
+                        ma.CurrentActivity.Window.Attributes = attrs;
                     }
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                 }
             }
@@ -308,12 +307,12 @@ namespace RenteRo.Droid
                 if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
                     ma.CurrentActivity.Window != null)
                 {
-                    var val = ma.CurrentActivity.Window.Attributes;
+                    var attrs = ma.CurrentActivity.Window.Attributes;
                     // Full screen hides the status bar and makes the navigation bar translucent;
                     // RestoreFromFullScreen clears the same two flags.
-                    val.Flags |= WindowManagerFlags.Fullscreen;
-                    val.Flags |= WindowManagerFlags.TranslucentNavigation;
-                    ma.CurrentActivity.Window.Attributes = val;
+                    attrs.Flags |= WindowManagerFlags.Fullscreen;
+                    attrs.Flags |= WindowManagerFlags.TranslucentNavigation;
+                    ma.CurrentActivity.Window.Attributes = attrs;
                 }
             }
             catch (Exception)
@@ -328,10 +327,10 @@ namespace RenteRo.Droid
                 if (Android.App.Application.Context is MainApp ma && ma.CurrentActivity != null &&
                     ma.CurrentActivity.Window != null)
                 {
-                    var val = ma.CurrentActivity.Window.Attributes;
-                    val.Flags &= ~WindowManagerFlags.Fullscreen;
-                    val.Flags &= ~WindowManagerFlags.TranslucentNavigation;
-                    ma.CurrentActivity.Window.Attributes = val;
+                    var attrs = ma.CurrentActivity.Window.Attributes;
+                    attrs.Flags &= ~WindowManagerFlags.Fullscreen;
+                    attrs.Flags &= ~WindowManagerFlags.TranslucentNavigation;
+                    ma.CurrentActivity.Window.Attributes = attrs;
                 }
             }
             catch (Exception)
@@ -342,7 +341,7 @@ namespace RenteRo.Droid
         public void SetStatusBarColor(Color color)
         {
             // Status-bar colour needs API 21 or later; on older versions the call does nothing.
-            if ((int) Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 try
                 {

@@ -88,7 +88,7 @@ namespace RenteRo.Droid
                 StopSelf();
                 isStarted = false;
             }
-            else if (intent.Action.Equals("ExchangeService.action.START_SERVICE"))
+            else if (intent.Action.Equals(Constants.ACTION_START_SERVICE))
             {
                 Logger.Debug("{0}.OnStartCommand: ACTION_START_SERVICE", TAG);
 
@@ -113,9 +113,8 @@ namespace RenteRo.Droid
                         {
                             Logger.Debug("{0}.OnStartCommand: {1} -> {2}", TAG, srcPath, dstPath);
 
-                            // Must go foreground before the long-running work begins; 10003 is the
-                            // notification id.
-                            StartForeground(10003, NotificationManager.CopyProgressBuilder.Build());
+                            // Must go foreground before the long-running work begins.
+                            StartForeground(Constants.RELOCATION_SERVICE_RUNNING_NOTIFICATION_ID, NotificationManager.CopyProgressBuilder.Build());
                             isStarted = true;
 
                             StorageRelocationService.Instance.RunRelocateStorage(srcPath, dstPath);
@@ -127,7 +126,7 @@ namespace RenteRo.Droid
                     }
                 }
             }
-            else if (intent.Action.Equals("ExchangeService.action.STOP_SERVICE"))
+            else if (intent.Action.Equals(Constants.ACTION_STOP_SERVICE))
             {
                 try
                 {

@@ -144,7 +144,7 @@ namespace RenteRo.Droid
         public SysNotificationManager()
         {
             var resultIntent = new Intent(AppContext, typeof(MainActivity));
-            resultIntent.SetAction("ExchangeService.action.MAIN_ACTIVITY");
+            resultIntent.SetAction(Constants.ACTION_MAIN_ACTIVITY);
 
             /*in order to start main activity even in the case when it was created*/
             resultIntent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTask);
@@ -152,7 +152,7 @@ namespace RenteRo.Droid
             pendingIntent = PendingIntent.GetActivity(AppContext, 0, resultIntent, PendingIntentFlags.UpdateCurrent);
 
             var stopServiceIntent = new Intent(AppContext, typeof(DataExchangeService));
-            stopServiceIntent.SetAction("ExchangeService.action.STOP_SERVICE");
+            stopServiceIntent.SetAction(Constants.ACTION_STOP_SERVICE);
             stopServicePendingIntent = PendingIntent.GetService(AppContext, 0, stopServiceIntent, 0);
         }
 
@@ -261,13 +261,13 @@ namespace RenteRo.Droid
         {
             var notificationManager = (NotificationManager)AppContext.GetSystemService(Context.NotificationService);
 
-            var status_builder2 = new NotificationCompat.Builder(AppContext, AlarmChannelId);
-            status_builder2.SetSmallIcon(Resource.Drawable.ExchgStatErr);
-            status_builder2.SetContentIntent(pendingIntent);
-            status_builder2.SetAutoCancel(true);
-            status_builder2.SetContentTitle(AppResources._StringNeedAuth);
+            var builder = new NotificationCompat.Builder(AppContext, AlarmChannelId);
+            builder.SetSmallIcon(Resource.Drawable.ExchgStatErr);
+            builder.SetContentIntent(pendingIntent);
+            builder.SetAutoCancel(true);
+            builder.SetContentTitle(AppResources._StringNeedAuth);
 
-            notificationManager.Notify(Constants.AUTH_ERROR_NOTIFICATION_ID, status_builder2.Build());
+            notificationManager.Notify(Constants.AUTH_ERROR_NOTIFICATION_ID, builder.Build());
         }
 
 
@@ -279,7 +279,7 @@ namespace RenteRo.Droid
         {
             var title = AppResources._StringSDCardNotFound;
             var text = AppResources._StringSDCardNotFound_RELOAD_OR_CONTINUE_N;
-            var button1 = AppResources._StringReload;
+            var reloadText = AppResources._StringReload;
 
             var notificationManager = (NotificationManager)AppContext.GetSystemService(Context.NotificationService);
 
@@ -298,11 +298,11 @@ namespace RenteRo.Droid
             var continueServicePendingIntent = PendingIntent.GetService(AppContext, 0, continueServiceIntent, 0);
             builder.SetDeleteIntent(continueServicePendingIntent);
 
-            var reloadAttachmentsService = new Intent(AppContext, typeof(DataExchangeService));
-            reloadAttachmentsService.SetAction(Constants.ACTION_RELOAD_ATTACHMENTS);
-            var reloadAttachmentsPendingIntent = PendingIntent.GetService(AppContext, 0, reloadAttachmentsService, 0);
-            var action2 = new NotificationCompat.Action(Android.Resource.Drawable.IcMenuRevert, button1, reloadAttachmentsPendingIntent);
-            builder.AddAction(action2);
+            var reloadAttachmentsIntent = new Intent(AppContext, typeof(DataExchangeService));
+            reloadAttachmentsIntent.SetAction(Constants.ACTION_RELOAD_ATTACHMENTS);
+            var reloadAttachmentsPendingIntent = PendingIntent.GetService(AppContext, 0, reloadAttachmentsIntent, 0);
+            var reloadAction = new NotificationCompat.Action(Android.Resource.Drawable.IcMenuRevert, reloadText, reloadAttachmentsPendingIntent);
+            builder.AddAction(reloadAction);
 
             notificationManager.Notify(Constants.STORAGE_ERROR_NOTIFICATION_ID, builder.Build());
         }
@@ -311,15 +311,15 @@ namespace RenteRo.Droid
         {
             var notificationManager = (NotificationManager)AppContext.GetSystemService(Context.NotificationService);
 
-            var status_builder2 = new NotificationCompat.Builder(AppContext, AlarmChannelId);
-            status_builder2.SetSmallIcon(Resource.Drawable.ExchgStatErr);
-            status_builder2.SetContentIntent(pendingIntent);
-            status_builder2.SetAutoCancel(true);
-            status_builder2.SetContentTitle(AppResources._StringNeed2ConfigStorage);
+            var builder = new NotificationCompat.Builder(AppContext, AlarmChannelId);
+            builder.SetSmallIcon(Resource.Drawable.ExchgStatErr);
+            builder.SetContentIntent(pendingIntent);
+            builder.SetAutoCancel(true);
+            builder.SetContentTitle(AppResources._StringNeed2ConfigStorage);
 
             // Uses the same id as the storage-unavailable notice, so only one storage notice shows
             // at a time.
-            notificationManager.Notify(Constants.STORAGE_ERROR_NOTIFICATION_ID, status_builder2.Build());
+            notificationManager.Notify(Constants.STORAGE_ERROR_NOTIFICATION_ID, builder.Build());
         }
 
         public void CancelStorageUnavailableNotification()
@@ -358,13 +358,13 @@ namespace RenteRo.Droid
         {
             var notificationManager = (NotificationManager)AppContext.GetSystemService(Context.NotificationService);
 
-            var status_builder3 = new NotificationCompat.Builder(AppContext, AlarmChannelId);
-            status_builder3.SetSmallIcon(Resource.Drawable.ExchgStatErr);
-            status_builder3.SetContentIntent(pendingIntent);
-            status_builder3.SetAutoCancel(true);
-            status_builder3.SetContentTitle(AppResources._StringLicenseError);
+            var builder = new NotificationCompat.Builder(AppContext, AlarmChannelId);
+            builder.SetSmallIcon(Resource.Drawable.ExchgStatErr);
+            builder.SetContentIntent(pendingIntent);
+            builder.SetAutoCancel(true);
+            builder.SetContentTitle(AppResources._StringLicenseError);
 
-            notificationManager.Notify(Constants.LICENSE_ERROR_NOTIFICATION_ID, status_builder3.Build());
+            notificationManager.Notify(Constants.LICENSE_ERROR_NOTIFICATION_ID, builder.Build());
         }
 
         public void CancelLicenseErrorNotification()

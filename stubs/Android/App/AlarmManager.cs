@@ -6,6 +6,10 @@ namespace Android.App
 {
     public class AlarmManager : Java.Lang.Object
     {
+        public const long IntervalFifteenMinutes = 900000;
+        public const long IntervalHalfHour = 2 * IntervalFifteenMinutes;
+        public const long IntervalHour = 2 * IntervalHalfHour;
+
         private readonly object _lock = new object();
         private readonly List<Alarm> _alarms = new List<Alarm>();
 

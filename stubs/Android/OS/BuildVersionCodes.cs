@@ -3,6 +3,8 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
+        Kitkat = 19,
+        Lollipop = 21,
         O = 26,
         Q = 29
     }

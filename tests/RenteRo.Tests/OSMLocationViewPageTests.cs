@@ -111,7 +111,7 @@ namespace RenteRo.Tests
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "RenteRo.sln")))
                 root = Path.GetDirectoryName(root);
-            string content = Path.Combine(root, "004_RenteRoDroid", "Assets", "Content");
+            string content = Path.Combine(root, "RenteRo.Droid", "Assets", "Content");
             var files = Regex.Matches(File.ReadAllText(Path.Combine(content, "indexOSM.html")), "(?:src|href)=\"(node_modules/leaflet/[^\"]+)\"")
                 .Select(m => m.Groups[1].Value).ToList();
 

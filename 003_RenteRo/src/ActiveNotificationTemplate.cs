@@ -62,15 +62,15 @@ namespace RenteRo
             // 40-unit column.
             if (notification.CanDismiss)
             {
-                var TapGestureRecognizer = new TapGestureRecognizer();
-                TapGestureRecognizer.NumberOfTapsRequired = 1;
-                TapGestureRecognizer.Tapped += CloseButton_Tapped;
+                var closeTap = new TapGestureRecognizer();
+                closeTap.NumberOfTapsRequired = 1;
+                closeTap.Tapped += CloseButton_Tapped;
 
-                var _StackLayout = new StackLayout();
+                var closeArea = new StackLayout();
 
-                _StackLayout.GestureRecognizers.Add(TapGestureRecognizer);
+                closeArea.GestureRecognizers.Add(closeTap);
 
-                var _Label = new Label
+                var closeIcon = new Label
                 {
                     FontSize = 16,
                     Style = (Style)Application.Current.Resources["FontIcon"],
@@ -82,19 +82,19 @@ namespace RenteRo
                     HorizontalTextAlignment = TextAlignment.Center,
                 };
 
-                MainGrid.Children.Add(_StackLayout, 2, 0);
-                _StackLayout.Children.Add(_Label);
+                MainGrid.Children.Add(closeArea, 2, 0);
+                closeArea.Children.Add(closeIcon);
             }
 
             // Pan and tap are attached to the whole view, so a tap anywhere on the banner raises
             // NotificationTaped.
-            var PanGestureRecognizer = new PanGestureRecognizer { TouchPoints = 1 };
-            PanGestureRecognizer.PanUpdated += PanGestureRecognizer_PanUpdated;
-            GestureRecognizers.Add(PanGestureRecognizer);
+            var panGesture = new PanGestureRecognizer { TouchPoints = 1 };
+            panGesture.PanUpdated += PanGestureRecognizer_PanUpdated;
+            GestureRecognizers.Add(panGesture);
 
-            var TapGestureRecognizer2 = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-            TapGestureRecognizer2.Tapped += TapGestureRecognizer_Tapped;
-            GestureRecognizers.Add(TapGestureRecognizer2);
+            var tapGesture = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+            tapGesture.Tapped += TapGestureRecognizer_Tapped;
+            GestureRecognizers.Add(tapGesture);
 
             // Dispose must be called to undo this subscription.
             MessagingCenter.Subscribe<MotionParams>(this, "MotionParams", MotionReceived);

@@ -17,9 +17,9 @@ namespace RenteRo
             {
                 // Captured before the store so HasRecords is announced only when the count crosses
                 // zero.
-                bool ohr = HasRecords;
+                bool hadRecords = HasRecords;
                 SetProperty(ref _rec_cnt, value);
-                if (ohr != HasRecords) OnPropertyChanged(nameof(HasRecords));
+                if (hadRecords != HasRecords) OnPropertyChanged(nameof(HasRecords));
             }
         }
 

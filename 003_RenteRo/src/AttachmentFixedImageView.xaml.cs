@@ -70,11 +70,11 @@ namespace RenteRo
 
         private void SetPreviewButtonVisibilaty()
         {
-            var imgHelper = DependencyService.Get<IFileHelper>();
+            var fileHelper = DependencyService.Get<IFileHelper>();
 
             // The preview button is shown only when it is enabled and the primary image file is
             // actually on disk, whatever its state.
-            if (PreviewButtonEnabled && imgHelper.FileExists(viewModel.PrimaryImage))
+            if (PreviewButtonEnabled && fileHelper.FileExists(viewModel.PrimaryImage))
                 previewBtn.IsVisible = true;
             else
                 previewBtn.IsVisible = false;

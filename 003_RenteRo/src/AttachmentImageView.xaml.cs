@@ -45,7 +45,7 @@ namespace RenteRo
             // it zero subscribes to resolution changes and reads the current size.
             if(_screenResolution.IsZero)
             {
-                Xtension.Core.PlatformInstance.DeviceOrientationService.ResolutionChanged += DeviceOrientationService_OrientationChanged;
+                Xtension.Core.PlatformInstance.DeviceOrientationService.ResolutionChanged += DeviceOrientationService_ResolutionChanged;
                 _screenResolution = Xtension.Core.PlatformInstance.DeviceOrientationService.SceenSize;
             }
 
@@ -57,15 +57,15 @@ namespace RenteRo
             viewModel.AttachmentLoaded += ViewModel_AttachmentLoaded;
             ImgPreview.SizeChanged += ImgPreview_SizeChanged;
 
-            // Preloading reads the file's original size into _imageResolution through acc. Until
+            // Preloading reads the file's original size into _imageResolution through ImagePreload_Success. Until
             // that finishes, the width falls back to the screen-only rule.
             ImageService.Instance.LoadFile(model.PrimaryImage)
-                .Success(acc)
+                .Success(ImagePreload_Success)
                 .Preload();
 		}
 
         // Static, as the size it keeps: the service's event holds no view.
-        static void DeviceOrientationService_OrientationChanged(object sender, EventArgs e)
+        static void DeviceOrientationService_ResolutionChanged(object sender, EventArgs e)
         {
             _screenResolution = Xtension.Core.PlatformInstance.DeviceOrientationService.SceenSize;
         }
@@ -74,7 +74,7 @@ namespace RenteRo
         /// _imageResolution is a Size struct field, so setting its members here changes the stored
         /// value in place.
         /// </summary>
-        void acc(ImageInformation info, LoadingResult result)
+        void ImagePreload_Success(ImageInformation info, LoadingResult result)
         {
             _imageResolution.Height = info.OriginalHeight;
             _imageResolution.Width = info.OriginalWidth;

@@ -72,8 +72,6 @@ namespace RenteRo
 		{
 			try
 			{
-				double total = 0;
-
 				// Old templates are unsubscribed and disposed before the clear, so removed items
 				// no longer call back into this view.
 				foreach (View child in NotificationContainer.Children)
@@ -88,27 +86,26 @@ namespace RenteRo
 
 				NotificationContainer.Children.Clear();
 
-				foreach (NotificationObject no in viewModel.NotificationsArray)
+				foreach (NotificationObject notification in viewModel.NotificationsArray)
 				{
 					// Only System items with category 102 or lower are hidden. For example, a
 					// System item with category 102 is skipped, while one with category 103 is
 					// shown.
-					if (no.Category > 102 || no.Type != NotificationType.System)
+					if (notification.Category > 102 || notification.Type != NotificationType.System)
 					{
-						var ant = new ActiveNotificationTemplate(no);
+						var template = new ActiveNotificationTemplate(notification);
 
 						// Only dismissable items get the dismiss handler.
-						if (no.CanDismiss)
+						if (notification.CanDismiss)
 						{
-							ant.NotificationDismissed += Template_NotificationDismissed;
+							template.NotificationDismissed += Template_NotificationDismissed;
 						}
 
-						ant.NotificationTaped += Template_NotificationTaped;
+						template.NotificationTaped += Template_NotificationTaped;
 
-						NotificationContainer.Children.Add(ant);
+						NotificationContainer.Children.Add(template);
 
-						SizeRequest size = ant.Measure(NotificationContainer.Width, double.PositiveInfinity, MeasureFlags.IncludeMargins);
-						total += size.Request.Height;
+						template.Measure(NotificationContainer.Width, double.PositiveInfinity, MeasureFlags.IncludeMargins);
 					}
 				}
 

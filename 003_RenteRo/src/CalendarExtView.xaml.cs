@@ -34,7 +34,7 @@ namespace RenteRo
                     Expands = time_view == TIME_RANGE.EndOnly
                 };
 
-                var place1 = new Label
+                var timeLabel = new Label
                 {
                     FontSize = 14,
                     TextColor = text_color,
@@ -44,14 +44,14 @@ namespace RenteRo
                 };
                 // Bindings resolve against the CalendarObject set as BindingContext; "{0:t}" gives
                 // the short time in the current culture.
-                place1.SetBinding(Label.TextProperty, time_view == TIME_RANGE.EndOnly ? "EndDateLocal" : "StartDateLocal", BindingMode.Default, null, "{0:t}");
-                TimeRange.Children.Add(place1);
+                timeLabel.SetBinding(Label.TextProperty, time_view == TIME_RANGE.EndOnly ? "EndDateLocal" : "StartDateLocal", BindingMode.Default, null, "{0:t}");
+                TimeRange.Children.Add(timeLabel);
 
                 // Full adds a dash that expands to fill the middle, pushing the end time to the
                 // bottom.
                 if (time_view == TIME_RANGE.Full)
                 {
-                    var place2 = new Label
+                    var dashLabel = new Label
                     {
                         Text = "-",
                         FontSize = 14,
@@ -60,9 +60,9 @@ namespace RenteRo
                         VerticalTextAlignment = TextAlignment.Center,
                         HorizontalTextAlignment = TextAlignment.Center
                     };
-                    TimeRange.Children.Add(place2);
+                    TimeRange.Children.Add(dashLabel);
 
-                    var end_bind = new Label
+                    var endTimeLabel = new Label
                     {
                         FontSize = 14,
                         TextColor = text_color,
@@ -71,8 +71,8 @@ namespace RenteRo
                         HorizontalTextAlignment = TextAlignment.Center
                     };
                     // Same short-time format as the first label, so start and end read alike.
-                    end_bind.SetBinding(Label.TextProperty, "EndDateLocal", BindingMode.Default, null, "{0:t}");
-                    TimeRange.Children.Add(end_bind);
+                    endTimeLabel.SetBinding(Label.TextProperty, "EndDateLocal", BindingMode.Default, null, "{0:t}");
+                    TimeRange.Children.Add(endTimeLabel);
                 }
             }
         }

@@ -1,5 +1,3 @@
-using DataLayer.Models;
-
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -18,14 +16,6 @@ namespace RenteRo
         {
             // Base call raises BindingContextChanged; skipping it silences its subscribers.
             base.OnBindingContextChanged();
-
-            // Any other context type gives null here, skipping the block.
-            ActivityObject b = this.BindingContext as ActivityObject;
-
-            if (b != null)
-            {
-                string cJS = b.ContactJSON;
-            }            
         }
     }
 }

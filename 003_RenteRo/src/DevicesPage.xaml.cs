@@ -14,7 +14,7 @@ namespace RenteRo
         DevicesViewModel viewModel;
 
         private ToolbarItem toggleDeviceVisibility;
-        private ToolbarItem toggleInaciveDeviceVisibility;
+        private ToolbarItem toggleInactiveDeviceVisibility;
 
         public DevicesPage()
 		{
@@ -28,8 +28,8 @@ namespace RenteRo
 
             // The caption names the action a tap will perform: while archived devices are shown,
             // it offers to hide them.
-            toggleDeviceVisibility = new ToolbarItem((!LocalDatabaseAccess.GlobalSettings.HideArchiveDevices) ? RenteRo.Resx.AppResources._CmdHideArchiveDevices : RenteRo.Resx.AppResources._CmdShowArchiveDevices, null, new System.Action(OnDeviceVisibilityClick), ToolbarItemOrder.Secondary);
-            toggleInaciveDeviceVisibility = new ToolbarItem((!LocalDatabaseAccess.GlobalSettings.HideInactiveDevices) ? RenteRo.Resx.AppResources._CmdHideInactiveDevices : RenteRo.Resx.AppResources._CmdShowInactiveDevices, null, new System.Action(OnInactiveDeviceVisibilityClick), ToolbarItemOrder.Secondary);
+            toggleDeviceVisibility = new ToolbarItem((!LocalDatabaseAccess.GlobalSettings.HideArchiveDevices) ? RenteRo.Resx.AppResources._CmdHideArchiveDevices : RenteRo.Resx.AppResources._CmdShowArchiveDevices, null, OnDeviceVisibilityClick, ToolbarItemOrder.Secondary);
+            toggleInactiveDeviceVisibility = new ToolbarItem((!LocalDatabaseAccess.GlobalSettings.HideInactiveDevices) ? RenteRo.Resx.AppResources._CmdHideInactiveDevices : RenteRo.Resx.AppResources._CmdShowInactiveDevices, null, OnInactiveDeviceVisibilityClick, ToolbarItemOrder.Secondary);
 
             BindingContext = viewModel = new DevicesViewModel();
             this.viewModel.PropertyChanged += ViewModel_PropertyChanged;
@@ -99,12 +99,12 @@ namespace RenteRo
             {
                 if (this.viewModel.HasInactiveDevices)
                 {
-                    if (!this.ToolbarItems.Contains(this.toggleInaciveDeviceVisibility))
-                        this.ToolbarItems.Add(this.toggleInaciveDeviceVisibility);
+                    if (!this.ToolbarItems.Contains(this.toggleInactiveDeviceVisibility))
+                        this.ToolbarItems.Add(this.toggleInactiveDeviceVisibility);
                 }
                 else
                 {
-                    this.ToolbarItems.Remove(this.toggleInaciveDeviceVisibility);
+                    this.ToolbarItems.Remove(this.toggleInactiveDeviceVisibility);
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace RenteRo
 
             LocalDatabaseAccess.Instance.SaveGlobalSettings();
 
-            this.toggleInaciveDeviceVisibility.Text = (!LocalDatabaseAccess.GlobalSettings.HideInactiveDevices) ? RenteRo.Resx.AppResources._CmdHideInactiveDevices : RenteRo.Resx.AppResources._CmdShowInactiveDevices;
+            this.toggleInactiveDeviceVisibility.Text = (!LocalDatabaseAccess.GlobalSettings.HideInactiveDevices) ? RenteRo.Resx.AppResources._CmdHideInactiveDevices : RenteRo.Resx.AppResources._CmdShowInactiveDevices;
 
             this.viewModel.LoadDevicesCommand.Execute(null);
         }

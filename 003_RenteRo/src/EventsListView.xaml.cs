@@ -22,7 +22,7 @@ namespace RenteRo
 
         private ILogger Logger => DependencyService.Get<ILogProvider>().GetLogger();
 
-        DateTime curDate = new DateTime(0L);
+        DateTime curDate = DateTime.MinValue;
 
         EventItemsViewModel viewModel;
 
@@ -125,7 +125,7 @@ namespace RenteRo
 
             LastScrollY = 0;
 
-            curDate = new DateTime(0L);
+            curDate = DateTime.MinValue;
 
             // The short delay lets the cleared layout settle before the view model lists are
             // emptied and a fresh load starts; a context that went meanwhile leaves nothing to
@@ -205,7 +205,7 @@ namespace RenteRo
                     }
                     else if (activity.Type != 314 && activity.Type != 114)
                     {
-                        EventContainerView itemView = new EventContainerView(viewModel.SearchParams.ActType != 0, false)
+                        EventContainerView itemView = new EventContainerView(viewModel.SearchParams.ActType != ActivityType.All, false)
                         {
                             BindingContext = activity
                         };
@@ -360,7 +360,7 @@ namespace RenteRo
         {
             // Entries are kept visible within one screen height above and two below the last
             // recorded offset. Example: Height 800, LastScrollY 2000 gives a band of 1200 to 3600.
-            double vis_Top = (double)(LastScrollY - ActivitiesView.Height), vis_Bottom = (double)(LastScrollY + 2 * ActivitiesView.Height);
+            double vis_Top = LastScrollY - ActivitiesView.Height, vis_Bottom = LastScrollY + 2 * ActivitiesView.Height;
             EventContainerView bco = null;
 
             foreach (View view in ActivitiesLayout.Children)

@@ -44,7 +44,6 @@ namespace RenteRo
         protected override void OnCurrentPageChanged()
         {
             base.OnCurrentPageChanged();
-            var lastPage = (WalkthroughStepItemTemplate)CurrentPage; 
         }
 
         protected override bool OnBackButtonPressed()

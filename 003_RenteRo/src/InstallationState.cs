@@ -34,9 +34,9 @@ namespace RenteRo
 				if(Xamarin.Forms.Application.Current.Properties.TryGetValue("ApplicationType", out appType) && appType is int)
 				{
 					var type = (int)appType;
-					if(type == 0)
+					if(type == (int)InstallationType.ParentDevice)
 						return InstallationType.ParentDevice;
-					else if(type == 1)
+					else if(type == (int)InstallationType.ChildDevice)
 						return InstallationType.ChildDevice;
 				}
 				return InstallationType.Unconfigured;

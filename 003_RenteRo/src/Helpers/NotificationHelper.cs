@@ -41,14 +41,14 @@ namespace RenteRo.Helpers
         public void Dispose()
         {
             if (LastNotification != null)
-                LastNotification.NotificationTaped -= D_NotificationTaped;
+                LastNotification.NotificationTaped -= Template_NotificationTaped;
         }
 
         /// <summary>
         /// The banner's binding context is the NotificationObject it was built from, so a tap hides
         /// exactly that banner.
         /// </summary>
-        private void D_NotificationTaped(object sender, int e)
+        private void Template_NotificationTaped(object sender, int e)
         {
             HideNotification((sender as ActiveNotificationTemplate).BindingContext as NotificationObject);
         }
@@ -71,7 +71,7 @@ namespace RenteRo.Helpers
             {
                 if (previous != null)
                 {
-                    previous.NotificationTaped -= D_NotificationTaped;
+                    previous.NotificationTaped -= Template_NotificationTaped;
                     MainGrid.Children.Remove(previous);
                 }
 
@@ -95,7 +95,7 @@ namespace RenteRo.Helpers
                 IsVisible = false,
             };
 
-            LastNotification.NotificationTaped += D_NotificationTaped;
+            LastNotification.NotificationTaped += Template_NotificationTaped;
 
             MainGrid.Children.Add(LastNotification);
             LastNotification.IsVisible = true;

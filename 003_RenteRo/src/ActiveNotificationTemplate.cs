@@ -74,7 +74,7 @@ namespace RenteRo
                 {
                     FontSize = 16,
                     Style = (Style)Application.Current.Resources["FontIcon"],
-                    Text = "\ue5cd",
+                    Text = GrialShapesFont.Close,
                     TextColor = Color.White,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     VerticalOptions = LayoutOptions.FillAndExpand,

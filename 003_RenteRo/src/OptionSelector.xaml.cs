@@ -22,7 +22,7 @@ namespace RenteRo
         public static readonly BindableProperty SelectedIndxProperty =
         BindableProperty.Create("SelectedIndx", typeof(int), typeof(OptionSelector), -1, BindingMode.OneWayToSource);
 
-        public static readonly BindableProperty LabelFontProperty =
+        public static readonly BindableProperty LabelFontFamilyProperty =
         BindableProperty.Create("LabelFontFamily", typeof(string), typeof(OptionSelector), null, BindingMode.OneWay);
 
         public static readonly BindableProperty LabelFontSizeProperty =
@@ -63,8 +63,8 @@ namespace RenteRo
 
         public string LabelFontFamily
         {
-            get => (string)GetValue(LabelFontProperty);
-            set => SetValue(LabelFontProperty, value);
+            get => (string)GetValue(LabelFontFamilyProperty);
+            set => SetValue(LabelFontFamilyProperty, value);
         }
 
         [Xamarin.Forms.TypeConverter(typeof(FontSizeConverter))]
@@ -95,8 +95,8 @@ namespace RenteRo
         static void OnItemsSourceChanged(BindableObject bindable, 
           object oldValue, object newValue)
         {
-            var Me = bindable as OptionSelector;
-            if (Me == null)
+            var selector = bindable as OptionSelector;
+            if (selector == null)
                 return;
 
             System.Collections.IEnumerable enumerable = newValue as System.Collections.IEnumerable;
@@ -106,10 +106,10 @@ namespace RenteRo
 
             // The -1 default means nothing is selected yet, so the first option starts
             // highlighted. A selection kept from an earlier source is left unchanged.
-            if (-1 == Me.SelectedIndx)
-                Me.SelectedIndx = 0;
+            if (-1 == selector.SelectedIndx)
+                selector.SelectedIndx = 0;
 
-            Me._items.Clear();
+            selector._items.Clear();
 
             StackLayout stkMain = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 10 };
             int ndx = 0;
@@ -130,28 +130,28 @@ namespace RenteRo
                         VerticalOptions = LayoutOptions.CenterAndExpand,
                         HorizontalTextAlignment = TextAlignment.Center,
                         FontSize = (double)bindable.GetValue(LabelFontSizeProperty),
-                        FontFamily = (string)bindable.GetValue(LabelFontProperty),
+                        FontFamily = (string)bindable.GetValue(LabelFontFamilyProperty),
                         Text = label,
-                        TextColor = ndx == Me.SelectedIndx ? (Color)bindable.GetValue(LabelActiveColorProperty) : (Color)bindable.GetValue(LabelColorProperty),
+                        TextColor = ndx == selector.SelectedIndx ? (Color)bindable.GetValue(LabelActiveColorProperty) : (Color)bindable.GetValue(LabelColorProperty),
                     });
                     stkItem.Children.Add(new BoxView
                     {
                         HeightRequest = 2,
-                        BackgroundColor = ndx == Me.SelectedIndx ? (Color)bindable.GetValue(LabelActiveColorProperty) : Color.Transparent
+                        BackgroundColor = ndx == selector.SelectedIndx ? (Color)bindable.GetValue(LabelActiveColorProperty) : Color.Transparent
                     });
                     TapGestureRecognizer tapGesture = new TapGestureRecognizer();
-                    tapGesture.Tapped += (Me).Gest_Tapped;
+                    tapGesture.Tapped += selector.Gest_Tapped;
                     stkItem.GestureRecognizers.Add(tapGesture);
 
                     stkMain.Children.Add(stkItem);
 
-                    Me._items.Add(stkItem);
+                    selector._items.Add(stkItem);
                     ++ndx;
                 }
             }
 
             // This replaces the gray layout declared in XAML.
-            Me.Content = stkMain;
+            selector.Content = stkMain;
         }
 
         public void Gest_Tapped(Object sender, EventArgs e)
@@ -174,7 +174,7 @@ namespace RenteRo
                             if (itm is Label)
                                 ((Label)itm).TextColor = LabelColor;
                             else
-                                ((View)itm).BackgroundColor = Color.Transparent;
+                                itm.BackgroundColor = Color.Transparent;
                         }
                     }
                     //mark new selected
@@ -184,7 +184,7 @@ namespace RenteRo
                         if (itm is Label)
                             ((Label)itm).TextColor = LabelActiveColor;
                         else
-                            ((View)itm).BackgroundColor = LabelActiveColor;
+                            itm.BackgroundColor = LabelActiveColor;
                     }
                     // This is raised last, so handlers see the new SelectedIndx and the final
                     // colors. Rebuilding from ItemsSource never raises it.

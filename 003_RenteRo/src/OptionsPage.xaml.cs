@@ -97,11 +97,11 @@ namespace RenteRo
 
             if (viewModel.SelectedPath?.CompareTo(viewModel.InternalPath) == 0)
             {
-                lblIntrnalMark.Text = "\ue906";
+                lblIntrnalMark.Text = GrialShapesFont.OutlineCircles;
             }
             else if (viewModel.SelectedPath?.CompareTo(viewModel.ExternalPath) == 0)
             {
-                lblExternalMark.Text = "\ue906";
+                lblExternalMark.Text = GrialShapesFont.OutlineCircles;
             }
 
             // Without this lock, assigning the slider here would raise AllowedSpace_Changed and
@@ -120,8 +120,8 @@ namespace RenteRo
         {
             if (!viewModel.HasExternalStorage) return;
 
-            lblExternalMark.Text = "\ue905";
-            lblIntrnalMark.Text = "\ue906";
+            lblExternalMark.Text = GrialShapesFont.OutlineCircle;
+            lblIntrnalMark.Text = GrialShapesFont.OutlineCircles;
             viewModel.SetLocationOnExtStorage(false);
             
             // The location has already been switched in the view model, so a difference from the
@@ -129,7 +129,7 @@ namespace RenteRo
             // location that is already saved.
             if (viewModel.SelectedPath.CompareTo(viewModel.Settings.MediaStoragePath) != 0)
             {
-                var downloadAllowed = await DisplayAlert(
+                var relocationConfirmed = await DisplayAlert(
                     AppResources._StringConfirmation,
                     AppResources._StringStorageRelocationConfirmation,
                     AppResources.StringYes.ToUpper(), AppResources._StringCancel.ToUpper()
@@ -137,11 +137,11 @@ namespace RenteRo
 
                 // On cancel, the view model location and both marks are restored to their state
                 // before the tap, so the page and the saved settings stay in agreement.
-                if (!downloadAllowed)
+                if (!relocationConfirmed)
                 {
                     viewModel.SetLocationOnExtStorage(true);
-                    lblExternalMark.Text = "\ue906";
-                    lblIntrnalMark.Text = "\ue905";
+                    lblExternalMark.Text = GrialShapesFont.OutlineCircles;
+                    lblIntrnalMark.Text = GrialShapesFont.OutlineCircle;
                 }
                 else {
                     viewModel.SaveSettings();
@@ -153,23 +153,23 @@ namespace RenteRo
         {
             if (!viewModel.HasExternalStorage) return;
 
-            lblExternalMark.Text = "\ue906";
-            lblIntrnalMark.Text = "\ue905";
+            lblExternalMark.Text = GrialShapesFont.OutlineCircles;
+            lblIntrnalMark.Text = GrialShapesFont.OutlineCircle;
             viewModel.SetLocationOnExtStorage(true);
 
             if (viewModel.SelectedPath.CompareTo(viewModel.Settings.MediaStoragePath) != 0)
             {
-                var downloadAllowed = await DisplayAlert(
+                var relocationConfirmed = await DisplayAlert(
                     AppResources._StringConfirmation,
                     AppResources._StringStorageRelocationConfirmation,
                     AppResources.StringYes.ToUpper(), AppResources._StringCancel.ToUpper()
                 );
 
-                if (!downloadAllowed)
+                if (!relocationConfirmed)
                 {
                     viewModel.SetLocationOnExtStorage(false);
-                    lblExternalMark.Text = "\ue905";
-                    lblIntrnalMark.Text = "\ue906";
+                    lblExternalMark.Text = GrialShapesFont.OutlineCircle;
+                    lblIntrnalMark.Text = GrialShapesFont.OutlineCircles;
                 }
                 else {
                     viewModel.SaveSettings();

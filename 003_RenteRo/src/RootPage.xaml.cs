@@ -51,7 +51,6 @@ namespace RenteRo
 
 		private void RootPage_SizeChanged(object sender, EventArgs e)
 		{
-			var wd = Detail;
 		}
 
 		ILogger Logger => DependencyService.Get<ILogProvider>().GetLogger();
@@ -216,11 +215,11 @@ namespace RenteRo
 			var colorObj = Application.Current.Resources["Brand1DarkColor"];
 			if (colorObj != null && colorObj is Color color)
 				DependencyService.Get<IThemeHelper>().SetStatusBarColor(color);
-			var NMR = DependencyService.Get<ISysNotificationManager>();
+			var notificationManager = DependencyService.Get<ISysNotificationManager>();
             // Notifications left from an earlier session are cleared when the parent UI is built.
-            NMR.CancelLicenseErrorNotification();
-            NMR.CancelStorageUnavailableNotification();
-            NMR.CancelStatusNotification();
+            notificationManager.CancelLicenseErrorNotification();
+            notificationManager.CancelStorageUnavailableNotification();
+            notificationManager.CancelStatusNotification();
 
             var detail = NavigationPageHelper.Create(new DevicesPage());
 			detail.Popped += ParentsApp_PagePopped;
@@ -510,7 +509,7 @@ namespace RenteRo
 		async void DoVersionCheck(MessagingCenterAlert sender)
 		{
 			bool isUserRequest = (sender.Title == AppResources._constUserRequest);
-			bool displayResult = await CheckAppUpdateAsync1(isUserRequest);
+			bool displayResult = await CheckAppUpdateAsync(isUserRequest);
 			// Only a user request reports a failed check; automatic checks fail silently.
 			if (isUserRequest && !displayResult)
 			{
@@ -524,7 +523,7 @@ namespace RenteRo
 		}
 
 		bool _requesting_update;
-		async Task<bool> CheckAppUpdateAsync1(bool isUserRequest = false)
+		async Task<bool> CheckAppUpdateAsync(bool isUserRequest = false)
 		{
 			Logger.Information(isUserRequest ? $"User has requested check for update" : $"Checking for update");
 			try
@@ -535,8 +534,7 @@ namespace RenteRo
 				if (_requesting_update)
 					return true;
 				_requesting_update = true;
-				var task = DataRequestService.ServerAPI.ReceiveCurrentVersionInfoAsync();
-				var response = await task;
+				var response = await DataRequestService.ServerAPI.ReceiveCurrentVersionInfoAsync();
 				if (response.ret_code != RequestStatus.Success)
 				{
 					_requesting_update = false;

@@ -74,7 +74,7 @@ namespace RenteRo
 				// In the installation flow the chosen path and size go into instState first, then
 				// are copied into the global settings and saved, before licensing.
 				instState.Settings.MediaStoragePath = viewModel.SelectedPath;
-				instState.Settings.MediaStorageMaxSize = (int) viewModel.SelectedMaxSize;
+				instState.Settings.MediaStorageMaxSize = viewModel.SelectedMaxSize;
 				LocalDatabaseAccess.GlobalSettings.CopySettings (instState.Settings);
 				LocalDatabaseAccess.Instance.SaveGlobalSettings ();
 				await Navigation.PushModalAsync(new InstallUserLicensesPage(instState));
@@ -124,11 +124,11 @@ namespace RenteRo
 			// Runs even when SelectedPath is empty or null; neither marks a location.
 			if (viewModel.SelectedPath?.CompareTo (viewModel.InternalPath) == 0) 
 			{
-				lblIntrnalMark.Text = "\ue906";
+				lblIntrnalMark.Text = GrialShapesFont.OutlineCircles;
 			} 
 			else if (viewModel.SelectedPath?.CompareTo (viewModel.ExternalPath) == 0)
 			{
-				lblExternalMark.Text = "\ue906";
+				lblExternalMark.Text = GrialShapesFont.OutlineCircles;
 			}
 
 			// Silencing is_user_input stops Slider_ValueChanged from writing the restored percent
@@ -144,8 +144,8 @@ namespace RenteRo
 		{
 			if (!viewModel.HasExternalStorage)
 				return;
-			lblExternalMark.Text = "\ue905";
-			lblIntrnalMark.Text = "\ue906";
+			lblExternalMark.Text = GrialShapesFont.OutlineCircle;
+			lblIntrnalMark.Text = GrialShapesFont.OutlineCircles;
 			viewModel.SetLocationOnExtStorage (false);
 		}
 
@@ -153,8 +153,8 @@ namespace RenteRo
 		{
 			if (!viewModel.HasExternalStorage)
 				return;
-			lblExternalMark.Text = "\ue906";
-			lblIntrnalMark.Text = "\ue905";
+			lblExternalMark.Text = GrialShapesFont.OutlineCircles;
+			lblIntrnalMark.Text = GrialShapesFont.OutlineCircle;
 			viewModel.SetLocationOnExtStorage (true);
 		}
 

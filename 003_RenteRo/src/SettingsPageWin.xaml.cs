@@ -33,7 +33,7 @@ namespace RenteRo
 
         public void Dispose()
         {
-			((IDisposable)NotificationPannel).Dispose();
+			NotificationPannel.Dispose();
         }
 
 		protected override void OnAppearing()

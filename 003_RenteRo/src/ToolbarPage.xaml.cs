@@ -19,7 +19,7 @@ namespace RenteRo
         EventItemsViewModel viewModel;
         ActivityFilterParameters filterParams;
 
-        CalendarItemsViewModel viewModel2;
+        CalendarItemsViewModel calendarViewModel;
         Boolean isInitialized;
 
         readonly Xamarin.Forms.Color defaultNavigationColor = ResourceHelper.getNamedColorResource("HWColor", Xamarin.Forms.Color.Default);
@@ -72,7 +72,7 @@ namespace RenteRo
             // The calendar starts on the first day of the current month and spans one month, e.g.
             // any March day gives 1 March to 1 April.
             DateTime currentDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
-            viewModel2 = new CalendarItemsViewModel(device, new DateRangeSearch(currentDate, currentDate.AddMonths(1)));
+            calendarViewModel = new CalendarItemsViewModel(device, new DateRangeSearch(currentDate, currentDate.AddMonths(1)));
 
             InitGeneralToolbar();
             InitSpecificToolbarButtons();
@@ -124,7 +124,7 @@ namespace RenteRo
         {
             // Restores the default header colour and back button before the page is torn down.
             SetUpGeneralToolbar();
-            ((IDisposable)NotificationPannel).Dispose();
+            NotificationPannel.Dispose();
 
             viewModel.CommandExecuted -= ViewModel_CommandExecuted;
             filterParams.Dispose();
@@ -146,8 +146,8 @@ namespace RenteRo
 
             NotificationPannel.Refresh();
             _innerListView.BindingContext = viewModel;
-            CalendarView.BindingContext = viewModel2;
-            viewOptions.BindingContext = viewModel2.SearchParams;
+            CalendarView.BindingContext = calendarViewModel;
+            viewOptions.BindingContext = calendarViewModel.SearchParams;
 
             isInitialized = true;
         }
@@ -374,7 +374,7 @@ namespace RenteRo
         {
             // Only Date changes matter, and nothing runs until the calendar view model exposes its
             // load command.
-            if (e.PropertyName == "Date" && viewModel2.LoadMoreItemsCommand != null)
+            if (e.PropertyName == "Date" && calendarViewModel.LoadMoreItemsCommand != null)
             {
                 // avoid recursion by enclosure
                 if (!_isMamualUpdate)
@@ -386,14 +386,14 @@ namespace RenteRo
                 // Picking any day snaps the lower bound to day 1, e.g. the 17th of March becomes 1
                 // March with an upper bound of 1 April. Writing LowerDate moves the bound picker's
                 // Date again, so the flag is cleared first to swallow that second notification.
-                if (viewModel2.SearchParams.LowerDate.Day > 1)
+                if (calendarViewModel.SearchParams.LowerDate.Day > 1)
                 {
                     _isMamualUpdate = false;
-                    viewModel2.SearchParams.LowerDate = new DateTime(viewModel2.SearchParams.LowerDate.Year, viewModel2.SearchParams.LowerDate.Month, 1);
+                    calendarViewModel.SearchParams.LowerDate = new DateTime(calendarViewModel.SearchParams.LowerDate.Year, calendarViewModel.SearchParams.LowerDate.Month, 1);
                 }
 
-                viewModel2.SearchParams.UpperDate = viewModel2.SearchParams.LowerDate.AddMonths(1);
-                viewModel2.LoadMoreItemsCommand.Execute(viewModel2.SearchParams);
+                calendarViewModel.SearchParams.UpperDate = calendarViewModel.SearchParams.LowerDate.AddMonths(1);
+                calendarViewModel.LoadMoreItemsCommand.Execute(calendarViewModel.SearchParams);
             }
         }
 
@@ -405,9 +405,9 @@ namespace RenteRo
 
             // The upper bound must take the old lower bound before the lower one moves back, e.g.
             // [1 Mar, 1 Apr) becomes [1 Feb, 1 Mar).
-            viewModel2.SearchParams.UpperDate = viewModel2.SearchParams.LowerDate;
-            viewModel2.SearchParams.LowerDate = viewModel2.SearchParams.LowerDate.AddMonths(-1);
-            viewModel2.LoadMoreItemsCommand.Execute(viewModel2.SearchParams);
+            calendarViewModel.SearchParams.UpperDate = calendarViewModel.SearchParams.LowerDate;
+            calendarViewModel.SearchParams.LowerDate = calendarViewModel.SearchParams.LowerDate.AddMonths(-1);
+            calendarViewModel.LoadMoreItemsCommand.Execute(calendarViewModel.SearchParams);
         }
 
         void NextDateButton_Clicked(System.Object sender, System.EventArgs e)
@@ -415,9 +415,9 @@ namespace RenteRo
             _isMamualUpdate = false;
 
             // Shifts forward by one month: the old upper bound becomes the new lower bound.
-            viewModel2.SearchParams.LowerDate = viewModel2.SearchParams.UpperDate;
-            viewModel2.SearchParams.UpperDate = viewModel2.SearchParams.UpperDate.AddMonths(1);
-            viewModel2.LoadMoreItemsCommand.Execute(viewModel2.SearchParams);
+            calendarViewModel.SearchParams.LowerDate = calendarViewModel.SearchParams.UpperDate;
+            calendarViewModel.SearchParams.UpperDate = calendarViewModel.SearchParams.UpperDate.AddMonths(1);
+            calendarViewModel.LoadMoreItemsCommand.Execute(calendarViewModel.SearchParams);
         }
 
         void OptionSelector_OptionChanged(System.Object sender, System.EventArgs e)

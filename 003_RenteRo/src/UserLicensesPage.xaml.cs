@@ -1,95 +1,80 @@
 using System;
+using System.Text;
+
+using RenteRo.Resx;
+using DataLayer.Models;
+
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RenteRo
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class InstallUserLicensesPage : ContentPage, IDisposable
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class UserLicensesPage : ContentPage, IDisposable
     {
-        private bool isBuisy = false;
-        private readonly InstallationState instState = null;
-        private readonly UserLicensesViewModel viewModel;
-        private bool isInitialized = false;
+        #region Fields
+        bool isInitialized = false;
+        UserLicensesViewModel viewModel;
+        #endregion
 
-
-        public InstallUserLicensesPage(InstallationState inst_state)
+        #region Constructors и Destructors
+        public UserLicensesPage()
         {
-            this.instState = inst_state;
+            InitializeComponent();
 
-			InitializeComponent();
-
-			BindingContext = viewModel = new UserLicensesViewModel();
-            // The button follows the loading state only when an installation state exists.
-            // Otherwise it keeps its XAML default.
-            if (this.instState != null) { this.btnNext.IsEnabled = CanProceed; }
-
-            this.viewModel.PropertyChanged += ViewModel_PropertyChanged;
+            BindingContext = viewModel = new UserLicensesViewModel();
         }
+        #endregion
 
+        #region IDisposable
         public void Dispose()
         {
-            this.viewModel.PropertyChanged -= ViewModel_PropertyChanged;
-            this.viewModel.Dispose();
+            NotificationPannel.Dispose();
+            viewModel.Dispose();
         }
+        #endregion
 
-
+        #region Events
         protected override void OnAppearing()
         {
             base.OnAppearing();
 
-            // Loads only once, so coming back from the modal finish page does not reload the list.
-            if (!this.isInitialized)
+            // Items load only on the first appearance; the notification panel refreshes every
+            // time.
+            if (!isInitialized)
             {
-                this.viewModel.LoadItemsCommand.Execute(null);
-                this.isInitialized = true;
-            }
-        } // protected override void OnAppearing()
+                viewModel.LoadItemsCommand.Execute(null);
 
-        protected override bool OnBackButtonPressed()
-        {
-            // Without an installation state, returning true consumes the hardware back press, so
-            // the page is not left that way.
-            if (instState == null) { return true; }
-            return base.OnBackButtonPressed();
+                isInitialized = true;
+            }
+
+            NotificationPannel.Refresh();
         }
-
-        private void ViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
-        {
-            if (this.instState != null)
-            {
-                switch (e.PropertyName)
-                {
-                    case "IsBusy":
-                        this.btnNext.IsEnabled = CanProceed;
-                        break;
-                    default:
-                        break;
-                }
-            }
-        }
-
-        private bool CanProceed { get { return !this.viewModel.IsBusy; } }
-        private async void btnNext_Clicked(object sender, EventArgs e)
-        {
-            // Blocks a second tap from pushing another finish page while the first push is still
-            // awaited. This flag is separate from the view model's IsBusy.
-            if (isBuisy) { return; }
-
-            isBuisy = true;
-
-            if (instState != null)
-            {
-                await Navigation.PushModalAsync(new InstFinishPage(instState));
-            }
-
-            isBuisy = false;
-        } // private async void btnNext_Clicked(object sender, EventArgs e)
 
         private void OrderNewLicenses_Tapped(object sender, EventArgs e)
         {
-            Device.OpenUri(new Uri(RenteRo.Resx.AppResources._urlPrices));
-        }
+            string url = AppResources._urlPrices;
 
-    } // public partial class InstallUserLicensesPage : ContentPage
+            // If building the tag fails, the plain pricing URL is still opened.
+            try
+            {
+                // With no licenses loaded, no cuid is added.
+                if (viewModel.Items.Count > 0)
+                {
+                    int license_id = viewModel.Items[0].Id;
+                    // Encodes "CLS_L_" plus the first license id as uppercase hex without dashes;
+                    // for example, id 5 gives "434C535F4C5F35".
+                    string uid = BitConverter.ToString(Encoding.UTF8.GetBytes("CLS_L_" + license_id.ToString()));
+                    uid = uid.Replace("-", "");
+
+                    url += "?cuid=";
+                    url += uid;
+                }
+            }
+            catch (Exception) { }
+
+            this.Navigation.PushModalAsync(new WebViewPage(url, false) { Title = "" });
+        }
+        #endregion
+    }
 }

@@ -18,7 +18,7 @@ namespace RenteRo
             /// Full constructor of Marker data class
             /// </summary>
             /// <param name="posLatitude">Latitude part of position</param>
-            /// <param name="posLongitude">Latitude part of position</param>
+            /// <param name="posLongitude">Longitude part of position</param>
             /// <param name="markLabel">Label content of marker</param>
             /// <param name="markColorHex">Color of marker/bubble</param>
             /// <param name="extraData">Extra JSON data or anything other defined by user to be passed back when marker is tapped</param>
@@ -39,7 +39,7 @@ namespace RenteRo
             /// without IconFilename
             /// </summary>
             /// <param name="posLatitude">Latitude part of position</param>
-            /// <param name="posLongitude">Latitude part of position</param>
+            /// <param name="posLongitude">Longitude part of position</param>
             /// <param name="markLabel">Label content of marker</param>
             /// <param name="markColorHex">Color of marker/bubble</param>
             /// <param name="extraData">Extra JSON data or anything other defined by user to be passed back when marker is tapped</param>
@@ -682,7 +682,7 @@ namespace RenteRo
             else
                 selectorTitle = Literals.NoSelTitle;
             Xamarin.Forms.Application.Current.Properties[_consoleUser.ID + "." + Literals.sLastSel] 
-                = selName = _consoleUser.ID + "." + Literals.sLocSel;
+                = _consoleUser.ID + "." + Literals.sLocSel;
 
             // Validate availability of params in console current user and main console user in case it was changed:
             if (availableParamIndexes.Count == 0)
@@ -718,7 +718,7 @@ namespace RenteRo
                 _mutex.WaitOne();
 
                 // Restart search box opacity
-                if ((bool)(mapShade?.Opacity > 0))
+                if (mapShade?.Opacity > 0)
                 {
                     mapShade.Opacity = 0.0;
                     mapShade.InputTransparent = true;
@@ -726,7 +726,7 @@ namespace RenteRo
                 if (previewPannel != null)
                     previewPannel.TranslateTo(0, 0, 250, Easing.CubicIn);
 
-                _console = DataLayerGlobal.ThreadSafeCopy(_console as DataLayer.Console, true) as DataLayer.Console;
+                _console = DataLayerGlobal.ThreadSafeCopy(_console, true) as DataLayer.Console;
                 _consoleUser = _console.SelectedUser;
                 _mutex.ReleaseMutex();
             }

@@ -29,7 +29,7 @@ namespace RenteRo
             {
                 InitializeComponent();
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
         /// <summary>
         /// Detaching from ItemsLoaded stops the view model from keeping this view alive after it is
@@ -154,7 +154,7 @@ namespace RenteRo
                 } while (currentDate < viewModel.SearchParams.UpperDate);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any failure while building the list shows one generic alert, and whatever was
                 // added before the failure stays on screen.

@@ -229,7 +229,7 @@ namespace RenteRo
                     ActivitiesLayout.Children.RemoveAt(aiIndx);
                 SetChildsVisibilaty();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessagingCenter.Send<MessagingCenterAlert>(new DataLayer.Helpers.MessagingCenterAlert
                 {
